@@ -1,0 +1,96 @@
+using System;
+using UnityEngine;
+
+public class AIMissionItem
+{
+		private AIMissionsType type;
+		private Timer timer;
+
+	[Serializable]
+		public class DebugMissionInfo
+		{
+				public AIMissionsType type;
+				public float missionDurationtimer;
+
+		}
+
+		public AIMissionItem (AIMissionsType _type)
+		{
+				type = _type;
+				timer = null;
+		}
+
+
+		public void GetDebugMissionInfo (ref DebugMissionInfo info)
+		{
+				try
+				{
+						info.type = type;
+						info.missionDurationtimer = timer.GetCurrentduration ();
+				}
+				catch
+				{
+						info.type = AIMissionsType.NotAllowed;
+						info.missionDurationtimer = 0;
+				}
+		}
+
+		private float GetMissionDuration (AIMissionsType _type)
+		{
+				float local = 1.0f;
+				switch (_type)
+				{
+				case AIMissionsType.Wait:
+						local = 4f;
+						break;
+
+				case AIMissionsType.MoveToTarget:
+						local = 3f;
+						break;
+
+				case AIMissionsType.TargetShoot:
+						local = 3f;
+						break;
+
+				case AIMissionsType.Idle:
+						local = 1f;
+						break;
+
+				case AIMissionsType.SearchForHide:
+						local = 20f;
+						break;
+				}
+
+				return local;
+		}
+
+		public void StartMission ()
+		{
+				timer = new Timer (GetMissionDuration (type));
+		}
+
+		public bool IsMissionComplete ()
+		{
+				if (timer == null)
+				{
+						StartMission ();
+						return false;
+				}
+			
+				return timer.IsFinished ();
+
+		}
+
+		public void SetMissionComplete ()
+		{
+				if (timer == null)
+						timer = new Timer (-1);
+				else
+						timer.TimerStop ();
+		}
+
+		public AIMissionsType GetMissionType ()
+		{
+				return type;
+		}
+}

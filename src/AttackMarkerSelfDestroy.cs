@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class AttackMarkerSelfDestroy : MonoBehaviour 
+{
+	private void OnEnable()
+	{
+		// Expects a CharacterMain on the root of the hierarchy, so the marker is removed when that
+		// character dies.
+		Transform villian = transform.root;
+		villian.GetComponent<CharacterMain>().OnDieCharacterEvent += SelfDestroy;
+	}
+	public void SelfDestroy(CharacterMain characterMain)
+	{
+		Destroy (gameObject);
+	}
+}

@@ -1,0 +1,138 @@
+using Gestures;
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Pinch zoom for the big map camera. It changes orthographicSize and clamps it between
+/// CameraOrthosize.min and max.
+/// </summary>
+public class GestureRecognizer : MonoBehaviour
+{
+    private Vector3 _lastFrameMousePosition;
+    private float _lastFramePinchDistance;
+    private float _screenToWorldCoefficient;
+    private bool _isPanning;
+    public Action<float> onPinchGesture = delegate(float f)
+	{
+    };
+    public MinMax CameraOrthosize = new MinMax(-15f, -35f);
+    private Camera bigMapCamera;
+    private RectTransform debugPlaneTransform;
+
+    private void Awake()
+    {
+    }
+
+    private void OnEnable()
+    {
+        this.bigMapCamera = base.GetComponent<Camera>();
+        // The handler is added on enable and removed on disable, so enabling again does not add it
+        // twice.
+        this.onPinchGesture += new Action<float>(this.OnPinchGesture);
+        this.CalcuclateMinMax();
+    }
+
+    private void OnDisable()
+    {
+        this.onPinchGesture -= new Action<float>(this.OnPinchGesture);
+    }
+
+    public void RecalcRealWorldDistance()
+    {
+        Vector3 vector = this.bigMapCamera.ScreenToWorldPoint(new Vector3((float)Screen.width, 0f, this.bigMapCamera.nearClipPlane)) - this.bigMapCamera.ScreenToWorldPoint(new Vector3(0f, 0f, this.bigMapCamera.nearClipPlane));
+        // World units per screen pixel, measured across the bottom edge of the screen at the near
+        // clip plane.
+        this._screenToWorldCoefficient = vector.magnitude / (float)Screen.width;
+    }
+
+    public void PinchEmulate(float value)
+    {
+        this.onPinchGesture(value);
+    }
+
+    public void OnPinchGesture(float distance)
+    {
+        float orthographicSize;
+        if (distance < 0f)
+        {
+            orthographicSize = this.bigMapCamera.orthographicSize * (1f + Mathf.Abs(distance));
+        }
+        else
+        {
+            orthographicSize = this.bigMapCamera.orthographicSize / (1f + Mathf.Abs(distance));
+        }
+        orthographicSize = Mathf.Clamp(orthographicSize, this.CameraOrthosize.min, this.CameraOrthosize.max);
+        this.bigMapCamera.orthographicSize = orthographicSize;
+    }
+
+    private void Update()
+    {
+        if (Input.touchCount >= 2)
+        {
+            Touch touch = Input.GetTouch(0);
+            Touch touch2 = Input.GetTouch(1);
+            if (touch.phase == TouchPhase.Began || touch2.phase == TouchPhase.Began)
+            {
+                // The distance is set again when either finger goes down, so the first move does
+                // not jump.
+                this._lastFramePinchDistance = Vector3.Distance(touch.position, touch2.position);
+            }
+            if (touch.phase == TouchPhase.Moved || touch2.phase == TouchPhase.Moved)
+            {
+                float num = Vector3.Distance(touch.position, touch2.position);
+                float value = num - this._lastFramePinchDistance;
+                this._lastFramePinchDistance = num;
+                if (Mathf.Abs(value) > 0f && this.onPinchGesture != null)
+                {
+                    // Divided by screen width so pinch speed is the same at any resolution.
+                    this.onPinchGesture(value / (float)Screen.width);
+                }
+            }
+            if (touch.phase == TouchPhase.Ended || touch2.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled || touch2.phase == TouchPhase.Canceled)
+            {
+                this._isPanning = false;
+            }
+        }
+    }
+
+    public void Check()
+    {
+        this.CalcuclateMinMax();
+    }
+
+    private void CalcuclateMinMax()
+    {
+        RectTransform rectTransform = null;
+        Transform transform = null;
+        // The aspect ratio turns the plane's half width into an equivalent half height.
+        float num = (float)Screen.width / (float)Screen.height;
+        if (rectTransform == null)
+        {
+            try
+            {
+                rectTransform = GameObject.Find("MapPlane").GetComponent<RectTransform>();
+                transform = GameObject.Find("MapPlane").GetComponent<Transform>();
+            }
+            catch
+            {
+                Debug.LogError("Something wrong to get MapPlane", false);
+            }
+        }
+        if (rectTransform != null)
+        {
+            // The plane's size in world units, dividing pixels by 100 per unit. The larger half
+            // extent decides the value, and it is stored negated.
+            Vector2 vector = new Vector2(rectTransform.rect.width * rectTransform.localScale.x / 100f, rectTransform.rect.height * rectTransform.localScale.y / 100f);
+            float num2 = vector.x / 2f / num;
+            float num3 = vector.y / 2f;
+            this.CameraOrthosize.min = Mathf.Max(num2, num3) * -1f;
+        }
+        else if (transform != null)
+        {
+            Vector2 vector2 = new Vector2(transform.localScale.x, transform.localScale.y);
+            float num4 = vector2.x / 2f / num;
+            float num5 = vector2.y / 2f;
+            this.CameraOrthosize.min = Mathf.Max(num4, num5) * -1f;
+        }
+    }
+}

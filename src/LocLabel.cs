@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LocLabel : LocBase
+{
+    void Start()
+    {
+        textComponent.text = translation + additionalText;
+    }
+}
