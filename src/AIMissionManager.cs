@@ -335,7 +335,7 @@ public class AIMissionManager
                 if(MainInGameLogic.GetInstance().mainvariables.destroyableObjects[destrObj].GetMyFraction() == myCharacterMain.GetMyFraction())
                     continue;
                     
-                if(MainInGameLogic.GetInstance().mainvariables.destroyableObjects[destrObj].GetCurrentCharacterState() != CharacterCurrentState.Alive)
+                if(MainInGameLogic.GetInstance().mainvariables.destroyableObjects[destrObj].GetCurrentCharacterState() != CharacterStates.Alive)
                     continue;
                 
                 Single dist = (destrObj.transform.position - myGameObject.transform.position).magnitude;

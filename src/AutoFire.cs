@@ -186,7 +186,7 @@ public class AutoFire : MonoBehaviour
                 var monoBJ = MainInGameLogic.GetInstance().mainvariables.destroyableObjects[hit];
                 if (monoBJ.GetMyFraction() != Fraction.Foe)
                     hit = null;
-                if (monoBJ.GetCurrentCharacterState() != I_ThisObjCanGetDamage.CharacterState.Live)
+                if (monoBJ.GetCurrentCharacterState() != CharacterStates.Alive)
                     return null;
             }
             else

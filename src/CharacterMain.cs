@@ -3,9 +3,7 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using ThirdPersonCover;
-using ExtensionsModel;
 using Service;
-using GameData;
 
 /// <summary>
 /// Holds health, weapon set and death handling for both the hero and NPCs; behaviour forks on

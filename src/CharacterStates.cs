@@ -4,6 +4,8 @@
 public enum CharacterStates
 {
     Active,
+    Idle = Active,
+    Alive = Active,
     Inactive,
     Dead
 }

@@ -4,5 +4,7 @@
 public enum CharacterType
 {
     MainHero,
+    Player = MainHero,
+    avatar = MainHero,
     NPC
 }

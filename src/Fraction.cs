@@ -4,6 +4,7 @@
 public enum Fraction
 {
     Friendly,
+    Player = Friendly,
     Foe,
     Neutral,
     All,

@@ -1,4 +1,3 @@
-using Gestures;
 using System;
 using UnityEngine;
 

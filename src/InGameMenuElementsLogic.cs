@@ -25,7 +25,7 @@ public class InGameMenuElementsLogic : MonoBehaviour
         public bool needToConfirm = true;
         public bool needToShowAd = true;
 
-        public ToMapParamsContainer(Action _action, bool _needToConfirm, bool _needToSHowAd)
+        public ToMapParamsContainer(Action _action, bool _needToConfirm, bool _needToSHowAd = true)
         {
             _yesAction = _action;
             needToConfirm = _needToConfirm;

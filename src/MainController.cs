@@ -59,7 +59,7 @@ public class MainController : MonoBehaviour
 
 
 
-    public void ControllerValueChange(ControllerType _controller, object _value)
+    public void ControllerValueChange(ControllerType _controller, object _value = null)
     {
         // Every input, including listener notification, is dropped until a player controller is
         // set.

@@ -11,7 +11,7 @@ public class MainMenuInteractor : IMainMenuInteractor
     protected BinaryFormatter bf;
     FileStream file;
 
-    public void Initialize(IMainMenuPresenter presenter)
+    public void Initialize(IMainMenuPresenter presenter = null)
     {
         this.presenter = presenter;
 

@@ -16,7 +16,7 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 	private MenuTutorialView tutorialView;
 	private LevelSelectionView levelSelectionView;
 	private inAppManager.InAppManager inAppManager;
-	private Rewards.RewardType rewardType;
+	private LootBoxTypes.RewardType rewardType;
 
     public GameData gameData;
 	private Resolution initialResolution;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RKUtils;
 using UnityEngine.SceneManagement;
 using System;
 

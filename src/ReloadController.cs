@@ -44,7 +44,7 @@ public class ReloadController : Controller
         ResourceManager.ItemResponse response;
         string fileNameWpnIco = ICON_RESOURCEROOTNAME + _weaponName;
         response = ResourceManager.instance.GetResource(fileNameWpnIco, null);
-        if (response.responseType == ResourceManager.ResponseType.Ok)
+        if (response.responseType == ResourceManager.ItemResponse.ResponseType.Ok)
         {
             Image wpnImg = transform.Find("WeaponIcon").GetComponent<Image>() as Image;
             Sprite sprt = response.data.GetObject() as Sprite;

@@ -25,7 +25,7 @@ public class ShotGun : WeaponBase
 
         //звук выстрела
         var audio = ResourceManager.instance.GetResource("audio/weapons/shotgun_shot");
-        if (audio.responseType != ResourceManager.ResponceType.ok)
+        if (audio.responseType != ResourceManager.ItemResponse.ResponseType.Ok)
         {
             Debug.LogError(audio.errMsg, true);
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Constants;
 
 public class WeaponBase : MonoBehaviour {
     public enum WeaponClassType {

@@ -1,4 +1,3 @@
-using Assets.Global.Services;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,4 @@
-using Assets.Main.Scripts;
 using UnityEngine;
-using Assets.Main.ScriptableObjects;
 using UnityEngine.SceneManagement;
 
 

@@ -3,8 +3,6 @@
 using System;
 using UnityEngine;
 
-namespace obsolete
-{
     public class PlayerCharacterController : RootCharacterController
     {
         /// <summary>
@@ -34,6 +32,22 @@ namespace obsolete
         {
             get { return amIaiming; }
             set { ChangePlayerAimingState(value); }
+        }
+
+        /// <summary>
+        /// The hiding states the hide control is compared against: Impossible is no hiding place.
+        /// </summary>
+        public static class HideState
+        {
+            public const HidingPlaceType Impossible = HidingPlaceType.none;
+        }
+
+        /// <summary>
+        /// Aiming on, or off again, as the Aim control asks.
+        /// </summary>
+        public void Aim()
+        {
+            playerAiming = !playerAiming;
         }
 
         private class RequestedCameraPositionOffset
@@ -310,4 +324,3 @@ namespace obsolete
         }
 
     }
-}

@@ -3,8 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Linq;
 
-namespace obsolete
-{
     [RequireComponent(typeof(CharacterMain))]
     public class RootCharacterController : MonoBehaviour
     {
@@ -57,6 +55,22 @@ namespace obsolete
         }
 
         public CharacterType myType { get; protected set; }
+
+        /// <summary>
+        /// The cover-shooter motor on this character.
+        /// </summary>
+        public ThirdPersonCover.CharacterMotor characterMotor
+        {
+            get { return GetComponent<ThirdPersonCover.CharacterMotor>(); }
+        }
+
+        /// <summary>
+        /// Whether this character aims, whoever owns it.
+        /// </summary>
+        public bool playerAiming
+        {
+            get { return amIaiming; }
+        }
 
         public Vector3 GetCalulatedVelocity()
         {
@@ -571,7 +585,7 @@ namespace obsolete
             ResourceManager.ItemResponse res = ResourceManager.instance.GetResource(resName);
 
             // A failed lookup is logged, but playback is still attempted with the returned data.
-            if (res.responseType != ResourceManager.ItemResponse.ResponseStatus.Ok)
+            if (res.responseType != ResourceManager.ItemResponse.ResponseType.Ok)
             {
                 Debug.LogError(res.errMsg, true);
             }
@@ -1135,5 +1149,4 @@ namespace obsolete
         }
         #endregion
     }
-}
 #endregion

@@ -1,0 +1,67 @@
+// Small helpers for the scene and prefab builders (the start's stand-in for scene files).
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static class Build
+{
+    /// <summary>A UI object (RectTransform) under the parent, carrying the components.</summary>
+    public static GameObject UI(Component parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    public static GameObject UI(GameObject parent, string name, params Type[] components)
+    {
+        return UI(parent != null ? parent.transform : null, name, components);
+    }
+
+    /// <summary>An object of the world (plain Transform) under the parent.</summary>
+    public static GameObject Go(GameObject parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name, components);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    /// <summary>A button whose tap calls the handler, as a scene wires it.</summary>
+    public static Button Button(GameObject parent, string name, UnityAction onClick)
+    {
+        Button button = UI(parent, name, typeof(Image), typeof(Button)).GetComponent<Button>();
+        if (onClick != null) button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    public static Text Text(GameObject parent, string name, string text = "")
+    {
+        Text t = UI(parent, name, typeof(Text)).GetComponent<Text>();
+        t.text = text;
+        return t;
+    }
+
+    public static Slider Slider(GameObject parent, string name, float min, float max, bool wholeNumbers)
+    {
+        Slider s = UI(parent, name, typeof(Slider)).GetComponent<Slider>();
+        s.minValue = min;
+        s.maxValue = max;
+        s.wholeNumbers = wholeNumbers;
+        return s;
+    }
+
+    /// <summary>Gives the object the component unless it has one.</summary>
+    public static T Ensure<T>(GameObject go) where T : Component
+    {
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    public static GameObject Inactive(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
+}

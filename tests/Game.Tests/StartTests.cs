@@ -1,0 +1,42 @@
+using System.IO;
+using Service;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void BootsFromEntryPointIntoTheMainMenuWithTheNewSavesValues()
+    {
+        string dataDir = Player.Start();
+
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal("1", Player.Text("MainMenuCanvas/XPBar/Level"));
+        Assert.Equal("0 / 50", Player.Text("MainMenuCanvas/XPBar/XP"));
+        Assert.Equal("1500", Player.Text("MainMenuCanvas/Money/SoftMoney"));
+        Assert.Equal("3", Player.Text("MainMenuCanvas/Money/HardMoney"));
+        Assert.Equal("5/5", Player.Text("MainMenuCanvas/EnergyBar/Energy"));
+        Assert.True(File.Exists(Path.Combine(dataDir, "FileName.dat")));
+        Player.NoErrors();
+    }
+
+    [Fact]
+    public void ASecondStartShowsWhatTheSaveHolds()
+    {
+        string dataDir = Player.Start();
+        var files = new GameDataFileWork();
+        GameData data = files.LoadGameData();
+        data.xp.setXp(60);
+        data.setSoftMoneyAmount(4200);
+        data.energy = 2;
+        files.SaveGameData(data);
+
+        Player.Start(dataDir: dataDir);
+
+        Assert.Equal("2", Player.Text("MainMenuCanvas/XPBar/Level"));
+        Assert.Equal("60 / 200", Player.Text("MainMenuCanvas/XPBar/XP"));
+        Assert.Equal("4200", Player.Text("MainMenuCanvas/Money/SoftMoney"));
+        Assert.Equal("2/5", Player.Text("MainMenuCanvas/EnergyBar/Energy"));
+        Player.NoErrors();
+    }
+}
