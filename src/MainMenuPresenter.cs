@@ -310,7 +310,7 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 	void checkMusicAndSoundStates()
 	{
 		bool sound = gameData.getSoundState ();
-		bool music = gameData.getSoundState ();
+		bool music = gameData.getMusicState ();
 		if (sound == true) {
 			soundState = 1;
 		} else {

@@ -25,7 +25,11 @@ public static class Commands
         int errors = EngineLoop.Errors.Count;
         string result;
         try { result = Execute(words); }
-        catch (Exception e) { result = "error: " + (e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e).Message; }
+        catch (Exception e)
+        {
+            Exception inner = e is TargetInvocationException t && t.InnerException != null ? t.InnerException : e;
+            result = "error: " + inner.Message + " " + (inner.StackTrace ?? "").Split('\n')[0].Trim();
+        }
         var text = new StringBuilder(result);
         if (words[0] != "tree" && words[0] != "texts" && words[0] != "inspect" && words[0] != "scene")
             Changes(before, Snapshot(), text);
@@ -53,7 +57,7 @@ public static class Commands
             case "inspect":
                 return Inspect(Find(w[1]), w.Length > 2 ? w[2] : null);
             case "click":
-                return Click(Find(w[1]));
+                return Click(Find(w[1]), w.Length > 3 ? new Vector2(Float(w[2]), Float(w[3])) : new Vector2(Screen.width / 2f, Screen.height / 2f));
             case "call":
                 return Call(Find(w[1]), w[2], w.Skip(3).ToArray());
             case "touch":
@@ -67,7 +71,7 @@ public static class Commands
             case "scene":
                 return SceneManager.GetActiveScene().name;
             default:
-                return "unknown command " + w[0] + "; commands: frames N, wait S, tree [PATH], texts [PATH], inspect PATH [Component], click PATH, call PATH Component.Method [args], touch PATH down X Y|drag DX DY|up, key NAME [down|up], set PATH VALUE, scene, quit";
+                return "unknown command " + w[0] + "; commands: frames N, wait S, tree [PATH], texts [PATH], inspect PATH [Component], click PATH [X Y], call PATH Component.Method [args], touch PATH down X Y|drag DX DY|up, key NAME [down|up], set PATH VALUE, scene, quit";
         }
     }
 
@@ -201,13 +205,12 @@ public static class Commands
         return new PointerEventData(EventSystem.current) { position = position, pressPosition = position, pointerPress = target };
     }
 
-    static string Click(GameObject target)
+    static string Click(GameObject target, Vector2 at)
     {
         if (!target.activeInHierarchy) return "not clicked: " + PathOf(target.transform) + " is hidden";
         var handlers = target.GetComponents<IPointerClickHandler>().Where(h => ((Behaviour)h).isActiveAndEnabled).ToArray();
         if (handlers.Length == 0) return "nothing to click at " + PathOf(target.transform);
-        Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
-        foreach (IPointerClickHandler h in handlers) h.OnPointerClick(Pointer(target, centre));
+        foreach (IPointerClickHandler h in handlers) h.OnPointerClick(Pointer(target, at));
         return "clicked " + PathOf(target.transform);
     }
 

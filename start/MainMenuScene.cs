@@ -82,8 +82,8 @@ public static class MainMenuScene
         GameObject lootBoxes = Inactive(UI(canvas, "LootBox", typeof(LootBoxController)));
         view.lootBoxScreen = lootBoxes;
         view.lootBoxController = lootBoxes.GetComponent<LootBoxController>();
-        view.loading = UI(canvas, "Loading", typeof(LoadingScreen));
-        view.loadingView = view.loading.GetComponent<LoadingScreen>();
+        view.loading = UI(canvas, "Loading");
+        view.loadingView = UI(canvas, "LoadingScreen", typeof(LoadingScreen)).GetComponent<LoadingScreen>();
         view.backgroundBlur = Inactive(UI(canvas, "BackgroundBlur", typeof(Image)));
         view.tutorial = UI(canvas, "Tutorial", typeof(MenuTutorialView)).GetComponent<MenuTutorialView>();
         view.energyModalWindow = Window<EnergyErrorWindow>(canvas, "EnergyWindow");
@@ -125,7 +125,11 @@ public static class MainMenuScene
         GameObject scroll = UI(canvas, "ScrollView", typeof(ScrollRect), typeof(HorizontalScrollSnap), typeof(MainMenuScrollViewController));
         view.scrollView = scroll;
         GameObject content = UI(scroll, "Content");
-        scroll.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
+        var contentRect = (RectTransform)content.transform;
+        contentRect.anchorMin = Vector2.zero;
+        contentRect.anchorMax = Vector2.one;
+        contentRect.sizeDelta = Vector2.zero;
+        scroll.GetComponent<ScrollRect>().content = contentRect;
         var snap = scroll.GetComponent<HorizontalScrollSnap>();
         snap.gameObject = scroll;
         snap.returnSpeed = 10;
@@ -313,16 +317,21 @@ public static class MainMenuScene
     static void BuildLevels(MainMenuView view, GameObject screen)
     {
         var selection = screen.GetComponent<LevelSelectionView>();
+        // The map's picture: 4 x 2 regions over the whole screen, each in its level's colour, so a
+        // tap at (320 c + 100, 360 r + 100) picks level 4 r + c + 1.
         GameObject map = UI(screen, "Map", typeof(Image), typeof(RegionSelector));
         var regions = map.GetComponent<RegionSelector>();
+        var picture = new Texture2D(4, 2) { name = "map" };
         regions.levels = new LevelObject[8];
         for (int i = 0; i < 8; i++)
         {
             LevelObject level = UI(map, "Level" + (i + 1), typeof(Image), typeof(LevelObject)).GetComponent<LevelObject>();
             level.levelIndex = i + 2;
             level.levelColor = new Color32((byte)(30 * (i + 1)), 0, 0, 255);
+            picture.SetPixel(i % 4, i / 4, level.levelColor);
             regions.levels[i] = level;
         }
+        map.GetComponent<Image>().sprite = Sprite.Create(picture, new Rect(0, 0, 4, 2), new Vector2(0.5f, 0.5f), 100f);
         view.tutorial.level1 = regions.levels[0];
         view.tutorial.level2 = regions.levels[1];
         selection.rightPanel = UI(screen, "RightPanel");

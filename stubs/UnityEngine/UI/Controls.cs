@@ -125,12 +125,21 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>Its own rect is the view; the content moves under it (0 shows the content's left end, 1 its right end).</summary>
     public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public RectTransform content;
         public bool horizontal = true;
         public Vector2 velocity;
-        public float horizontalNormalizedPosition;
+        float ViewWidth { get { return ((RectTransform)transform).rect.width; } }
+        float HiddenWidth { get { return content.rect.width - ViewWidth; } }
+        // The content's left edge, from the view's left edge.
+        float LeftEdge { get { return content.anchorMin.x * ViewWidth + content.offsetMin.x; } }
+        public float horizontalNormalizedPosition
+        {
+            get { return HiddenWidth > 0f ? -LeftEdge / HiddenWidth : 0f; }
+            set { content.anchoredPosition += new Vector2(-value * HiddenWidth - LeftEdge, 0f); }
+        }
         public virtual void OnBeginDrag(PointerEventData eventData) { }
         public virtual void OnDrag(PointerEventData eventData)
         {
