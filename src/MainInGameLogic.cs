@@ -158,6 +158,7 @@ public class MainInGameLogic : MonoBehaviour
         mainvariables.weaponAbilitiesSet = new WeaponAbilitiesSet();
         mainAchievements = new Achievements(gameData);
         impacts = new Impacts();
+        FindObjectOfType<HeroStartPoint>().BornMainHero();
         Initialized = true;
     }
 

@@ -11,7 +11,7 @@ public static class Game
         SceneRegistry.Clear();
         SceneRegistry.Register(Defaults.entryPointSceneName, EntryPointScene.Build, true);
         SceneRegistry.Register(Defaults.mainMenuName, MainMenuScene.Build, true);
-        SceneRegistry.Register("preloadScene", () => { }, true);
+        LevelScene.Register();
         SceneManager.LoadScene(0);
         EngineLoop.Frame();
     }

@@ -1,0 +1,180 @@
+// The level scenes (the same layout for the eight levels; the first three are in the build, levels
+// 4 to 8 come from asset bundles) and the loading scene. A level holds the Main object with the
+// MainController and the in-game canvas (controls, HUD, settings, pause menu, map, messages), the
+// level's logic with its ResourceManager, the hero's camera and start point, the floor, covers,
+// foes and a companion.
+using System;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using ThirdPersonCover;
+using static Build;
+
+public static class LevelScene
+{
+    /// <summary>The scenes in build order after the menu, then the bundle-only levels.</summary>
+    public static void Register()
+    {
+        for (int i = 0; i < Defaults.ScenesNumberByOrder.Length; i++)
+        {
+            string name = Defaults.scenesNamesFromIndex[Defaults.ScenesNumberByOrder[i]];
+            int level = i + 1;
+            if (level <= 3) SceneRegistry.Register(name, () => Build(level), true);
+        }
+        SceneRegistry.Register(Defaults.loadingSceneName, BuildLoadingScene, true);
+        SceneRegistry.Register("preloadScene", () => { }, true);
+        for (int i = 3; i < Defaults.ScenesNumberByOrder.Length; i++)
+        {
+            string name = Defaults.scenesNamesFromIndex[Defaults.ScenesNumberByOrder[i]];
+            int level = i + 1;
+            SceneRegistry.Register(name, () => Build(level), false);
+        }
+    }
+
+    public static void Build(int level)
+    {
+        new GameObject("EventSystem", typeof(EventSystem));
+        GameObject main = new GameObject(Defaults.MainObjectName, typeof(MainController));
+        GameObject canvas = BuildCanvas(main);
+
+        GameObject logic = new GameObject("InGameLogic", typeof(MainInGameLogic), typeof(EventManager), typeof(ResourceManager));
+        LevelPrefabs.FillResources(logic.GetComponent<ResourceManager>());
+
+        GameObject camera = new GameObject("PlayerCamera", typeof(Camera), typeof(ThirdPersonCamera), typeof(MainCameraLogic), typeof(CameraFoVService));
+        camera.tag = "MainCamera";
+
+        GameObject start = new GameObject("HeroStartPoint", typeof(HeroStartPoint));
+        Go(start, "Label");
+
+        GameObject floor = new GameObject("Floor", typeof(BoxCollider));
+        floor.GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
+        floor.transform.position = new Vector3(0f, -0.5f, 0f);
+        floor.layer = LayerMask.NameToLayer("floor");
+
+        Cover(new Vector3(0f, 0f, 8f), HidingPlaceType.Horizontal);
+        Cover(new Vector3(-6f, 0f, 14f), HidingPlaceType.VerticalLeft);
+        Cover(new Vector3(6f, 0f, 22f), HidingPlaceType.Horizontal);
+
+        int foes = level + 1;
+        for (int i = 0; i < foes; i++)
+            Place(LevelPrefabs.Enemy(), "Foe" + (i + 1), new Vector3(-4f + 4f * i, 0f, 24f + 2f * (i % 2)), 180f);
+        Place(LevelPrefabs.Companion(), "Companion", new Vector3(2f, 0f, -2f), 0f);
+
+        Filler.Fill(main, logic, camera, start);
+    }
+
+    static void Place(GameObject prefab, string name, Vector3 position, float yaw)
+    {
+        GameObject go = UnityEngine.Object.Instantiate(prefab, position, Quaternion.Euler(0f, yaw, 0f));
+        go.name = name;
+    }
+
+    /// <summary>A cover: the bots' Cover and the hero's hide zone (a trigger) with its anchors.</summary>
+    static void Cover(Vector3 position, HidingPlaceType type)
+    {
+        GameObject wall = new GameObject("Cover", typeof(BoxCollider), typeof(Cover));
+        wall.transform.position = position + Vector3.up * (type == HidingPlaceType.Horizontal ? 0.5f : 1f);
+        wall.transform.localScale = new Vector3(2f, type == HidingPlaceType.Horizontal ? 1f : 2f, 0.5f);
+        wall.GetComponent<Cover>().thisHZdirection = Vector3.forward;
+        GameObject zone = new GameObject("HideZone", typeof(BoxCollider), typeof(HideZone));
+        zone.transform.position = position - Vector3.forward + Vector3.up;
+        zone.GetComponent<BoxCollider>().isTrigger = true;
+        zone.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 1.5f);
+        var hide = zone.GetComponent<HideZone>();
+        hide.zoneIs = type;
+        hide.allowedFraction = Fraction.All;
+        hide.thisHZdirection = Vector3.forward;
+        Go(zone, "Anchor").transform.localPosition = new Vector3(0f, -1f, 0f);
+        Go(zone, "ShootAnchor").transform.localPosition = new Vector3(0.8f, -1f, 0f);
+    }
+
+    static GameObject BuildCanvas(GameObject main)
+    {
+        GameObject canvas = UI(main, Defaults.InGameCanvasName, typeof(Canvas), typeof(CanvasScaler), typeof(InGameMenuElementsLogic), typeof(AudioSource));
+        canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
+        var menu = canvas.GetComponent<InGameMenuElementsLogic>();
+
+        GameObject controls = UI(canvas, "Controlls");
+        UI(controls, "AreaControl", typeof(Image), typeof(CameraRotateController));
+        GameObject joystick = UI(controls, "JoystickArea", typeof(Image), typeof(JoysticController));
+        UI(UI(joystick, "JoysticBody", typeof(Image)), "JoysticButton", typeof(Image));
+        UI(controls, "FireControl", typeof(Image), typeof(ActionController));
+        UI(controls, "Aim", typeof(Image), typeof(AimController));
+        GameObject reload = UI(controls, "Reload", typeof(Image), typeof(ReloadController));
+        UI(reload, "WeaponIcon", typeof(Image));
+        Text(reload, "Text");
+        UI(controls, "ChangeWeapon", typeof(Image), typeof(ChangeWpnController));
+        UI(controls, "Hide", typeof(Image), typeof(HideController));
+        Text(UI(controls, "Throw", typeof(Image), typeof(ThrowController)), "Text");
+
+        GameObject hud = UI(canvas, "HUD");
+        UI(hud, "HealthBar", typeof(HealthChange));
+        menu.componentContainer = new InGameMenuElementsLogic.ComponentContainer { moneyComponent = Text(hud, "Money") };
+        UI(canvas, Defaults.CanvasAimInfo, typeof(Image));
+        UI(canvas, Defaults.CanvasHUDFlyingInfo, typeof(FlyHUDMessageDispatcher)).GetComponent<FlyHUDMessageDispatcher>().FlyMessagePrefab = LevelPrefabs.FlyMessage();
+        UI(canvas, "DamageHUD", typeof(bl_IndicatorManager), typeof(bl_HudDamageManager));
+
+        GameObject settings = Inactive(UI(canvas, "SettingsScrollView", typeof(Animator), typeof(InGameSettings)));
+        var inGameSettings = settings.GetComponent<InGameSettings>();
+        Slider(settings, "MusicToggleSlider", 0, 1, true).onValueChanged.AddListener(inGameSettings.OnMusicTogle);
+        Slider(settings, "SoundToggle", 0, 1, true).onValueChanged.AddListener(inGameSettings.OnSoundToggle);
+        Slider(settings, "VolumeSlider", 0, 1, false).onValueChanged.AddListener(inGameSettings.OnVolumeChange);
+        Slider(settings, "DifficultySlider", 0, 2, true).onValueChanged.AddListener(inGameSettings.OnDifficultyChange);
+        Slider(settings, "SensivitySlider", 0, 1, false).onValueChanged.AddListener(inGameSettings.OnSensivityChange);
+        Button(settings, "Close", menu.SettingsHide);
+
+        GameObject pause = UI(canvas, "GameMenu", typeof(GameMenuView));
+        var gameMenu = pause.GetComponent<GameMenuView>();
+        gameMenu.pauseButton = Button(pause, "PauseButton", gameMenu.menuButtonPressed);
+        gameMenu.backButton = Button(pause, "BackButton", gameMenu.backButtonPressed);
+        gameMenu.gameMenuScreen = Inactive(UI(pause, "GameMenuScreen"));
+        gameMenu.settingsButton = Button(gameMenu.gameMenuScreen, "SettingsButton", menu.OnSettingsPressed);
+        gameMenu.mainMenuButton = Button(gameMenu.gameMenuScreen, "MainMenuButton", menu.OnToMapMenuButton);
+        Button(gameMenu.gameMenuScreen, "ReplayButton", menu.OnReplayPressed);
+        Button(gameMenu.gameMenuScreen, "ResumeButton", gameMenu.backToGame);
+        gameMenu.settingsScreen = settings;
+        gameMenu.gameScreen = controls;
+
+        GameObject map = UI(canvas, "Map", typeof(IngameMap));
+        map.GetComponent<IngameMap>().bigMap = Inactive(UI(map, "BigMap"));
+        Button(canvas, "RestartButton", null).gameObject.AddComponent<RestartController>();
+        UI(canvas, "Messages", typeof(OnScreenMessager)).GetComponent<OnScreenMessager>().mboxItems = new[]
+        {
+            new OnScreenMessager.MessageBoxItem { mwindowType = OnScreenMessager.MesswindowType.popup, txtComp = Text(canvas, "PopupText"), TextColor = Color.white },
+            new OnScreenMessager.MessageBoxItem { mwindowType = OnScreenMessager.MesswindowType.info, infoBox = Inactive(Text(canvas, "InfoBox").gameObject), TextColor = Color.white },
+        };
+        ModalWindow(canvas);
+        return canvas;
+    }
+
+    static void ModalWindow(GameObject canvas)
+    {
+        var window = UI(canvas, "ModalWindow", typeof(InGameGUIModalWindow)).GetComponent<InGameGUIModalWindow>();
+        window.modalPanelObject = Inactive(UI(window.gameObject, "Panel"));
+        window.question = Text(window.modalPanelObject, "Question");
+        window.iconImage = Inactive(UI(window.modalPanelObject, "Icon", typeof(Image))).GetComponent<Image>();
+        window.button1 = Button(window.modalPanelObject, "Yes", null);
+        window.button2 = Button(window.modalPanelObject, "No", null);
+        window.button3 = Button(window.modalPanelObject, "Cancel", null);
+    }
+
+    /// <summary>The loading scene: loads postBox.sceneToLoad with a progress bar and the connection window.</summary>
+    static void BuildLoadingScene()
+    {
+        new GameObject("EventSystem", typeof(EventSystem));
+        GameObject canvas = UI((Component)null, "LoadingCanvas", typeof(Canvas), typeof(LoadingScreenScene), typeof(LoadingScene));
+        var loading = canvas.GetComponent<LoadingScene>();
+        var window = UI(canvas, "ConnectionWindow", typeof(InAppConnectionFailedWindow)).GetComponent<InAppConnectionFailedWindow>();
+        window.modalPanelObject = Inactive(UI(window.gameObject, "Panel"));
+        window.question = Text(window.modalPanelObject, "Question");
+        window.iconImage = Inactive(UI(window.modalPanelObject, "Icon", typeof(Image))).GetComponent<Image>();
+        window.button1 = Button(window.modalPanelObject, "OK", null);
+        window.button2 = Button(window.modalPanelObject, "Button2", null);
+        window.button3 = Button(window.modalPanelObject, "Button3", null);
+        loading.connectionErrorWindow = window;
+        loading.progressBar = Inactive(Slider(canvas, "ProgressBar", 0, 1, false).gameObject).GetComponent<Slider>();
+        canvas.GetComponent<LoadingScreenScene>().progressBar = loading.progressBar;
+        Filler.Fill(canvas);
+    }
+}
