@@ -8,7 +8,7 @@ using System.IO;
 
 public class BundleLoader : MonoBehaviour {
 	
-	string BundleURLRoot = Defaults.bundleUrlRoot;
+	string BundleURLRoot { get { return Defaults.bundleUrlRoot; } }
 	public bool needToCleanCache = false;
 	int bundleVersionNumber = 0;
 	bool versionTaken = false; 	bool isDebug = false;

@@ -66,7 +66,7 @@ public class LoadingScreenScene : LoadingScreen
     {
         yield return new WaitForSeconds(1f);
 
-        this.aoWrapper = new SceneLoader().LoadSceneAsync(_sceneName);
+        this.aoWrapper = new SceneLoader().LoadSceneAsync(_sceneName, GetComponent<LoadingScene>());
 
         while (!aoWrapper.ao._isDone)
         {

@@ -23,14 +23,14 @@ public sealed class BundleServer : IDisposable
         Task.Run(Serve);
     }
 
-    /// <summary>Serves the folder next to the program that holds the game's bundle files.</summary>
-    public static BundleServer Start()
+    /// <summary>Serves the folder (by default the one next to the program that holds the game's bundle files).</summary>
+    public static BundleServer Start(string folder = null)
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        return new BundleServer(Path.Combine(AppContext.BaseDirectory, "BundleServer"), port);
+        return new BundleServer(folder ?? Path.Combine(AppContext.BaseDirectory, "BundleServer"), port);
     }
 
     async Task Serve()
@@ -54,7 +54,6 @@ public sealed class BundleServer : IDisposable
 
     public void Dispose()
     {
-        listener.Stop();
-        listener.Close();
+        if (listener.IsListening) listener.Close();
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.WWW, Caching and AssetBundle (Unity is not here): real HTTP with
-// HttpClient. The setting GAME_BUNDLE_HOST (host:port) takes the place of the host in every
+// HttpClient; a request is over in the frame it is first looked at. The setting GAME_BUNDLE_HOST (host:port) takes the place of the host in every
 // address, so the bundle server the code names is reached on this machine. An asset bundle is a
 // plain text file naming one scene per line; loading it makes those scenes loadable.
 using System;
@@ -53,9 +53,12 @@ namespace UnityEngine
         public AssetBundle assetBundle { get { return isDone && data != null ? new AssetBundle(text) : null; } }
         public override bool keepWaiting { get { return !isDone; } }
 
+        // The first look at a request waits for its answer, so the frame clock, which runs faster
+        // than the wall clock, sees the same frames whatever the network's speed.
         void Poll()
         {
-            if (download == null || !download.IsCompleted || data != null || failure != null) return;
+            if (download == null || data != null || failure != null) return;
+            try { download.Wait(client.Timeout); } catch (AggregateException) { }
             if (download.IsCompletedSuccessfully)
             {
                 data = download.Result;

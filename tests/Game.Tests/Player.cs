@@ -29,9 +29,58 @@ public static class Player
         return Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text;
     }
 
+    /// <summary>A player past the first level and the menu tutorial, with the levels open; boots into the menu.</summary>
+    public static string Veteran(params int[] openLevels)
+    {
+        string dataDir = Start();
+        Saves.Change(d => Saves.Veteran(d, openLevels));
+        return Start(dataDir: dataDir);
+    }
+
+    /// <summary>From the map: the level's region, its briefing, Play.</summary>
+    public static void StartMission(int level)
+    {
+        Run("call MainMenuCanvas MainMenuView.playButtonPressed");
+        Run("frames 30");
+        int column = (level - 1) % 4, row = (level - 1) / 4;
+        Run("click MainMenuCanvas/LevelSelection/Map " + (320 * column + 100) + " " + (360 * row + 100));
+        Run("click MainMenuCanvas/LevelSelection/RightPanel/BriefingButton");
+        Run("frames 30");
+        Run("click MainMenuCanvas/Briefing/PlayButton");
+    }
+
+    /// <summary>A veteran enters the (build) level from its briefing and plays its first seconds.</summary>
+    public static void Mission(int level)
+    {
+        Veteran(level);
+        StartMission(level);
+        Run("wait 5");
+    }
+
     /// <summary>No error or exception was logged since the boot.</summary>
     public static void NoErrors()
     {
         Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
+    }
+}
+
+public static class Saves
+{
+    /// <summary>Changes the save of the current GAME_DATA_DIR as the game would have written it.</summary>
+    public static void Change(System.Action<GameData> change)
+    {
+        var files = new Service.GameDataFileWork();
+        GameData data = files.LoadGameData();
+        change(data);
+        files.SaveGameData(data);
+    }
+
+    /// <summary>A player past the first level and the menu tutorial, with the given levels open.</summary>
+    public static void Veteran(GameData data, params int[] openLevels)
+    {
+        data.levels["level1"].objectives[MainInGameLogic.WhatToDoAchievement.CompleteLevel] = true;
+        data.menuTutorialCompleted = true;
+        foreach (int level in openLevels)
+            data.levels["level" + level].enabled = true;
     }
 }
