@@ -33,12 +33,19 @@ public class MainProcessLogic : MonoBehaviour
         instance = this;
         DontDestroyOnLoad(gameObject);
         postBox.gameData = new GameDataFileWork().LoadGameData();
+        SceneManager.sceneLoaded += OnSceneLoaded;
     }
 
-    void Start()
+    /// <summary>
+    /// The EntryPoint, at the start or when a level goes back to build scene 0, leads on to the
+    /// main menu.
+    /// </summary>
+    void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (SceneManager.GetActiveScene().name == Defaults.entryPointSceneName)
-            SceneManager.LoadScene(Defaults.mainMenuName);
+        if (scene.name != Defaults.entryPointSceneName)
+            return;
+        CloseGame();
+        SceneManager.LoadScene(Defaults.mainMenuName);
     }
 
     /// <summary>

@@ -210,6 +210,8 @@ public static class Commands
         if (!target.activeInHierarchy) return "not clicked: " + PathOf(target.transform) + " is hidden";
         var handlers = target.GetComponents<IPointerClickHandler>().Where(h => ((Behaviour)h).isActiveAndEnabled).ToArray();
         if (handlers.Length == 0) return "nothing to click at " + PathOf(target.transform);
+        // The event system selects what the finger presses, as Unity's does.
+        if (EventSystem.current != null && target.GetComponent<Selectable>() != null) EventSystem.current.SetSelectedGameObject(target);
         foreach (IPointerClickHandler h in handlers) h.OnPointerClick(Pointer(target, at));
         return "clicked " + PathOf(target.transform);
     }

@@ -130,7 +130,8 @@ public static class LevelScene
         gameMenu.backButton = Button(pause, "BackButton", gameMenu.backButtonPressed);
         gameMenu.gameMenuScreen = Inactive(UI(pause, "GameMenuScreen"));
         gameMenu.settingsButton = Button(gameMenu.gameMenuScreen, "SettingsButton", menu.OnSettingsPressed);
-        gameMenu.mainMenuButton = Button(gameMenu.gameMenuScreen, "MainMenuButton", menu.OnToMapMenuButton);
+        gameMenu.mainMenuButton = Button(gameMenu.gameMenuScreen, "MainMenuButton", gameMenu.toMainMenuPressed);
+        Button(gameMenu.gameMenuScreen, "MapButton", menu.OnToMapMenuButton);
         Button(gameMenu.gameMenuScreen, "ReplayButton", menu.OnReplayPressed);
         Button(gameMenu.gameMenuScreen, "ResumeButton", gameMenu.backToGame);
         gameMenu.settingsScreen = settings;

@@ -2,7 +2,9 @@
 // with the start's commands. The engine stand-in is global state, so tests run one at a time.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -82,5 +84,29 @@ public static class Saves
         data.menuTutorialCompleted = true;
         foreach (int level in openLevels)
             data.levels["level" + level].enabled = true;
+    }
+}
+
+public static class Level
+{
+    public static GameObject Hero { get { return MainController.instance.GetPlayer(); } }
+
+    public static CharacterMain Character(string name) { return Commands.Find(name).GetComponent<CharacterMain>(); }
+
+    public static CharacterMain[] Foes()
+    {
+        return Object.FindObjectsOfType<CharacterMain>().Where(c => c.myFraction == Fraction.Foe).ToArray();
+    }
+
+    /// <summary>A hit of the damage by the character's held weapon, as its shots give it.</summary>
+    public static void Hit(CharacterMain target, float damage, CharacterMain shooter)
+    {
+        target.GetDamage(damage, shooter.currentWeapon.gameObject);
+    }
+
+    public static void KillAllFoes()
+    {
+        foreach (CharacterMain foe in Foes())
+            Hit(foe, 10000f, Hero.GetComponent<CharacterMain>());
     }
 }

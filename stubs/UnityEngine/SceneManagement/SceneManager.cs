@@ -80,7 +80,7 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        internal static void ClearPending() { pending.Clear(); }
+        internal static void Reset() { pending.Clear(); sceneLoaded = delegate { }; }
 
         internal static void RaiseSceneLoaded(Scene scene, LoadSceneMode mode) { sceneLoaded(scene, mode); }
 
