@@ -39,7 +39,6 @@ public class MainInGameLogic : MonoBehaviour
     public enum GameState
     {
         Play,
-        Dead,
         Win
     }
 
@@ -209,7 +208,6 @@ public class MainInGameLogic : MonoBehaviour
     /// </summary>
     public void CharacterDead()
     {
-        gameState = GameState.Dead;
         OpenPanel("gui/panels/deadpanel");
     }
 

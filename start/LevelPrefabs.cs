@@ -298,6 +298,7 @@ public static class LevelPrefabs
         {
             GameObject panel = UI((Component)null, "BossInfoPanel", typeof(BossInfoPanel));
             Text(panel, "title");
+            UI(panel, "HealthBar", typeof(HealthChange));
             return panel;
         });
     }

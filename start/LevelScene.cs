@@ -59,15 +59,25 @@ public static class LevelScene
         int foes = level + 1;
         for (int i = 0; i < foes; i++)
             Place(LevelPrefabs.Enemy(), "Foe" + (i + 1), new Vector3(-4f + 4f * i, 0f, 24f + 2f * (i % 2)), 180f);
+        if (level == Defaults.ScenesNumberByOrder.Length)
+            Place(LevelPrefabs.Enemy(), "Boss", new Vector3(0f, 0f, 30f), 180f).AddComponent<BossComponent>();
         Place(LevelPrefabs.Companion(), "Companion", new Vector3(2f, 0f, -2f), 0f);
+
+        GameObject trigger = new GameObject("EventTrigger", typeof(BoxCollider), typeof(EventTrigger));
+        trigger.GetComponent<BoxCollider>().isTrigger = true;
+        trigger.GetComponent<BoxCollider>().size = new Vector3(4f, 2f, 1f);
+        trigger.transform.position = new Vector3(0f, 1f, 4f);
+        trigger.GetComponent<EventTrigger>().targetTriggerType = ObjectTriggerType.MainHero;
+        new GameObject("Tester", typeof(RKTesterScript), typeof(ObjectMessagesVisualizer));
 
         Filler.Fill(main, logic, camera, start);
     }
 
-    static void Place(GameObject prefab, string name, Vector3 position, float yaw)
+    static GameObject Place(GameObject prefab, string name, Vector3 position, float yaw)
     {
         GameObject go = UnityEngine.Object.Instantiate(prefab, position, Quaternion.Euler(0f, yaw, 0f));
         go.name = name;
+        return go;
     }
 
     /// <summary>A cover: the bots' Cover and the hero's hide zone (a trigger) with its anchors.</summary>
@@ -138,7 +148,12 @@ public static class LevelScene
         gameMenu.gameScreen = controls;
 
         GameObject map = UI(canvas, "Map", typeof(IngameMap));
-        map.GetComponent<IngameMap>().bigMap = Inactive(UI(map, "BigMap"));
+        GameObject bigMap = Inactive(UI(map, "BigMap"));
+        map.GetComponent<IngameMap>().bigMap = bigMap;
+        map.GetComponent<IngameMap>().mapCamera = Go(map, "MapCamera", typeof(Camera)).transform;
+        Go(bigMap, "BigMapCamera", typeof(Camera), typeof(GestureRecognizer)).GetComponent<Camera>().orthographic = true;
+        RectTransform plane = (RectTransform)UI(bigMap, "MapPlane", typeof(Image)).transform;
+        plane.sizeDelta = new Vector2(4000f, 4000f);
         Button(canvas, "RestartButton", null).gameObject.AddComponent<RestartController>();
         UI(canvas, "Messages", typeof(OnScreenMessager)).GetComponent<OnScreenMessager>().mboxItems = new[]
         {

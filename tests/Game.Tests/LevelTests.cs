@@ -109,4 +109,163 @@ public class LevelTests
         Assert.Equal(2, Save().getDifficultyLevel());
         Assert.Equal(0.25f, Save().getVolumeData());
     }
+
+    [Fact]
+    public void TheAdReviveIsAllowedTwiceThenTheDeathPanelReplaysAndSurrenderGoesToTheMap()
+    {
+        Player.Mission(2);
+        CharacterMain hero = Level.Hero.GetComponent<CharacterMain>();
+        for (int death = 1; death <= 2; death++)
+        {
+            Level.Hit(hero, 1000f, Level.Foes()[0]);
+            Player.Run("frames 30");
+            Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevAdButton");
+            Player.Run("wait 3");
+            Assert.Equal(hero.maxCharacterHealth * 0.25f, hero.characterHealth);
+        }
+        Level.Hit(hero, 1000f, Level.Foes()[0]);
+        Player.Run("frames 30");
+        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevAdButton");
+        Assert.Equal(Localization.value("missionreplay"), Player.Text("Main/InGameCanvas/ModalWindow/Panel/Question"));
+        Player.Run("click Main/InGameCanvas/ModalWindow/Panel/No");
+
+        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/SurrenderButton");
+        Player.Run("click Main/InGameCanvas/ModalWindow/Panel/Yes");
+        Player.Run("frames 60");
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void TheRestartButtonKillsTheHeroAndReloadsTheLevel()
+    {
+        Player.Mission(2);
+        GameObject oldHero = Level.Hero;
+        Player.Run("touch Main/InGameCanvas/RestartButton down 10 10");
+        Player.Run("wait 3");
+
+        Assert.Equal("2st_new", SceneManager.GetActiveScene().name);
+        Assert.True(oldHero == null);
+        Assert.NotNull(Level.Hero);
+    }
+
+    [Fact]
+    public void EventsCountTheDeadFoesAndTellWhenTheCompanionIsKnockedOut()
+    {
+        Player.Mission(2);
+        Level.Hit(Level.Foes()[0], 10000f, Level.Hero.GetComponent<CharacterMain>());
+        Level.Hit(Level.Character("Companion"), 10000f, Level.Foes()[0]);
+        Player.Run("wait 1");
+
+        Assert.Equal(33, MainInGameLogic.GetInstance().mainvariables.progressPercent);
+        Assert.Equal("Companion unconscious", Player.Text("Main/InGameCanvas/PopupText"));
+    }
+
+    [Fact]
+    public void TheMapMarkerFollowsItsFoeAndGoesWithItAndThePinchZoomsTheBigMapWithinItsBounds()
+    {
+        Player.Mission(2);
+        CharacterMain foe = Level.Foes()[0];
+        Player.Run("frames 10");
+        EnemyNPCMapMarker marker = Object.FindObjectsOfType<EnemyNPCMapMarker>().OrderBy(m => (m.transform.position - foe.transform.position).sqrMagnitude).First();
+        Vector3 heroPosition = Level.Hero.transform.position;
+        Assert.True(Vector3.Angle(foe.transform.position - heroPosition, marker.transform.position - heroPosition) < 2f);
+
+        Level.Hit(foe, 10000f, Level.Hero.GetComponent<CharacterMain>());
+        Player.Run("frames 10");
+        Assert.True(marker == null);
+
+        Player.Run("call Main/InGameCanvas/Map IngameMap.ShowBigMap true");
+        Camera bigMap = Commands.Find("BigMapCamera").GetComponent<Camera>();
+        GestureRecognizer pinch = bigMap.GetComponent<GestureRecognizer>();
+        for (int i = 0; i < 20; i++)
+            Player.Run("call BigMapCamera GestureRecognizer.PinchEmulate -0.5");
+        Assert.Equal(pinch.CameraOrthosize.min, bigMap.orthographicSize);
+    }
+
+    [Fact]
+    public void TheRewardIsTheBonusThoseObjectivesMetForTheFirstTimeAndTheMoneyTaken()
+    {
+        Player.Mission(2);
+        GameData targets = MainProcessLogic.instance.postBox.gameData;
+        MainInGameLogic.GetInstance().mainAchievements.SetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoHeadshots, 4);
+        MainInGameLogic.GetInstance().cachedGameData.softMoneyAmountReceivedInlevel = 70;
+        Level.KillAllFoes();
+        Player.Run("frames 900");
+        int first = int.Parse(Player.Text("Main/InGameCanvas/LevelCompletePanel(Clone)/moneyTotal"));
+
+        Assert.Equal(targets.bonusLevelComplete + targets.targetAchievementsBonus[MainInGameLogic.WhatToDoAchievement.CompleteLevel]
+            + targets.targetAchievementsBonus[MainInGameLogic.WhatToDoAchievement.DoHeadshots] + 70, first);
+        Assert.Equal(new[] { MainInGameLogic.WhatToDoAchievement.CompleteLevel, MainInGameLogic.WhatToDoAchievement.DoHeadshots },
+            MainInGameLogic.GetInstance().mainAchievements.CheckAchievements().OrderBy(a => a));
+
+        Player.Run("click Main/InGameCanvas/LevelCompletePanel(Clone)/RootPanel/ReplayButton");
+        Player.Run("click Main/InGameCanvas/ModalWindow/Panel/Yes");
+        Player.Run("frames 240");
+        Level.KillAllFoes();
+        Player.Run("frames 900");
+        Assert.Equal(MainProcessLogic.instance.postBox.gameData.bonusLevelComplete, int.Parse(Player.Text("Main/InGameCanvas/LevelCompletePanel(Clone)/moneyTotal")));
+    }
+
+    [Fact]
+    public void PaidRevivesNeedMoreThanThePriceAndRefillTheClips()
+    {
+        Player.Mission(2);
+        MainInGameLogic.GetInstance().cachedGameData.hardMoneyAmount = Defaults.Prices.priceInHardForRevive;
+        MainInGameLogic.GetInstance().cachedGameData.softMoneyAmount = Defaults.Prices.priceInSoftForRevive + 1;
+        CharacterMain hero = Level.Hero.GetComponent<CharacterMain>();
+        int reserve = hero.characterWeaponsSet.GetAmmo("gun").allHavingrounds;
+        Level.Hit(hero, 1000f, Level.Foes()[0]);
+        Player.Run("frames 30");
+
+        Assert.False(Commands.Find("Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevHardButton").GetComponent<Button>().interactable);
+        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevSoftButton");
+        Player.Run("wait 3");
+        Assert.Equal(reserve + 2 * 12, hero.characterWeaponsSet.GetAmmo("gun").allHavingrounds);
+        Assert.Equal(1, MainInGameLogic.GetInstance().cachedGameData.softMoneyAmount);
+    }
+
+    [Fact]
+    public void EnemyHealthGrowsWithTheDifficultyAndTheLevel()
+    {
+        Player.Mission(2);
+        MainInGameLogic logic = MainInGameLogic.GetInstance();
+        MainProcessLogic.instance.postBox.gameData.setDifficultyLevel(0);
+        Assert.Equal(100f * 0.75f * 1.1f, logic.HealthLevelMultiplier(100f), 3);
+        MainProcessLogic.instance.postBox.gameData.setDifficultyLevel(2);
+        Assert.Equal(100f * 1.5f * 1.1f, logic.HealthLevelMultiplier(100f), 3);
+        Assert.Equal(100f * 1.1f, Level.Foes()[0].maxCharacterHealth, 3);
+    }
+}
+
+public class BossTests : System.IDisposable
+{
+    readonly BundleServer server = BundleServer.Start();
+
+    public BossTests() { System.Environment.SetEnvironmentVariable("GAME_BUNDLE_HOST", server.Host); }
+
+    public void Dispose()
+    {
+        server.Dispose();
+        System.Environment.SetEnvironmentVariable("GAME_BUNDLE_HOST", null);
+    }
+
+    [Fact]
+    public void TheBossAnnouncesItselfItsPanelFollowsItsHealthAndGoesWithIt()
+    {
+        Player.Mission(8);
+        Assert.Equal(Localization.value("boss appears"), Player.Text("Main/InGameCanvas/PopupText"));
+        CharacterMain boss = Level.Character("Boss");
+        Image bar = Commands.Find("Main/InGameCanvas/BossInfoPanel(Clone)/HealthBar/healthFill").GetComponent<Image>();
+
+        float damage = boss.characterHealth - boss.InitialCharacterHealth / 2f;
+        Level.Hit(boss, damage, Level.Hero.GetComponent<CharacterMain>());
+        Player.Run("frames 5");
+        Assert.Equal(0.5f, bar.fillAmount, 2);
+        Assert.Contains(Object.FindObjectsOfType<FlyMessage>(), m => m.messageText.text == ((int)damage).ToString());
+
+        Level.Hit(boss, 100000f, Level.Hero.GetComponent<CharacterMain>());
+        Player.Run("frames 5");
+        Assert.True(bar == null);
+    }
 }
