@@ -34,12 +34,9 @@ public class HideController : Controller
     {
         try
         {
-            // This result is overwritten on the next line, so hide availability never changes the
-            // state.
             enabledState = MainController.instance.GetPlayerController().possibleHiding == PlayerCharacterController.HideState.Impossible ? false : _state;
         }
         catch { enabledState = _state; }
-        enabledState = _state;
         // The image is fully hidden when disabled, not faded; Update here is empty, so the base
         // fade never runs.
         var imageComp = GetComponent<Image>();
@@ -56,7 +53,7 @@ public class HideController : Controller
 
     protected override void PointerAction(PointerEventData data)
     {
-
+        MainController.instance.ControllerValueChange(MainController.ControllerType.Hide, null);
     }
 
     public override void SetHighLighted(bool _state)

@@ -28,6 +28,7 @@ public class ThrowWeapon : WeaponBase {
     
     protected override void ShootProcess(RootCharacterController _shooter) {
         Shooter=_shooter;
+        _shooter.GetAnimationController().Throw();
     }
     
     private void LateUpdate() {

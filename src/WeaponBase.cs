@@ -132,7 +132,19 @@ public class WeaponBase : MonoBehaviour {
              lerpedFirePoint.transform.rotation=cachedWeaponFirePoint.transform.rotation;
     }
    
+    /// <summary>
+    /// Fires one round from the clip at the weapon's rate; an empty clip asks for a reload instead.
+    /// </summary>
     public virtual void Shoot(RootCharacterController Shooter) {
+        if(!IsWeaponReadyToShot() || weaponState != Weapon.State.Normal) return;
+        Weapon.WeaponResource res = GetWeaponResource();
+        if(res.rounds < 1) {
+            Shooter.Reload();
+            return;
+        }
+        res.rounds--;
+        lastFireTime = Time.time;
+        RoundsChanged(res);
         ShootProcess(Shooter);
     }
     
@@ -156,6 +168,7 @@ public class WeaponBase : MonoBehaviour {
         PlayShootSound();
         
         WeaponEffect();
+        Shooter.GetAnimationController().ShootAnimation();
         Shooter.OnShoot();
     }
     
@@ -384,7 +397,29 @@ public class WeaponBase : MonoBehaviour {
         return false;
     }
     
-    public virtual void Reload() {}
+    /// <summary>
+    /// Fills the clip from the reserve.
+    /// </summary>
+    public virtual void Reload() {
+        Weapon.WeaponResource res = GetWeaponResource();
+        int taken = Mathf.Min(weaponAbilities.clipVol - res.rounds, res.allHavingrounds);
+        if(taken <= 0) return;
+        res.rounds += taken;
+        res.allHavingrounds -= taken;
+        PlayReloadSound();
+        ownerController.GetAnimationController().ReloadAnimation();
+        RoundsChanged(res);
+    }
+
+    /// <summary>
+    /// Shows the hero's rounds and keeps them for the save.
+    /// </summary>
+    protected void RoundsChanged(Weapon.WeaponResource res) {
+        if(onRoundsChange != null)
+            onRoundsChange(res.rounds, res.allHavingrounds);
+        if(ownerType == CharacterType.avatar)
+            MainInGameLogic.GetInstance().cachedGameData.SetNewRoundsValue(weaponName, res.rounds + res.allHavingrounds);
+    }
     
     //convert to modern ngui weapon type by weapon ammo type
     public static Weapon.weaponnames GetTypeByMenuWeaponName(string menuWeaponName) {

@@ -113,6 +113,7 @@ public static class LevelPrefabs
         animator.AddStateBehaviour("Action", 1, ScriptableState<ActionAnimation>());
         animator.AddStateBehaviour("IdleTopBodyPart", 1, ScriptableState<IdleAnimation>());
         animator.AddStateBehaviour("IdleTopBodyPart", 1, ScriptableState<BeginNoneState>());
+        animator.AddStateEvent("Throw", 1, 0.5f, "OnThrowApogee");
         var root = go.GetComponent<RootCharacterController>();
         root.moveSpeed = new Vector2(2.5f, 3.5f);
         root.rotateSpeed = 360f;

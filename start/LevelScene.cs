@@ -103,6 +103,10 @@ public static class LevelScene
     {
         GameObject canvas = UI(main, Defaults.InGameCanvasName, typeof(Canvas), typeof(CanvasScaler), typeof(InGameMenuElementsLogic), typeof(AudioSource));
         canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1920f, 1080f);
+        // An overlay canvas covers the screen, so its points are screen points.
+        var screen = (RectTransform)canvas.transform;
+        screen.sizeDelta = new Vector2(Screen.width, Screen.height);
+        screen.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
         var menu = canvas.GetComponent<InGameMenuElementsLogic>();
 
         GameObject controls = UI(canvas, "Controlls");

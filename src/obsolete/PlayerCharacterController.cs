@@ -43,11 +43,13 @@ using UnityEngine;
         }
 
         /// <summary>
-        /// Aiming on, or off again, as the Aim control asks.
+        /// Aiming on, or off again, as the Aim control asks: the motor zooms and the camera narrows.
         /// </summary>
         public void Aim()
         {
             playerAiming = !playerAiming;
+            characterMotor._wantsToZoom = playerAiming;
+            MainController.instance.GetPlayerCameraObject().GetComponent<MainCameraLogic>().SetFovAngle(playerAiming);
         }
 
         private class RequestedCameraPositionOffset

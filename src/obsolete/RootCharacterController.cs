@@ -432,7 +432,7 @@ using System.Linq;
             // every fixed step while the character stays aimed.
             if (CanToShoot())
             {
-                StartCoroutine(WaitOneFrame(delegate { }));
+                StartCoroutine(WaitOneFrame(delegate { GetComponent<CharacterMain>().currentWeapon.Shoot(this); }));
                 INeedToShoot = false;
                 INeedToRotate = false;
             }
@@ -455,7 +455,7 @@ using System.Linq;
 
             if (CanToShoot())
             {
-                StartCoroutine(WaitOneFrame(delegate { }));
+                StartCoroutine(WaitOneFrame(delegate { GetComponent<CharacterMain>().throwWeapon.Shoot(this); }));
                 INeedToThrow = false;
                 INeedToRotate = false;
             }
@@ -769,6 +769,16 @@ using System.Linq;
         {
             WeaponBase curWeapon = GetComponent<CharacterMain>().currentWeapon;
             curWeapon.Reload();
+        }
+
+        void OnTriggerEnter(Collider other)
+        {
+            OnHideZoneEnter(other);
+        }
+
+        void OnTriggerExit(Collider other)
+        {
+            OnHideZoneExit(other);
         }
 
         public void OnHideZoneEnter(Collider other)

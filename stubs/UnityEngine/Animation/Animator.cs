@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Animator (Unity is not here): keeps parameters, layer weights and the state
 // each layer plays. There is no controller asset, so a state is the name last given to Play on that
 // layer; its normalized time moves each frame by deltaTime * speed multiplier / clip length.
-// The start declares what the asset would hold: layers, state clips and state behaviours.
+// The start declares what the asset would hold: layers, state clips, state behaviours and the
+// clips' animation events.
 using System;
 using System.Collections.Generic;
 
@@ -31,6 +32,8 @@ namespace UnityEngine
             public string clipName;
             public string speedParameter;
             public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+            public List<float> eventTimes = new List<float>();
+            public List<string> eventFunctions = new List<string>();
         }
 
         class LayerPlay
@@ -65,6 +68,14 @@ namespace UnityEngine
         {
             Setup(stateName, layer, true).behaviours.Add(b);
             ownBehaviours[b] = b;
+        }
+
+        /// <summary>An animation event of the state's clip: at that normalized time the function is called on the object's scripts.</summary>
+        public void AddStateEvent(string stateName, int layer, float normalizedTime, string function)
+        {
+            StateSetup s = Setup(stateName, layer, true);
+            s.eventTimes.Add(normalizedTime);
+            s.eventFunctions.Add(function);
         }
 
         StateSetup Setup(string stateName, int layer, bool create)
@@ -201,10 +212,20 @@ namespace UnityEngine
                 }
                 else if (p.state != null)
                 {
+                    float before = p.time;
                     p.time += dt * SpeedMultiplier(p.state, layer) / Length(p.state, layer);
                     Notify(layer, (b, info) => b.OnStateUpdate(this, info, layer));
+                    FireEvents(Setup(p.state, layer, false), before, p.time);
                 }
             }
+        }
+
+        void FireEvents(StateSetup s, float from, float to)
+        {
+            if (s == null) return;
+            for (int i = 0; i < s.eventTimes.Count; i++)
+                if (from < s.eventTimes[i] && s.eventTimes[i] <= to)
+                    foreach (MonoBehaviour script in GetComponents<MonoBehaviour>()) Messages.Send(script, s.eventFunctions[i]);
         }
 
         void Notify(int layer, Action<StateMachineBehaviour, AnimatorStateInfo> call)
