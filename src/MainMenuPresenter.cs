@@ -365,6 +365,7 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 		view.showLanguageChanged (Localization.language);
 		view.showResolutionLevel (gameData.getResolutionLevel());
 		view.showDifficultyLevel (gameData.getDifficultyLevel());
+		view.showShadowsCheckbox (gameData.getShadowsValue ());
 		view.showSensitivityLevel (gameData.getSensitivityLevel ());
 		view.volumeChanged (gameData.getVolumeData ());
 		view.showVolumeValue (gameData.getVolumeData());
@@ -674,20 +675,9 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 	public void currencyBuyPressed(int amount)
 	{
 		if (amount == 0) {
+			// The reward is granted once, by onRewardedVideoFinished, when the video has been watched.
 			Appodeal.setRewardedVideoCallbacks (this);
-			// The grant here happens as soon as show reports true, without waiting for the video
-			// to finish.
-			if (Appodeal.show (Appodeal.REWARDED_VIDEO)) {
-				if (currencyBuyType == "soft") {
-					gameData.changeSoftMoneyValue (-softReward);
-				}
-				if (currencyBuyType == "hard") {
-					gameData.changeHardMoneyValue (-hardReward);
-				}
-				view.updateCurrency ();
-				marketView.getMoneyValues ();
-				saveCurrentData ();
-			}
+			Appodeal.show (Appodeal.REWARDED_VIDEO);
 		}
 		if (amount == 1) {
 			if (currencyBuyType == "soft") {
@@ -722,8 +712,9 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 
 	public void showLootBox()
 	{
-		lootBoxController.generateLootBoxes ();
+		// The screen is shown first: generateLootBoxes finds only the active boxes.
 		view.showLootBox ();
+		lootBoxController.generateLootBoxes ();
 		view.playSound (MainMenuView.SoundType.OpenCase);
 	}
 
@@ -1124,6 +1115,7 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 	public void shadowsChanged()
 	{
 		gameData.setShadowsValue ();
+		view.showShadowsCheckbox (gameData.getShadowsValue ());
 	}
 
 	public void difficultyChanged(int value)

@@ -288,6 +288,7 @@ public class MarketView : MonoBehaviour, AppodealAds.Unity.Common.IRewardedVideo
 
     public void testModePressed()
     {
+        AppodealAds.Unity.Api.Appodeal.setRewardedVideoCallbacks(this);
         AppodealAds.Unity.Api.Appodeal.show(AppodealAds.Unity.Api.Appodeal.REWARDED_VIDEO);
     }
 

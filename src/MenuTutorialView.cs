@@ -285,6 +285,8 @@ public class MenuTutorialView : MonoBehaviour
 
 	public void finalPlay()
 	{
+		// The last step: the menu tutorial is not shown again.
+		data.menuTutorialCompleted = true;
 		tutorialGang.SetActive (false);
 		tutorialPlay.SetActive (true);
 		tutorialPlay.AddComponent <UIBringToFront>();

@@ -103,8 +103,18 @@ public static class MainMenuScene
         BuildLootBoxes(view, lootBoxes);
 
         Filler.Fill(canvas);
+        foreach (Transform step in view.tutorial.transform) step.gameObject.SetActive(false);
         view.loadingView.loadingScreen.SetActive(false);
         view.loadingView.progressBar.gameObject.SetActive(false);
+    }
+
+    /// <summary>A text whose LocLabel shows the key's text in the current language.</summary>
+    static void Label(GameObject parent, string name, string key)
+    {
+        Text text = Text(parent, name);
+        LocLabel label = text.gameObject.AddComponent<LocLabel>();
+        label.key = key;
+        label.textComponent = text;
     }
 
     static T Window<T>(GameObject canvas, string name) where T : ModalWindow
@@ -143,6 +153,7 @@ public static class MainMenuScene
         };
         var controller = scroll.GetComponent<MainMenuScrollViewController>();
         controller.buttons = pages.Select(p => Button(UI(content, p.Item1 + "Screen"), p.Item1, p.Item2).gameObject).ToArray();
+        foreach (GameObject page in controller.buttons) Label(page, "Label", page.name.Replace("Page", "").ToLowerInvariant());
         controller.minScale = 0.8f;
         controller.maxScale = 1f;
         controller.transitionSpeed = 10f;
@@ -164,8 +175,9 @@ public static class MainMenuScene
         view.qualityLevelLabel = Text(view.qualitySlider.gameObject, "Label");
         view.resolutionSlider = Slider(s, "Resolution", 0, 2, true);
         view.resolutionSlider.onValueChanged.AddListener(view.changeResolutionPressed);
+        // A switch: a tap flips the shadows, the slider shows them (0 on, 1 off).
         view.shadowsToggle = Slider(s, "Shadows", 0, 1, true);
-        view.shadowsToggle.onValueChanged.AddListener(_ => view.setShadowsPressed());
+        Ensure<Button>(view.shadowsToggle.gameObject).onClick.AddListener(view.setShadowsPressed);
         view.difficultySlider = Slider(s, "Difficulty", 0, 2, true);
         view.difficultySlider.onValueChanged.AddListener(view.setDifficultyPressed);
         view.difficultyLabel = Text(view.difficultySlider.gameObject, "Label");
@@ -184,6 +196,10 @@ public static class MainMenuScene
         view.dropdown = UI(s, "LanguageDropdown", typeof(Dropdown), typeof(LanguageDropdownListener)).GetComponent<Dropdown>();
         view.dropdown.options.Add(new Dropdown.OptionData("Русский"));
         view.dropdown.options.Add(new Dropdown.OptionData("English"));
+        var dropdownListener = view.dropdown.GetComponent<LanguageDropdownListener>();
+        dropdownListener.dropdown = view.dropdown;
+        dropdownListener.label = Text(view.dropdown.gameObject, "Label");
+        Label(s, "Title", "settings");
     }
 
     static void BuildCurrency(MainMenuView view)
@@ -232,8 +248,11 @@ public static class MainMenuScene
             weapon.accuracy = (int)w[11];
             weapon.distance = (int)w[12];
             weapon.ammoCartriges = weapon.ammoIncreaseAmount;
+            // A tap on a weapon of the wheel selects it and opens its details.
             Button select = Ensure<Button>(weapon.gameObject);
             select.onClick.AddListener(() => marketView.weaponSelected(weapon));
+            select.onClick.AddListener(marketView.showDetailsButtonPressed);
+            weapon.newWeaponLabel = Inactive(UI(weapon.gameObject, "New"));
             weapon.buyButton = Button(weapon.gameObject, "BuyButton", () => marketView.buyButtonClicked(weapon));
             weapon.buyCost = Text(weapon.buyButton.gameObject, "Cost");
             weapon.buyType = UI(weapon.buyButton.gameObject, "Currency", typeof(Image)).GetComponent<Image>();
@@ -246,17 +265,21 @@ public static class MainMenuScene
         marketView.scrollRect = UI(marketView.weaponWheelScreen, "Scroll", typeof(ScrollRect)).GetComponent<ScrollRect>();
 
         marketView.marketScreen = UI(market, "Categories");
-        Button(marketView.marketScreen, "Secondary", () => view.weaponWheelScreenPressed("secondary"));
-        Button(marketView.marketScreen, "Main", () => view.weaponWheelScreenPressed("main"));
-        Button(marketView.marketScreen, "Special", () => view.weaponWheelScreenPressed("special"));
+        GameObject secondary = Button(marketView.marketScreen, "Secondary", () => view.weaponWheelScreenPressed("secondary")).gameObject;
+        GameObject main = Button(marketView.marketScreen, "Main", () => view.weaponWheelScreenPressed("main")).gameObject;
+        GameObject special = Button(marketView.marketScreen, "Special", () => view.weaponWheelScreenPressed("special")).gameObject;
+        marketView.secondaryAvailableLabel = Text(secondary, "Available");
+        marketView.mainAvailableLabel = Text(main, "Available");
+        marketView.specialAvailableLabel = Text(special, "Available");
+        view.newWeaponLabelSecondary = Inactive(UI(secondary, "New"));
+        view.newWeaponLabelMain = Inactive(UI(main, "New"));
+        view.newWeaponLabelSpecial = Inactive(UI(special, "New"));
         marketView.marketScreenButton = Button(market, "WeaponsTab", view.marketWeaponsPressed).gameObject;
         marketView.characterScreenButton = Button(market, "CharacterTab", view.characterPressed).gameObject;
         marketView.detailsButton = Button(marketView.weaponWheelScreen, "DetailsButton", marketView.showDetailsButtonPressed).gameObject;
         marketView.detailsScreen = Inactive(UI(market, "Details"));
-        marketView.buySoftButton = Button(marketView.detailsScreen, "BuySoft", marketView.buyButtonSoftClicked).gameObject;
-        Text(marketView.buySoftButton, "Label");
-        marketView.buyHardButton = Button(marketView.detailsScreen, "BuyHard", marketView.buyButtonHardClicked).gameObject;
-        Text(marketView.buyHardButton, "Label");
+        marketView.buySoftButton = Inactive(Button(marketView.detailsScreen, "BuySoft", marketView.buyButtonSoftClicked).gameObject);
+        marketView.buyHardButton = Inactive(Button(marketView.detailsScreen, "BuyHard", marketView.buyButtonHardClicked).gameObject);
         marketView.ammoButton = Button(marketView.detailsScreen, "BuyAmmo", marketView.buyAmmoClicked).gameObject;
         marketView.tryButton = Button(marketView.detailsScreen, "Try", marketView.testModePressed).gameObject;
         marketView.boughtButton = UI(marketView.detailsScreen, "Bought");
@@ -270,6 +293,16 @@ public static class MainMenuScene
         marketView.damageSlider = Slider(marketView.detailsScreen, "Damage", 0, 100, true);
         marketView.accuracySlider = Slider(marketView.detailsScreen, "Accuracy", 0, 100, true);
         marketView.distanceSlider = Slider(marketView.detailsScreen, "Distance", 0, 100, true);
+        marketView.forceLabel = Text(marketView.forceSlider.gameObject, "Label");
+        marketView.damageLabel = Text(marketView.damageSlider.gameObject, "Label");
+        marketView.accuracyLabel = Text(marketView.accuracySlider.gameObject, "Label");
+        marketView.distanceLabel = Text(marketView.distanceSlider.gameObject, "Label");
+        marketView.weaponName = Text(marketView.detailsScreen, "Name");
+        marketView.ammoLabel = Text(marketView.detailsScreen, "Ammo");
+        marketView.ammoCartridgesLabel = Text(marketView.detailsScreen, "Cartridges");
+        marketView.detailAmmoCostLabel = Text(marketView.ammoButton, "Cost");
+        marketView.buySoftCostLabel = Text(marketView.weaponBuyButtonSoft, "Cost");
+        marketView.buyHardCostLabel = Text(marketView.weaponBuyButtonHard, "Cost");
         marketView.notEnoughMoneyColor = Color.red;
         marketView.enoughMoneyColor = Color.white;
     }
@@ -283,12 +316,30 @@ public static class MainMenuScene
         manager.secondaryWeaponArray = Of(WeaponObject.weaponCategory.secondary);
         manager.mainWeaponArray = Of(WeaponObject.weaponCategory.main);
         manager.specialWeaponArray = Of(WeaponObject.weaponCategory.special);
+        // Each slot: its weapon's picture (a tap shows its ammo window, or the market for a weapon
+        // not bought), prev/next, the lock over a weapon not bought, ammo and more ammo for money or an ad.
         foreach (string slot in new[] { "secondary", "main", "special" })
         {
             GameObject s = UI(briefing, slot + "Slot", typeof(Image));
-            Button(s, "Prev", null);
-            Button(s, "Next", null);
+            Action<string> pressed = slot == "secondary" ? manager.secondaryWeaponSlotPressed : slot == "main" ? (Action<string>)manager.mainWeaponSlotPressed : manager.specialWeaponSlotPressed;
+            Button prev = Button(s, "Prev", () => pressed("prev"));
+            Button next = Button(s, "Next", () => pressed("next"));
             Button(s, "Details", () => manager.showWeaponDetails(slot));
+            Button more = Button(s, "MoreAmmo", () => manager.showWeaponDetails(slot));
+            GameObject locked = UI(s, "Lock");
+            GameObject ammoWindow = UI(s, "AmmoWindow");
+            Text ammo = Text(ammoWindow, "Ammo");
+            Button(ammoWindow, "AmmoVideo", () => manager.purchaseAmmoAds(slot));
+            Image picture = s.GetComponent<Image>();
+            if (slot == "secondary")
+            {
+                (manager.secondaryWaeaponSlot, manager.getMoreSecondaryWeaponAmmo, manager.secondaryWeaponLock, manager.secondaryWeaponAmmoWindow, manager.secondaryWeaponAmmo) = (picture, more, locked, ammoWindow, ammo);
+                (view.tutorial.pistolButtonPrev, view.tutorial.pistolButtonNext, view.tutorial.pistolGetMore) = (prev, next, more);
+            }
+            else if (slot == "main")
+                (manager.mainWaeaponSlot, manager.getMoreMainWeaponAmmo, manager.mainWeaponLock, manager.mainWeaponAmmoWindow, manager.mainWeaponAmmo) = (picture, more, locked, ammoWindow, ammo);
+            else
+                (manager.specialWaeaponSlot, manager.getMoreSpecialWeaponAmmo, manager.specialWeaponLock, manager.specialWeaponAmmoWindow, manager.specialWeaponAmmo) = (picture, more, locked, ammoWindow, ammo);
         }
         manager.playButton = Button(briefing, "PlayButton", view.startGame).gameObject;
         manager.playButton.AddComponent<MaterialButton>();
@@ -309,9 +360,26 @@ public static class MainMenuScene
         manager.gangPlus = Button(briefing, "GangPlus", () => manager.gangAmountChanged("plus"));
         manager.grenadeMinus = Button(briefing, "GrenadeMinus", () => manager.grenadeAmountChanged("minus"));
         manager.grenadePlus = Button(briefing, "GrenadePlus", () => manager.grenadeAmountChanged("plus"));
-        manager.getMoreSecondaryWeaponAmmo = Button(briefing, "MoreSecondaryAmmo", () => manager.showWeaponDetails("secondary"));
-        manager.getMoreMainWeaponAmmo = Button(briefing, "MoreMainAmmo", () => manager.showWeaponDetails("main"));
-        manager.getMoreSpecialWeaponAmmo = Button(briefing, "MoreSpecialAmmo", () => manager.showWeaponDetails("special"));
+        Button(briefing, "GangVideo", manager.purchaseGang);
+        Button(briefing, "GrenadesVideo", manager.purchaseGrenades);
+        manager.gangBuyAmountLabel = Text(manager.gangBuyModalWindow.modalPanelObject, "Amount");
+        manager.grenadeBuyAmountLabel = Text(manager.grenadesBuyModalWindow.modalPanelObject, "Amount");
+        manager.ammoAmountModalWindow = Text(manager.ammoModalWindow.modalPanelObject, "Amount");
+        manager.ammoCostModalWindow = Text(manager.ammoModalWindow.modalPanelObject, "Cost");
+        view.levelSelectionView.briefingMissionLabel = Text(briefing, "Mission");
+        view.levelSelectionView.briefingObjective1 = Text(briefing, "Objective1");
+        view.levelSelectionView.briefingObjective2 = Text(briefing, "Objective2");
+        view.levelSelectionView.briefingObjective3 = Text(briefing, "Objective3");
+
+        // The menu tutorial's steps lie over the map and the briefing; a tap on a step's panel moves it on.
+        MenuTutorialView tutorial = view.tutorial;
+        tutorial.playButton = manager.playButton;
+        (tutorial.gangButtonPrev, tutorial.gangButtonNext, tutorial.gangMore) = (manager.gangMinus, manager.gangPlus, manager.getMoreGang);
+        tutorial.levelSelectionTutorialPanel = Button(tutorial.gameObject, "LevelSelectionPanel", tutorial.tutorialClicked).gameObject;
+        tutorial.briefingTutorialPanel = Button(tutorial.gameObject, "BriefingPanel", tutorial.tutorialClicked).gameObject;
+        tutorial.tutorialAmmo = Button(tutorial.gameObject, "Ammo", tutorial.tutorialClickedAmmo).gameObject;
+        tutorial.tutorialGang = Button(tutorial.gameObject, "Gang", tutorial.tutorialClickedGang).gameObject;
+        tutorial.lockSprite = UI(tutorial.gameObject, "Lock", typeof(Animator));
     }
 
     static void BuildLevels(MainMenuView view, GameObject screen)
@@ -328,6 +396,7 @@ public static class MainMenuScene
             LevelObject level = UI(map, "Level" + (i + 1), typeof(Image), typeof(LevelObject)).GetComponent<LevelObject>();
             level.levelIndex = i + 2;
             level.levelColor = new Color32((byte)(30 * (i + 1)), 0, 0, 255);
+            level.levelSelectedObject = Inactive(UI(level.gameObject, "Selected"));
             picture.SetPixel(i % 4, i / 4, level.levelColor);
             regions.levels[i] = level;
         }
@@ -336,6 +405,11 @@ public static class MainMenuScene
         view.tutorial.level2 = regions.levels[1];
         selection.rightPanel = UI(screen, "RightPanel");
         selection.briefingButton = Button(selection.rightPanel, "BriefingButton", view.briefingButtonPressed);
+        selection.briefingButton.onClick.AddListener(view.tutorial.tutorialClicked);
+        selection.missionLabel = Text(selection.rightPanel, "Mission");
+        selection.missionObjective1 = Text(selection.rightPanel, "Objective1");
+        selection.missionObjective2 = Text(selection.rightPanel, "Objective2");
+        selection.missionObjective3 = Text(selection.rightPanel, "Objective3");
         selection.objectivesImages = Enumerable.Range(1, 3).Select(i => UI(selection.rightPanel, "Objective" + i + "Icon", typeof(Image)).GetComponent<Image>()).ToList();
         selection.softMoneyAmount = Text(screen, "SoftMoney");
         selection.hardMoneyAmount = Text(screen, "HardMoney");
@@ -348,5 +422,6 @@ public static class MainMenuScene
         for (int i = 0; i < 3; i++)
             UI(controller.lootBoxRoot, "Box" + (i + 1), typeof(Image), typeof(Button), typeof(Animator), typeof(LootBoxItem));
         controller.closeButton = Button(screen, "CloseButton", view.closeLootBoxPressed).gameObject;
+        controller.closeButton.AddComponent<OnlyBackFunction>();
     }
 }
