@@ -474,8 +474,11 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
 		characterHealth -= newDb ;
 		OnHealthChange(characterHealth, newDb);
 		// The sender's root must be registered in destroyableObjects and hold a CharacterMain,
-		// otherwise this lookup throws after health is already reduced.
-		CharacterType senderType = (MainInGameLogic.GetInstance().mainvariables.destroyableObjects[Sender.transform.root.gameObject].GetScript() as CharacterMain).myType;
+		// otherwise this lookup throws after health is already reduced. An explosive stands for
+		// its launcher.
+		Explosive explosive = Sender.GetComponent<Explosive>();
+		GameObject senderRoot = (explosive != null ? explosive.launcher.gameObject : Sender).transform.root.gameObject;
+		CharacterType senderType = (MainInGameLogic.GetInstance().mainvariables.destroyableObjects[senderRoot].GetScript() as CharacterMain).myType;
 		if(myType == CharacterType.MainHero){
 			//Hold the actual game first load damage effect
 			if(MiscMethodes.IsFirstScene() && characterHealth < maxCharacterHealth / 2){

@@ -107,8 +107,10 @@ public class Explosive : MonoBehaviour    {
         }
         
     }
+    // The explosive itself is the sender, so the receiver credits its launcher and counts its
+    // bodies.
     protected void AddDamageToObj(I_ThisObjCanGetDamage _obj) {
-        _obj.GetDamage(damage,sender, false);
+        _obj.GetDamage(damage,gameObject, false);
     }
     
 }

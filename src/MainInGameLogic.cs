@@ -157,7 +157,7 @@ public class MainInGameLogic : MonoBehaviour
         mainvariables.weaponAbilitiesSet = new WeaponAbilitiesSet();
         mainAchievements = new Achievements(gameData);
         impacts = new Impacts();
-        FindObjectOfType<HeroStartPoint>().BornMainHero();
+        FindObjectOfType<HeroStartPoint>().BornMainHero().GetComponent<AutoFire>().enabled = gameData.autoAim;
         Initialized = true;
     }
 

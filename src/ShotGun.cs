@@ -1,9 +1,14 @@
+using System.Collections;
 using UnityEngine;
 
 public class ShotGun : WeaponBase
 {
+    /// <summary>Seconds to load one shell.</summary>
+    const float SHELL_RELOAD_TIME = 0.5f;
+
     [SerializeField]
     private Animation leftHandReloadAnimation;
+    private bool reloading;
     public void Start()
     {
         base.Start();
@@ -36,6 +41,33 @@ public class ShotGun : WeaponBase
             ShootRay(Shooter);
         }
     }
+    /// <summary>
+    /// Loads the shells one by one from the reserve until the clip is full.
+    /// </summary>
+    public override void Reload()
+    {
+        if (!reloading)
+            StartCoroutine(ReloadShells());
+    }
+
+    IEnumerator ReloadShells()
+    {
+        reloading = true;
+        StartReloadAnimation();
+        Weapon.WeaponResource res = GetWeaponResource();
+        while (res.rounds < weaponAbilities.clipVol && res.allHavingrounds > 0)
+        {
+            PlayReloadSound();
+            ownerController.GetAnimationController().ReloadAnimation();
+            yield return new WaitForSeconds(SHELL_RELOAD_TIME);
+            res.rounds++;
+            res.allHavingrounds--;
+            RoundsChanged(res);
+        }
+        EndReloadAnimation();
+        reloading = false;
+    }
+
       public void StartReloadAnimation()
     {
        leftHandReloadAnimation.Play();

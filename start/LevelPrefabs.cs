@@ -98,7 +98,7 @@ public static class LevelPrefabs
     /// <summary>A character's body: capsule and rigidbody at the root, the rig's bones, the aim anchor.</summary>
     static GameObject Body(string name, params Type[] components)
     {
-        var go = new GameObject(name, new[] { typeof(Rigidbody), typeof(CapsuleCollider), typeof(CharacterMain) }.Concat(components)
+        var go = new GameObject(name, new[] { typeof(Rigidbody), typeof(CapsuleCollider), typeof(ColliderImpact), typeof(CharacterMain) }.Concat(components)
             .Concat(new[] { typeof(AnimationController), typeof(CharacterMotor), typeof(RagDollPhysX), typeof(AudioSource) }).ToArray());
         var capsule = go.GetComponent<CapsuleCollider>();
         capsule.center = new Vector3(0f, 0.9f, 0f);
@@ -126,7 +126,8 @@ public static class LevelPrefabs
         GameObject spine = Go(Go(hips, "mixamorig:Spine"), "mixamorig:Spine2");
         GameObject hand = Go(spine, "mixamorig:RightHand");
         Go(hand, "weapon_end").transform.localPosition = new Vector3(0.3f, 0.3f, 0.3f);
-        GameObject head = Go(spine, "head", typeof(SphereCollider));
+        GameObject head = Go(spine, "head", typeof(SphereCollider), typeof(ColliderImpact));
+        go.GetComponent<ColliderImpact>().impactType = head.GetComponent<ColliderImpact>().impactType = Impacts.ImpactType.Flesh;
         head.transform.localPosition = new Vector3(0f, 0.65f, 0f);
         head.GetComponent<SphereCollider>().radius = 0.15f;
         Go(hips, "mixamorig:LeftToeBase").transform.localPosition = new Vector3(-0.15f, -1f, 0f);

@@ -47,7 +47,8 @@ public static class LevelScene
         GameObject start = new GameObject("HeroStartPoint", typeof(HeroStartPoint));
         Go(start, "Label");
 
-        GameObject floor = new GameObject("Floor", typeof(BoxCollider));
+        GameObject floor = new GameObject("Floor", typeof(BoxCollider), typeof(ColliderImpact));
+        floor.GetComponent<ColliderImpact>().impactType = Impacts.ImpactType.Dirt;
         floor.GetComponent<BoxCollider>().size = new Vector3(200f, 1f, 200f);
         floor.transform.position = new Vector3(0f, -0.5f, 0f);
         floor.layer = LayerMask.NameToLayer("floor");
@@ -83,7 +84,8 @@ public static class LevelScene
     /// <summary>A cover: the bots' Cover and the hero's hide zone (a trigger) with its anchors.</summary>
     static void Cover(Vector3 position, HidingPlaceType type)
     {
-        GameObject wall = new GameObject("Cover", typeof(BoxCollider), typeof(Cover));
+        GameObject wall = new GameObject("Cover", typeof(BoxCollider), typeof(Cover), typeof(ColliderImpact));
+        wall.GetComponent<ColliderImpact>().impactType = Impacts.ImpactType.Wood;
         wall.transform.position = position + Vector3.up * (type == HidingPlaceType.Horizontal ? 0.5f : 1f);
         wall.transform.localScale = new Vector3(2f, type == HidingPlaceType.Horizontal ? 1f : 2f, 0.5f);
         wall.GetComponent<Cover>().thisHZdirection = Vector3.forward;

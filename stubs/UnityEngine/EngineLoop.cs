@@ -324,6 +324,7 @@ namespace UnityEngine
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.fixedTime = 0f;
             Time.frameCount = 0;
             Time.timeScale = 1f;
+            Random.Reset();
             SceneManager.Reset();
         }
 

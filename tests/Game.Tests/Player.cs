@@ -39,8 +39,8 @@ public static class Player
         return Start(dataDir: dataDir);
     }
 
-    /// <summary>From the map: the level's region, its briefing, Play.</summary>
-    public static void StartMission(int level)
+    /// <summary>From the map: the level's region, its briefing (where the given taps are made), Play.</summary>
+    public static void StartMission(int level, params string[] briefingTaps)
     {
         Run("call MainMenuCanvas MainMenuView.playButtonPressed");
         Run("frames 30");
@@ -48,6 +48,8 @@ public static class Player
         Run("click MainMenuCanvas/LevelSelection/Map " + (320 * column + 100) + " " + (360 * row + 100));
         Run("click MainMenuCanvas/LevelSelection/RightPanel/BriefingButton");
         Run("frames 30");
+        foreach (string tap in briefingTaps)
+            Run("click MainMenuCanvas/Briefing/" + tap);
         Run("click MainMenuCanvas/Briefing/PlayButton");
     }
 

@@ -4,7 +4,10 @@ namespace UnityEngine
     public static class Random
     {
         const int Seed = 12345;
-        static readonly System.Random rng = new System.Random(Seed);
+        static System.Random rng = new System.Random(Seed);
+
+        /// <summary>Starts the numbers over (the engine's reset between runs).</summary>
+        internal static void Reset() { rng = new System.Random(Seed); }
 
         // A float in [0, 1], both ends included.
         public static float value => rng.Next(0, (1 << 24) + 1) / (float)(1 << 24);
