@@ -292,15 +292,14 @@ public class AIMissionManager
         }
         
         // Example: weights 2 and 3 give a range of 0 to 5; a draw of 1.5 picks the first, and 2.5
-        // gives 2.5 + 2 = 4.5 >= 3, so it picks neither.
+        // falls in the second's interval from 2 to 5.
         Single randomValue = UnityEngine.Random.Range(0, weightValue);
         
         Single intervalV = 0f;
         foreach(MissionsTypeWeight missionW in availableMissionWeights)
         {
-            // Adding the running total to the draw, rather than comparing against it, leaves Idle
-            // for draws that reach the first weight.
-            if(randomValue + intervalV < missionW.weight)
+            // Each weight owns the interval that follows the running total of those before it.
+            if(randomValue < intervalV + missionW.weight)
             {
                 resultMission = missionW._type;
                 break;

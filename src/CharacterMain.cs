@@ -75,8 +75,9 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
 		}
 		ragDollPhysX.TurnRegDoll(false);
 		StartCoroutine(StartProcess());
+		// The hero's view is the player's camera; a bot's is its BotViewController.
+		SetupCamera();
 		if(myType == CharacterType.MainHero){
-			SetupCamera();
 			SetupMainContoller();
 		}
 	}

@@ -432,6 +432,7 @@ public class MobAI : MonoBehaviour {
         aiMissionManager = new AIMissionManager(gameObject);
         // On death, the detached helper objects are destroyed and this component is turned off.
         controller.OnDie += DestroyAI;
+        StartCoroutine(Logic());
     }
 
     void ReInitMoveTarget() {

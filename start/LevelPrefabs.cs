@@ -171,13 +171,16 @@ public static class LevelPrefabs
         return go;
     }
 
-    /// <summary>A bot's targets are empty in its prefab: the AI finds them in the level.</summary>
+    /// <summary>A bot's targets (and its debug aim) are empty in its prefab: the AI finds them in the level.</summary>
     static void NoTargets(GameObject bot)
     {
         var ai = bot.GetComponent<MobAI>();
+        var root = bot.GetComponent<RootCharacterController>();
         UnityEngine.Object.DestroyImmediate(ai.aimTarget.gameObject);
         UnityEngine.Object.DestroyImmediate(ai.globalDefendOrFollowTarget.gameObject);
+        UnityEngine.Object.DestroyImmediate(root.DebugAim);
         ai.aimTarget = ai.globalDefendOrFollowTarget = null;
+        root.DebugAim = null;
     }
 
     static AIMissionManager.MissionsTypeWeight Weight(AIMissionsType type, float weight)

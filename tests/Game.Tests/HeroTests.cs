@@ -134,6 +134,7 @@ public class HeroTests
     public void AKnockedOutCompanionGetsUpAfterTheDelay()
     {
         Player.Mission(2);
+        Level.Calm();
         CharacterMain companion = Level.Character("Companion");
         Level.Hit(companion, 10000f, Level.Foes()[0]);
         Player.Run("wait 1");

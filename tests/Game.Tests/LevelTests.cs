@@ -60,6 +60,7 @@ public class LevelTests
     public void DyingOpensTheDeathPanelWhereTheHeroIsRevivedForHardMoneyButNotForSoft()
     {
         Player.Mission(2);
+        Level.Calm();
         Level.Hit(Level.Hero.GetComponent<CharacterMain>(), 1000f, Level.Foes()[0]);
         Player.Run("frames 60");
 

@@ -106,6 +106,13 @@ public static class Level
         target.GetDamage(damage, shooter.currentWeapon.gameObject);
     }
 
+    /// <summary>The bots stop thinking: they neither move nor fire.</summary>
+    public static void Calm()
+    {
+        foreach (MobAI ai in Object.FindObjectsOfType<MobAI>())
+            ai.enabled = false;
+    }
+
     public static void KillAllFoes()
     {
         foreach (CharacterMain foe in Foes())

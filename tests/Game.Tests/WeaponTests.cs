@@ -8,12 +8,12 @@ public class WeaponTests
     static CharacterMain Hero { get { return Level.Hero.GetComponent<CharacterMain>(); } }
     static MainInGameLogic.Achievements Done { get { return MainInGameLogic.GetInstance().mainAchievements; } }
 
-    /// <summary>A foe made to stand still on the hero's line of fire, at the distance, its body part (the root or a limb) on the line.</summary>
+    /// <summary>The bots calmed, a foe made to stand still on the hero's line of fire, at the distance, its body part (the root or a limb) on the line.</summary>
     static CharacterMain FoeInFront(float distance, int which = 0, string part = null)
     {
+        Level.Calm();
         CharacterMain foe = Level.Foes()[which];
-        foreach (MonoBehaviour brain in foe.GetComponents<MonoBehaviour>().Where(c => c is MobAI || c is RootCharacterController))
-            brain.enabled = false;
+        foe.GetComponent<RootCharacterController>().enabled = false;
         foe.GetComponent<Rigidbody>().isKinematic = true;
         Ray ray = ((RootCharacterController)Hero.cachedCharacterController).GetFireRay();
         Vector3 at = ray.origin + ray.direction * distance;
@@ -55,7 +55,7 @@ public class WeaponTests
     public void HeldFireShootsAtTheWeaponsRateAndTheKillIsCountedAndLeavesLoot()
     {
         Player.Mission(2);
-        CharacterMain foe = FoeInFront(3f);
+        CharacterMain foe = FoeInFront(3f, 0, "mixamorig:Hips");
         float health = foe.characterHealth;
         Weapon.WeaponResource gun = Hero.characterWeaponsSet.GetAmmo("gun");
 
@@ -85,7 +85,7 @@ public class WeaponTests
     public void AHeadHitTakesThreeTimesTheDamageOfABodyHit()
     {
         Player.Mission(2);
-        CharacterMain foe = FoeInFront(2f);
+        CharacterMain foe = FoeInFront(2f, 0, "mixamorig:Hips");
         float health = foe.characterHealth;
         Fire(0.1f);
         Assert.Equal(health - 25f, foe.characterHealth);
@@ -123,7 +123,8 @@ public class WeaponTests
         Tap("ChangeWeapon");
         Player.Run("wait 3");
         Assert.Equal("shotGun", Hero.currentWeapon.weaponName);
-        CharacterMain foe = FoeInFront(2f);
+        CharacterMain foe = FoeInFront(2f, 0, "mixamorig:Hips");
+        foe.SetHealth(foe.maxCharacterHealth);
         float health = foe.characterHealth;
         Fire(0.1f);
         Assert.Equal(health - 7 * 18f, foe.characterHealth);
