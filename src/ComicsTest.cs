@@ -14,6 +14,7 @@ public class ComicsTest : MonoBehaviour
     // Method is called first
     void Awake()
     {
+        stop();
     }
 
 

@@ -1,5 +1,6 @@
 // Small helpers for the scene and prefab builders (the start's stand-in for scene files).
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -51,6 +52,22 @@ public static class Build
         s.maxValue = max;
         s.wholeNumbers = wholeNumbers;
         return s;
+    }
+
+    /// <summary>A scroll view of snapping pages (HorizontalScrollSnap) under the parent; returns its content.</summary>
+    public static GameObject SnapScroll(GameObject parent, params Type[] more)
+    {
+        GameObject scroll = UI(parent, "ScrollView", new[] { typeof(ScrollRect), typeof(HorizontalScrollSnap) }.Concat(more).ToArray());
+        GameObject content = UI(scroll, "Content");
+        var contentRect = (RectTransform)content.transform;
+        contentRect.anchorMin = Vector2.zero;
+        contentRect.anchorMax = Vector2.one;
+        contentRect.sizeDelta = Vector2.zero;
+        scroll.GetComponent<ScrollRect>().content = contentRect;
+        var snap = scroll.GetComponent<HorizontalScrollSnap>();
+        snap.gameObject = scroll;
+        snap.returnSpeed = 10;
+        return content;
     }
 
     /// <summary>Gives the object the component unless it has one.</summary>

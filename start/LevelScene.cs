@@ -72,6 +72,7 @@ public static class LevelScene
         new GameObject("Tester", typeof(RKTesterScript), typeof(ObjectMessagesVisualizer));
 
         Filler.Fill(main, logic, camera, start);
+        if (level == 1) BuildComics();
     }
 
     static GameObject Place(GameObject prefab, string name, Vector3 position, float yaw)
@@ -198,5 +199,45 @@ public static class LevelScene
         loading.progressBar = Inactive(Slider(canvas, "ProgressBar", 0, 1, false).gameObject).GetComponent<Slider>();
         canvas.GetComponent<LoadingScreenScene>().progressBar = loading.progressBar;
         Filler.Fill(canvas);
+    }
+
+    /// <summary>The intro comics over the first level: three pages of two lines, prev/next, skip, and the end on the last page.</summary>
+    static void BuildComics()
+    {
+        // The controller sits above the canvas, so its skip/end report still runs once the canvas is closed.
+        GameObject root = UI((Component)null, "Comics", typeof(ComicsTest), typeof(PageAnimationController));
+        var comics = root.GetComponent<ComicsTest>();
+        var controller = root.GetComponent<PageAnimationController>();
+        GameObject canvas = UI(root, "ComicsCanvas", typeof(Canvas));
+        comics.comicsCanvas = canvas.GetComponent<Canvas>();
+        var screen = (RectTransform)canvas.transform;
+        screen.sizeDelta = new Vector2(Screen.width, Screen.height);
+        screen.localPosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+
+        GameObject content = SnapScroll(canvas);
+        var snap = content.transform.parent.GetComponent<HorizontalScrollSnap>();
+
+        Text dialog = Text(canvas, "DialogLabel");
+        UnityEngine.Events.UnityAction close = () => { controller.StartCoroutine(controller.comicsSkipped()); comics.comicsFinished(); };
+        const int pageCount = 3, lines = 2;
+        controller.backgrounds = new Animator[pageCount];
+        controller.foregrounds = new Animator[pageCount];
+        for (int i = 0; i < pageCount; i++)
+        {
+            GameObject page = UI(content, "Page" + (i + 1), typeof(Image), typeof(Button), typeof(ComicsPage));
+            var comicsPage = page.GetComponent<ComicsPage>();
+            page.GetComponent<Button>().onClick.AddListener(comicsPage.pageClicked);
+            controller.backgrounds[i] = UI(page, "Background", typeof(Animator)).GetComponent<Animator>();
+            controller.foregrounds[i] = UI(page, "Foreground", typeof(Animator)).GetComponent<Animator>();
+            comicsPage.keys = new string[lines];
+            for (int l = 0; l < lines; l++) comicsPage.keys[l] = "comics_" + (i + 1) + "_" + (l + 1);
+            comicsPage.dialogLabel = dialog;
+            GameObject picture = UI(page, "Picture", typeof(Image));
+            comicsPage.animatedLayers = i < pageCount - 1 ? new[] { picture } : new[] { picture, Button(page, "End", close).gameObject };
+        }
+        controller.prevButton = snap.PrevButton = Button(canvas, "Prev", controller.prevButtonClicked).gameObject;
+        controller.nextButton = snap.NextButton = Button(canvas, "Next", controller.nextButtonClicked).gameObject;
+        Button(canvas, "Skip", close);
+        Filler.Fill(root);
     }
 }

@@ -132,17 +132,10 @@ public static class MainMenuScene
     /// <summary>The main screen's pages: play, market, settings, more, free; the current one's button alone is tappable.</summary>
     static void BuildCarousel(GameObject canvas, MainMenuView view)
     {
-        GameObject scroll = UI(canvas, "ScrollView", typeof(ScrollRect), typeof(HorizontalScrollSnap), typeof(MainMenuScrollViewController));
+        GameObject content = SnapScroll(canvas, typeof(MainMenuScrollViewController));
+        GameObject scroll = content.transform.parent.gameObject;
         view.scrollView = scroll;
-        GameObject content = UI(scroll, "Content");
-        var contentRect = (RectTransform)content.transform;
-        contentRect.anchorMin = Vector2.zero;
-        contentRect.anchorMax = Vector2.one;
-        contentRect.sizeDelta = Vector2.zero;
-        scroll.GetComponent<ScrollRect>().content = contentRect;
         var snap = scroll.GetComponent<HorizontalScrollSnap>();
-        snap.gameObject = scroll;
-        snap.returnSpeed = 10;
         var pages = new[]
         {
             ("Play", (UnityEngine.Events.UnityAction)view.playButtonPressed),

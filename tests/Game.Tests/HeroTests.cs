@@ -243,6 +243,8 @@ public class HeroTests
         Player.Start();
         Player.Run("call MainMenuCanvas MainMenuView.playButtonPressed");
         Player.Run("wait 5");
+        Player.Run("click Comics/ComicsCanvas/Skip");
+        Player.Run("wait 1");
         Assert.Equal("Getto_1lvl_new", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         Level.Hit(Hero, 1000f, Level.Foes()[0]);
         Assert.Equal(Hero.maxCharacterHealth / 2f, Hero.characterHealth);
