@@ -21,5 +21,4 @@ public class LibraryTests
         Assert.Equal(new[] { "name", "damage", "auto", "levels", "owner" }, json.Cast<KeyValuePair<string, JSONNode>>().Select(p => p.Key));
         Assert.Equal(text, json.ToString());
     }
-
 }
