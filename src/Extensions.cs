@@ -84,11 +84,7 @@ public static class Extensions
     public static string GetLevelName()
     {
         string sceneName = SceneManager.GetActiveScene().name;
-        foreach (var pair in Defaults.scenesNamesFromIndex)
-        {
-            if (pair.Value == sceneName)
-                return (Array.IndexOf(Defaults.ScenesNumberByOrder, pair.Key) + 1).ToString();
-        }
-        return sceneName;
+        string levelKey = DataTransferGateway.GetGameDataLevelNameByLoadedSceneName(sceneName);
+        return levelKey != null ? levelKey.Substring("level".Length) : sceneName;
     }
 }

@@ -188,13 +188,8 @@ public class MainInGameLogic : MonoBehaviour
     /// </summary>
     static int LevelOrder()
     {
-        string sceneName = SceneManager.GetActiveScene().name;
-        foreach (var pair in Defaults.scenesNamesFromIndex)
-        {
-            if (pair.Value == sceneName)
-                return Mathf.Max(0, Array.IndexOf(Defaults.ScenesNumberByOrder, pair.Key));
-        }
-        return 0;
+        string levelKey = DataTransferGateway.GetGameDataLevelNameByLoadedSceneName(SceneManager.GetActiveScene().name);
+        return levelKey != null ? Mathf.Max(0, int.Parse(levelKey.Substring("level".Length)) - 1) : 0;
     }
 
     public float ReturnSQRDistanceFromPlayer(Vector3 position)

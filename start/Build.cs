@@ -70,6 +70,19 @@ public static class Build
         return content;
     }
 
+    /// <summary>A modal window with its hidden panel: question, icon and three buttons (named as given).</summary>
+    public static T Window<T>(GameObject canvas, string name, string button1 = "Button1", string button2 = "Button2", string button3 = "Button3") where T : ModalWindow
+    {
+        T window = UI(canvas, name, typeof(T)).GetComponent<T>();
+        window.modalPanelObject = Inactive(UI(window.gameObject, "Panel"));
+        window.question = Text(window.modalPanelObject, "Question");
+        window.iconImage = Inactive(UI(window.modalPanelObject, "Icon", typeof(Image))).GetComponent<Image>();
+        window.button1 = Button(window.modalPanelObject, button1, null);
+        window.button2 = Button(window.modalPanelObject, button2, null);
+        window.button3 = Button(window.modalPanelObject, button3, null);
+        return window;
+    }
+
     /// <summary>Gives the object the component unless it has one.</summary>
     public static T Ensure<T>(GameObject go) where T : Component
     {

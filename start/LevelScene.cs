@@ -167,19 +167,8 @@ public static class LevelScene
             new OnScreenMessager.MessageBoxItem { mwindowType = OnScreenMessager.MesswindowType.popup, txtComp = Text(canvas, "PopupText"), TextColor = Color.white },
             new OnScreenMessager.MessageBoxItem { mwindowType = OnScreenMessager.MesswindowType.info, infoBox = Inactive(Text(canvas, "InfoBox").gameObject), TextColor = Color.white },
         };
-        ModalWindow(canvas);
+        Window<InGameGUIModalWindow>(canvas, "ModalWindow", "Yes", "No", "Cancel");
         return canvas;
-    }
-
-    static void ModalWindow(GameObject canvas)
-    {
-        var window = UI(canvas, "ModalWindow", typeof(InGameGUIModalWindow)).GetComponent<InGameGUIModalWindow>();
-        window.modalPanelObject = Inactive(UI(window.gameObject, "Panel"));
-        window.question = Text(window.modalPanelObject, "Question");
-        window.iconImage = Inactive(UI(window.modalPanelObject, "Icon", typeof(Image))).GetComponent<Image>();
-        window.button1 = Button(window.modalPanelObject, "Yes", null);
-        window.button2 = Button(window.modalPanelObject, "No", null);
-        window.button3 = Button(window.modalPanelObject, "Cancel", null);
     }
 
     /// <summary>The loading scene: loads postBox.sceneToLoad with a progress bar and the connection window.</summary>
@@ -188,14 +177,7 @@ public static class LevelScene
         new GameObject("EventSystem", typeof(EventSystem));
         GameObject canvas = UI((Component)null, "LoadingCanvas", typeof(Canvas), typeof(LoadingScreenScene), typeof(LoadingScene));
         var loading = canvas.GetComponent<LoadingScene>();
-        var window = UI(canvas, "ConnectionWindow", typeof(InAppConnectionFailedWindow)).GetComponent<InAppConnectionFailedWindow>();
-        window.modalPanelObject = Inactive(UI(window.gameObject, "Panel"));
-        window.question = Text(window.modalPanelObject, "Question");
-        window.iconImage = Inactive(UI(window.modalPanelObject, "Icon", typeof(Image))).GetComponent<Image>();
-        window.button1 = Button(window.modalPanelObject, "OK", null);
-        window.button2 = Button(window.modalPanelObject, "Button2", null);
-        window.button3 = Button(window.modalPanelObject, "Button3", null);
-        loading.connectionErrorWindow = window;
+        loading.connectionErrorWindow = Window<InAppConnectionFailedWindow>(canvas, "ConnectionWindow", "OK");
         loading.progressBar = Inactive(Slider(canvas, "ProgressBar", 0, 1, false).gameObject).GetComponent<Slider>();
         canvas.GetComponent<LoadingScreenScene>().progressBar = loading.progressBar;
         Filler.Fill(canvas);

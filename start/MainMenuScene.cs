@@ -117,18 +117,6 @@ public static class MainMenuScene
         label.textComponent = text;
     }
 
-    static T Window<T>(GameObject canvas, string name) where T : ModalWindow
-    {
-        T window = UI(canvas, name, typeof(T)).GetComponent<T>();
-        window.modalPanelObject = Inactive(UI(window.gameObject, "Panel"));
-        window.question = Text(window.modalPanelObject, "Question");
-        window.iconImage = Inactive(UI(window.modalPanelObject, "Icon", typeof(Image))).GetComponent<Image>();
-        window.button1 = Button(window.modalPanelObject, "Button1", null);
-        window.button2 = Button(window.modalPanelObject, "Button2", null);
-        window.button3 = Button(window.modalPanelObject, "Button3", null);
-        return window;
-    }
-
     /// <summary>The main screen's pages: play, market, settings, more, free; the current one's button alone is tappable.</summary>
     static void BuildCarousel(GameObject canvas, MainMenuView view)
     {
