@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Application, Screen and QualitySettings (Unity is not here). The save
 // folder comes from the setting GAME_DATA_DIR (default ./savedata); the setting GAME_OFFLINE makes
-// the internet unreachable.
+// the internet unreachable, from that many seconds after the start when it is a number.
 using System;
 using System.IO;
 
@@ -24,7 +24,13 @@ namespace UnityEngine
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
         public static NetworkReachability internetReachability
         {
-            get { return Environment.GetEnvironmentVariable("GAME_OFFLINE") != null ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
+            get
+            {
+                string offline = Environment.GetEnvironmentVariable("GAME_OFFLINE");
+                float from;
+                bool lost = offline != null && (!float.TryParse(offline, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out from) || Time.realtimeSinceStartup >= from);
+                return lost ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
         }
         public static string persistentDataPath
         {
