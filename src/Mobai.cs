@@ -229,6 +229,7 @@ public class MobAI : MonoBehaviour {
 
             if(aiMissionManager.missions.Count > 0) {
                 if (aiMissionManager.missions[0].GetMissionType() == AIMissionsType.MoveToTarget
+                    || aiMissionManager.missions[0].GetMissionType() == AIMissionsType.SearchForHide
                     || aiMissionManager.missions[0].GetMissionType() == AIMissionsType.Idle
                     || aiMissionManager.missions[0].GetMissionType() == AIMissionsType.Wait)
                 {
@@ -345,6 +346,7 @@ public class MobAI : MonoBehaviour {
             {
                 rotation = Quaternion.LookRotation(diffToLookTarget);
                 botViewController.SetBotViewDirection(rotation.eulerAngles);
+                controller.GetAnchor().rotation = Quaternion.Euler(0f, rotation.eulerAngles.y, 0f);
             }
         }
         SetEyeLookDirection();

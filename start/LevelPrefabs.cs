@@ -161,7 +161,10 @@ public static class LevelPrefabs
         main.myFraction = fraction;
         Go(go, "NavigationAnchor", typeof(UnityEngine.AI.NavMeshAgent), typeof(NavigationAgentScript));
         Go(go, "Cone");
-        Go(go, "BotView", typeof(BotViewController));
+        // A bot's view is its eyes: every framing sits on the body at eye height.
+        var eyes = new CameraStates();
+        foreach (var state in typeof(CameraStates).GetFields()) state.SetValue(eyes, new CameraState(0f, 1.6f, 0f));
+        Go(go, "BotView", typeof(BotViewController)).GetComponent<BotViewController>().States = eyes;
         GameObject bar = Go(go, "healthBar");
         bar.transform.localPosition = new Vector3(0f, 2.1f, 0f);
         Go(bar, "bar");

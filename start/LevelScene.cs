@@ -66,6 +66,7 @@ public static class LevelScene
 
         GameObject trigger = new GameObject("EventTrigger", typeof(BoxCollider), typeof(EventTrigger));
         trigger.GetComponent<BoxCollider>().isTrigger = true;
+        trigger.layer = 2;
         trigger.GetComponent<BoxCollider>().size = new Vector3(4f, 2f, 1f);
         trigger.transform.position = new Vector3(0f, 1f, 4f);
         trigger.GetComponent<EventTrigger>().targetTriggerType = ObjectTriggerType.MainHero;
@@ -82,24 +83,33 @@ public static class LevelScene
         return go;
     }
 
-    /// <summary>A cover: the bots' Cover and the hero's hide zone (a trigger) with its anchors.</summary>
+    /// <summary>
+    /// A cover: one object with the Cover and the hide zone (a trigger on the hiding side, with its
+    /// anchors), scaled to the wall's size, and its solid wall as a child.
+    /// </summary>
     static void Cover(Vector3 position, HidingPlaceType type)
     {
-        GameObject wall = new GameObject("Cover", typeof(BoxCollider), typeof(Cover), typeof(ColliderImpact));
-        wall.GetComponent<ColliderImpact>().impactType = Impacts.ImpactType.Wood;
-        wall.transform.position = position + Vector3.up * (type == HidingPlaceType.Horizontal ? 0.5f : 1f);
-        wall.transform.localScale = new Vector3(2f, type == HidingPlaceType.Horizontal ? 1f : 2f, 0.5f);
-        wall.GetComponent<Cover>().thisHZdirection = Vector3.forward;
-        GameObject zone = new GameObject("HideZone", typeof(BoxCollider), typeof(HideZone));
-        zone.transform.position = position - Vector3.forward + Vector3.up;
-        zone.GetComponent<BoxCollider>().isTrigger = true;
-        zone.GetComponent<BoxCollider>().size = new Vector3(2f, 2f, 1.5f);
-        var hide = zone.GetComponent<HideZone>();
+        float height = type == HidingPlaceType.Horizontal ? 1f : 2f;
+        GameObject cover = new GameObject("Cover", typeof(Cover), typeof(BoxCollider), typeof(HideZone));
+        cover.transform.position = position + Vector3.up * height / 2f;
+        cover.transform.localScale = new Vector3(2f, height, 0.5f);
+        cover.GetComponent<Cover>().thisHZdirection = Vector3.forward;
+        // The zone, 2 deep and a metre wider than the wall on each side, on the floor behind it,
+        // in the scaled object's units.
+        var zone = cover.GetComponent<BoxCollider>();
+        zone.isTrigger = true;
+        zone.center = new Vector3(0f, (1f - height / 2f) / height, -2.5f);
+        zone.size = new Vector3(2f, 2f / height, 4f);
+        // Trigger zones are on the Ignore Raycast layer, so sight and fire rays pass through them.
+        cover.layer = 2;
+        var hide = cover.GetComponent<HideZone>();
         hide.zoneIs = type;
         hide.allowedFraction = Fraction.All;
         hide.thisHZdirection = Vector3.forward;
-        Go(zone, "Anchor").transform.localPosition = new Vector3(0f, -1f, 0f);
-        Go(zone, "ShootAnchor").transform.localPosition = new Vector3(0.8f, -1f, 0f);
+        Go(cover, "Anchor").transform.localPosition = new Vector3(0f, -0.5f, -2f);
+        Go(cover, "ShootAnchor").transform.localPosition = new Vector3(0.4f, -0.5f, -2f);
+        GameObject wall = Go(cover, "Wall", typeof(BoxCollider), typeof(ColliderImpact));
+        wall.GetComponent<ColliderImpact>().impactType = Impacts.ImpactType.Wood;
     }
 
     static GameObject BuildCanvas(GameObject main)

@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace ThirdPersonCover
 {
+    [System.Serializable]
     public class CameraState
     {
         public Vector3 Pivot;
@@ -19,6 +20,7 @@ namespace ThirdPersonCover
         }
     }
 
+    [System.Serializable]
     public class CameraStates
     {
         public CameraState Default = new CameraState(0.5f, 1.7f, 3f);

@@ -70,6 +70,32 @@ public class BotTests
     }
 
     [Fact]
+    public void ABotWalksToTheCoverItChoseFacingItsWayAndFiresFromIt()
+    {
+        Player.Mission(2);
+        OnlyThese("Foe1");
+        GameObject foe = Commands.Find("Foe1");
+        Level.Hero.transform.position = new Vector3(0f, 0f, 30f);
+        Put(Commands.Find("Companion"), new Vector3(3f, 0f, 40f));
+        Put(foe, new Vector3(0f, 0f, 2f));
+        RootCharacterController body = foe.GetComponent<RootCharacterController>();
+        GameObject cover = Object.FindObjectsOfType<ThirdPersonCover.Cover>().OrderBy(c => Vector3.Distance(c.transform.position, foe.transform.position)).First().gameObject;
+        for (int i = 0; i < 40 && body.hidingPlace != cover; i++)
+            Player.Run("wait 0.25");
+        Assert.Equal(cover, body.hidingPlace);
+        Vector3 way = foe.transform.position - new Vector3(0f, 0f, 2f);
+        Assert.True(Vector3.Angle(foe.transform.forward, way) < 30f);
+
+        Level.Hero.transform.position = new Vector3(0f, 0f, 20f);
+        Weapon.WeaponResource gun = Level.Character("Foe1").characterWeaponsSet.GetAmmo("gun");
+        int rounds = gun.rounds + gun.allHavingrounds;
+        for (int i = 0; i < 40 && gun.rounds + gun.allHavingrounds == rounds; i++)
+            Player.Run("wait 0.25");
+        Assert.True(gun.rounds + gun.allHavingrounds < rounds);
+        Assert.Equal(cover, body.hidingPlace);
+    }
+
+    [Fact]
     public void ABotSeesTheHeroOnlyThroughAClearRay()
     {
         Player.Mission(2);
@@ -91,6 +117,7 @@ public class BotTests
     public void ACoverJustLeftOrHeldIsNotChosenForFiveSeconds()
     {
         Player.Mission(2);
+        Level.Calm();
         GameObject[] covers = GameObject.FindObjectsOfType<ThirdPersonCover.Cover>().Select(c => c.gameObject).ToArray();
         var verifier = new HideZoneLastTimeVerifier();
         verifier.Update(covers[0]);
@@ -116,10 +143,9 @@ public class BotTests
         Player.Run("wait 8");
         Assert.True(foe.characterHealth < health);
 
-        Level.KillAllFoes();
-        Level.Hero.transform.position += new Vector3(0f, 0f, 15f);
+        Level.Hero.transform.position += new Vector3(0f, 0f, -15f);
         Player.Run("wait 10");
-        Assert.True(Vector3.Distance(companion.transform.position, Level.Hero.transform.position) < 8f);
+        Assert.True(Vector3.Distance(companion.transform.position, Level.Hero.transform.position) < 6f);
     }
 
     [Fact]

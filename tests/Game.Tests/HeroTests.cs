@@ -177,6 +177,7 @@ public class HeroTests
         Player.Start(dataDir: System.Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
         Player.StartMission(2);
         Player.Run("wait 5");
+        Level.Calm();
         Weapon.WeaponResource uzi = Hero.characterWeaponsSet.GetAmmo("uzi");
         int full = uzi.rounds;
 
@@ -226,6 +227,7 @@ public class HeroTests
         Player.Start(dataDir: System.Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
         Player.StartMission(2);
         Player.Run("wait 5");
+        Level.Calm();
 
         var names = new System.Collections.Generic.List<string>();
         for (int i = 0; i < 3; i++)

@@ -115,6 +115,7 @@ public class LevelTests
     public void TheAdReviveIsAllowedTwiceThenTheDeathPanelReplaysAndSurrenderGoesToTheMap()
     {
         Player.Mission(2);
+        Level.Calm();
         CharacterMain hero = Level.Hero.GetComponent<CharacterMain>();
         for (int death = 1; death <= 2; death++)
         {

@@ -105,6 +105,7 @@ public class LevelExitTests
     public void LosingTheInternetInALevelPausesItUntilThePlayerGoesToTheMap()
     {
         Player.Mission(2);
+        Level.Calm();
         Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
         try
         {

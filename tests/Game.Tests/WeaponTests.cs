@@ -225,6 +225,7 @@ public class WeaponTests
         Player.Start(dataDir: System.Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
         Player.StartMission(2);
         Player.Run("wait 5");
+        Level.Calm();
         Tap("ChangeWeapon");
         Player.Run("wait 3");
         Weapon.WeaponResource uzi = Hero.characterWeaponsSet.GetAmmo("uzi");
