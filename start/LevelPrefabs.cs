@@ -155,7 +155,7 @@ public static class LevelPrefabs
 
     static GameObject Bot(string name, Fraction fraction, Type controller, params Type[] more)
     {
-        GameObject go = Body(name, new[] { typeof(Animator), controller, typeof(MobAI) }.Concat(more).ToArray());
+        GameObject go = Body(name, new[] { typeof(Animator), controller, typeof(MobAI), typeof(DebugBotBornComp) }.Concat(more).ToArray());
         var main = go.GetComponent<CharacterMain>();
         main.myType = CharacterType.NPC;
         main.myFraction = fraction;

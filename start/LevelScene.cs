@@ -56,6 +56,7 @@ public static class LevelScene
         Cover(new Vector3(0f, 0f, 8f), HidingPlaceType.Horizontal);
         Cover(new Vector3(-6f, 0f, 14f), HidingPlaceType.VerticalLeft);
         Cover(new Vector3(6f, 0f, 22f), HidingPlaceType.Horizontal);
+        Cover(new Vector3(-8f, 0f, 19f), HidingPlaceType.Horizontal, 180f);
 
         int foes = level + 1;
         for (int i = 0; i < foes; i++)
@@ -85,15 +86,17 @@ public static class LevelScene
 
     /// <summary>
     /// A cover: one object with the Cover and the hide zone (a trigger on the hiding side, with its
-    /// anchors), scaled to the wall's size, and its solid wall as a child.
+    /// anchors), scaled to the wall's size, and its solid wall as a child. Yaw 0 hides from the
+    /// foes' side, 180 from the hero's.
     /// </summary>
-    static void Cover(Vector3 position, HidingPlaceType type)
+    static void Cover(Vector3 position, HidingPlaceType type, float yaw = 0f)
     {
         float height = type == HidingPlaceType.Horizontal ? 1f : 2f;
         GameObject cover = new GameObject("Cover", typeof(Cover), typeof(BoxCollider), typeof(HideZone));
         cover.transform.position = position + Vector3.up * height / 2f;
         cover.transform.localScale = new Vector3(2f, height, 0.5f);
-        cover.GetComponent<Cover>().thisHZdirection = Vector3.forward;
+        cover.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
+        cover.GetComponent<Cover>().thisHZdirection = cover.transform.forward;
         // The zone, 2 deep and a metre wider than the wall on each side, on the floor behind it,
         // in the scaled object's units.
         var zone = cover.GetComponent<BoxCollider>();
@@ -105,7 +108,7 @@ public static class LevelScene
         var hide = cover.GetComponent<HideZone>();
         hide.zoneIs = type;
         hide.allowedFraction = Fraction.All;
-        hide.thisHZdirection = Vector3.forward;
+        hide.thisHZdirection = cover.transform.forward;
         Go(cover, "Anchor").transform.localPosition = new Vector3(0f, -0.5f, -2f);
         Go(cover, "ShootAnchor").transform.localPosition = new Vector3(0.4f, -0.5f, -2f);
         GameObject wall = Go(cover, "Wall", typeof(BoxCollider), typeof(ColliderImpact));
