@@ -104,18 +104,18 @@ public class LevelSelectionView : MonoBehaviour
 
     public void briefingButtonEnable()
     {
-        this.rightPanelHidden = false;
-
         if (this.rightPanelHidden)
             this.briefingButton.gameObject.SetActive(true);
+
+        this.rightPanelHidden = false;
     }
 
     public void briefingButtonDisable()
     {
-        this.rightPanelHidden = true;
-
         if (!this.rightPanelHidden)
             this.briefingButton.gameObject.SetActive(false);
+
+        this.rightPanelHidden = true;
     }
 
     public void levelSelected(int levelIndex)

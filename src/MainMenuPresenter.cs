@@ -351,6 +351,7 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 	public void restoreDefaultSettings()
 	{
 		gameData.restoreDefaultSettings ();
+		levelSelectionView.regionsView.hideAllSelections ();
 		saveCurrentData ();
 		checkSettingsValues ();
 		view.playSound (MainMenuView.SoundType.RestoreSettings);
@@ -925,6 +926,8 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 		if (isCurrencyScreen) {
 			view.hideCurrency ();
 			isCurrencyScreen = false;
+			if (menuState == MainMenu.MainMenuState.MainScreen)
+				stateChanged ();
 		} else if (isFreeScreen) {
 			view.hideFree ();
 			isFreeScreen = false;

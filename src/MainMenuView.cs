@@ -1164,6 +1164,7 @@ public class MainMenuView : MonoBehaviour, IMainMenuView
 	{
         backgroundBlur.SetActive(true);
         currencyScreen.SetActive(true);
+		showBackButton();
 		marketButton.gameObject.SetActive(false);
 		characterModel.SetActive(false);
 	}

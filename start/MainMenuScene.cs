@@ -140,6 +140,8 @@ public static class MainMenuScene
         controller.transitionSpeed = 10f;
         snap.Pagination = UI(scroll, "Pagination");
         foreach (var p in pages) UI(snap.Pagination, p.Item1, typeof(Toggle));
+        snap.NextButton = Button(scroll, "NextButton", snap.NextScreen).gameObject;
+        snap.PrevButton = Button(scroll, "PrevButton", snap.PreviousScreen).gameObject;
     }
 
     static void BuildSettings(MainMenuView view)
@@ -387,6 +389,7 @@ public static class MainMenuScene
         selection.rightPanel = UI(screen, "RightPanel");
         selection.briefingButton = Button(selection.rightPanel, "BriefingButton", view.briefingButtonPressed);
         selection.briefingButton.onClick.AddListener(view.tutorial.tutorialClicked);
+        Inactive(selection.briefingButton.gameObject);
         selection.missionLabel = Text(selection.rightPanel, "Mission");
         selection.missionObjective1 = Text(selection.rightPanel, "Objective1");
         selection.missionObjective2 = Text(selection.rightPanel, "Objective2");

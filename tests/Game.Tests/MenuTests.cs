@@ -218,9 +218,19 @@ public class MenuTests
         Assert.Equal(levels[2].levelIndex, save.getLevelIndex());
         Assert.Equal(save.levels["level3"].objectives.Keys, save.targetAchievements.Keys);
 
+        Assert.True(Shown("MainMenuCanvas/LevelSelection/RightPanel/BriefingButton"));
+
         Player.Run("click MainMenuCanvas/LevelSelection/Map 1060 460");
         Assert.False(Shown("MainMenuCanvas/LevelSelection/Map/Level3/Selected"));
+        Assert.False(Shown("MainMenuCanvas/LevelSelection/RightPanel/BriefingButton"));
         Assert.Equal(0, Save().getLevelIndex());
+
+        // Defaults reset the level index, so the map's old pick offers no briefing either.
+        Player.Run("click MainMenuCanvas/LevelSelection/Map 740 100");
+        Player.Run("call MainMenuCanvas MainMenuView.settingsButtonPressed");
+        Player.Run("click MainMenuCanvas/Settings/RestoreDefaults");
+        Player.Run("call MainMenuCanvas MainMenuView.playButtonPressed");
+        Assert.False(Shown("MainMenuCanvas/LevelSelection/RightPanel/BriefingButton"));
     }
 
     [Fact]
@@ -258,6 +268,18 @@ public class MenuTests
         Player.Run("key Escape");
         Player.Run("frames 1");
         Assert.Equal(MainMenuState.MainScreen, presenter.returnMenuState());
+    }
+
+    [Fact]
+    public void BackFromTheCurrencyShopOpenedOnTheMainScreenBringsTheCarouselBack()
+    {
+        Player.Start();
+        Player.Run("click MainMenuCanvas/Money/SoftButton");
+        Assert.False(Shown("MainMenuCanvas/ScrollView"));
+        Player.Run("click MainMenuCanvas/TopBar/BackButton");
+        Player.Run("frames 60");
+        Assert.True(Shown("MainMenuCanvas/ScrollView"));
+        Assert.False(Shown("MainMenuCanvas/Currency"));
     }
 
     [Fact]
@@ -299,5 +321,19 @@ public class MenuTests
 
         Player.Run("click MainMenuCanvas/ScrollView/Content/SettingsPageScreen/SettingsPage");
         Assert.True(Shown("MainMenuCanvas/Settings"));
+    }
+
+    [Fact]
+    public void TheCarouselsArrowsTurnThePagesUpToTheEndsAndPlayOpensTheFirstLevel()
+    {
+        Player.Start();
+        Player.Run("click MainMenuCanvas/ScrollView/PrevButton");
+        Player.Run("frames 30");
+        Player.Run("click MainMenuCanvas/ScrollView/PrevButton");
+        Player.Run("frames 30");
+        Assert.True(On<Toggle>("MainMenuCanvas/ScrollView/Pagination/Play").isOn);
+        Player.Run("click MainMenuCanvas/ScrollView/Content/PlayScreen/Play");
+        Player.Run("wait 5");
+        Assert.Equal("Getto_1lvl_new", Player.Run("scene"));
     }
 }
