@@ -1,15 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Debug report of the bots: counts each one reported and logs it.
+/// Debug report of the bots: logs each one reported.
 /// </summary>
 public static class AddBotDebugPanel
 {
-    public static int botsReported;
-
     public static void OneBotDead(CharacterMain bot)
     {
-        botsReported++;
-        Debug.Log("Bot report " + botsReported + ": " + (bot != null ? bot.name : "none"));
+        Debug.Log("Bot report: " + (bot != null ? bot.name : "none"));
     }
 }

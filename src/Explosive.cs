@@ -3,12 +3,11 @@ using UnityEngine;
 
 /// <summary>
 /// Base for grenades and rockets: subclasses set damageDistance and explosion_force in Start,
-/// StartMotion supplies damage, fraction and sender, and Boom applies area push and damage then
+/// StartMotion supplies damage, fraction and launcher, and Boom applies area push and damage then
 /// removes the object.
 /// </summary>
 public class Explosive : MonoBehaviour    {
     public enum ExplosiveType {NotDefined, Grenade, Rocket}
-    private GameObject sender;
     protected AudioSource audioSource;
     protected float damage;
     protected float damageDistance;
@@ -38,7 +37,7 @@ public class Explosive : MonoBehaviour    {
     public virtual void Fly() {}
 
     /// <summary>
-    /// Must be called right after Instantiate; damage and sender stay unset until it runs, and Boom
+    /// Must be called right after Instantiate; damage and launcher stay unset until it runs, and Boom
     /// reads them.
     /// </summary>
     public virtual void StartMotion(Ray direction, float _damage, Fraction _fraction,
@@ -46,14 +45,13 @@ public class Explosive : MonoBehaviour    {
     {
         fraction = _fraction;
         damage = _damage;
-        sender = _sender;
         launcher = _launcher;
     }
 
     public virtual void Boom() {
         
         
-        // Every object in range is pushed and damaged regardless of fraction; the sender is passed
+        // Every object in range is pushed and damaged regardless of fraction; the explosive is passed
         // along so the receiver can judge it.
         Dictionary <GameObject,I_ThisObjCanGetDamage> actualDamageObjects= GetDamagedObjects();
         foreach(var obj in actualDamageObjects.Keys) {

@@ -19,7 +19,7 @@ public class RocketLauncher : WeaponBase
         Explosive rocket=rocketGameObject.GetComponent<Explosive>();
         
         
-        // The sender passed is the owning character, so the blast credits that character.
+        // The blast credits this launcher's owner through the launcher passed.
         rocket.StartMotion(ray, weaponAbilities.damage,
         ownerMain.GetMyFraction(), ownerMain.GetComponent<RootCharacterController>().GetCalulatedVelocity(), owner, this);
     }

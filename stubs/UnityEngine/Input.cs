@@ -14,7 +14,6 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool anyKeyDown { get { return down.Count > 0 || mouseDown.Count > 0; } }
         public static bool GetMouseButtonDown(int button) { return mouseDown.Contains(button); }
         public static Touch GetTouch(int index) { throw new System.ArgumentException("Index out of bounds."); }

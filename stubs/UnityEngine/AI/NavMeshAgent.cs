@@ -30,8 +30,6 @@ namespace UnityEngine.AI
             set { SetDestination(value); }
         }
 
-        public float remainingDistance { get { return hasDestination ? Vector3.Distance(transform.position, target) : 0f; } }
-
         public bool SetDestination(Vector3 target)
         {
             if (!isOnNavMesh) { Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh."); return false; }

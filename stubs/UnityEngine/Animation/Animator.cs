@@ -95,7 +95,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { return parameters.TryGetValue(name, out float v) ? v : 0f; }
         public void SetBool(string name, bool value) { parameters[name] = value ? 1f : 0f; }
-        public bool GetBool(string name) { return GetFloat(name) != 0f; }
 
         /// <summary>Playback (recorder) mode is not modelled, so there is nothing to leave.</summary>
         public void StopPlayback() { }
@@ -260,11 +259,5 @@ namespace UnityEngine
         public float normalizedTime { get; }
         public float length { get; }
         public float speedMultiplier { get; }
-
-        /// <summary>True for the state's name or its "Layer.State" path.</summary>
-        public bool IsName(string name)
-        {
-            return stateName != null && (name == stateName || name == layerName + "." + stateName);
-        }
     }
 }

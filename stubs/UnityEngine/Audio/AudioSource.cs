@@ -23,7 +23,6 @@ namespace UnityEngine
         public AudioClip clip { get { return clipRef; } set { clipRef = value; } }
         public float volume { get { return volumeValue; } set { volumeValue = Mathf.Clamp01(value); } }
         public bool loop { get { return loopFlag; } set { loopFlag = value; } }
-        public bool playOnAwake { get { return playOnAwakeFlag; } set { playOnAwakeFlag = value; } }
         /// <summary>The play position in seconds; set before Play to start there.</summary>
         public float time { get { return position; } set { position = value; } }
         public bool isPlaying { get { return playing || oneShotsLeft.Count > 0; } }

@@ -55,13 +55,5 @@ namespace UnityEngine
             var local = new Vector3((position.x / pixelWidth * 2f - 1f) * half.x, (position.y / pixelHeight * 2f - 1f) * half.y, position.z);
             return transform.position + transform.rotation * local;
         }
-
-        /// <summary>The ray from the near plane through the pixel.</summary>
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, near));
-            Vector3 direction = ortho ? transform.forward : origin - transform.position;
-            return new Ray(origin, direction);
-        }
     }
 }

@@ -14,14 +14,12 @@ namespace UnityEngine.Events
         internal List<Delegate> calls = new List<Delegate>();
         public void RemoveAllListeners() { calls.Clear(); }
         protected void Add(Delegate d) { calls.Add(d); }
-        protected void Remove(Delegate d) { calls.Remove(d); }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { Add(call); }
-        public void RemoveListener(UnityAction call) { Remove(call); }
         public void Invoke()
         {
             foreach (Delegate d in calls.ToArray()) ((UnityAction)d)();
@@ -32,7 +30,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { Remove(call); }
         public void Invoke(T0 arg0)
         {
             foreach (Delegate d in calls.ToArray()) ((UnityAction<T0>)d)(arg0);

@@ -1,6 +1,7 @@
 // Stand-in for the geometry inside Unity's physics engine (Unity is not here): a collider in world
 // space is either a round shape (a segment with a radius: a sphere when both ends meet, else a
-// capsule) or an oriented box; ray hits, contacts and world bounds are computed on these shapes.
+// capsule) or an oriented box; ray hits, contacts and world bounds are computed on these shapes. The
+// bodies are round, so a contact is round against round or against a box.
 using System;
 
 namespace UnityEngine
@@ -115,7 +116,6 @@ namespace UnityEngine
         public static bool Contact(Shape s1, Shape s2, out Vector3 normal, out float depth)
         {
             if (!s1.isBox && !s2.isBox) return RoundRound(s1, s2, out normal, out depth);
-            if (s1.isBox && s2.isBox) return BoxBox(s1, s2, out normal, out depth);
             bool swap = s1.isBox;
             bool hit = RoundBox(swap ? s2 : s1, swap ? s1 : s2, out normal, out depth);
             if (swap) normal = -normal;
@@ -168,28 +168,6 @@ namespace UnityEngine
             Vector3 l = Quaternion.Inverse(rotation) * (p - center);
             Vector3 outside = Max(Abs(l) - half, Vector3.zero);
             return outside.sqrMagnitude;
-        }
-
-        // Separating axis test over the 15 axes of two oriented boxes.
-        static bool BoxBox(Shape s1, Shape s2, out Vector3 normal, out float depth)
-        {
-            normal = Vector3.up; depth = float.PositiveInfinity;
-            var ax = new Vector3[3]; var bx = new Vector3[3];
-            for (int i = 0; i < 3; i++) { ax[i] = s1.rotation * Axis(i, 1f); bx[i] = s2.rotation * Axis(i, 1f); }
-            Vector3 d = s1.center - s2.center;
-            for (int k = 0; k < 15; k++)
-            {
-                Vector3 l = k < 3 ? ax[k] : k < 6 ? bx[k - 3] : Vector3.Cross(ax[(k - 6) / 3], bx[(k - 6) % 3]);
-                if (l.sqrMagnitude < 1e-6f) continue;
-                l = l.normalized;
-                float reach = 0f;
-                for (int i = 0; i < 3; i++)
-                    reach += Math.Abs(Vector3.Dot(ax[i], l)) * Get(s1.half, i) + Math.Abs(Vector3.Dot(bx[i], l)) * Get(s2.half, i);
-                float along = Vector3.Dot(d, l), overlap = reach - Math.Abs(along);
-                if (overlap <= 0f) return false;
-                if (overlap < depth) { depth = overlap; normal = along >= 0f ? l : -l; }
-            }
-            return true;
         }
 
         static Vector3 ClosestOnSegment(Vector3 p, Vector3 a, Vector3 b)
