@@ -1,17 +1,13 @@
 // Stand-in for the cover-shooter package's CharacterMotor (the package is outside code, not here):
-// the component on each character that keeps what the character is asked to do (move, look, fire,
-// zoom, take cover) and does it each frame: moves the transform by the movement input at walk or
-// run speed (along the cover while in cover), turns it towards the look target while aiming, else
-// towards the movement, and leaves the cover once the character is out of its zone. Weapon change
-// and shotgun reload come from the animator's state callbacks; life and death from Die/Revive.
+// the component on each character that keeps what the character is asked to do (look, fire, zoom)
+// and turns it towards the look target each frame while aiming. Weapon change and shotgun reload
+// come from the animator's state callbacks; life and death from Die/Revive.
 using UnityEngine;
 
 namespace ThirdPersonCover
 {
     public class CharacterMotor : MonoBehaviour
     {
-        public float WalkSpeed = 2.5f;
-        public float RunSpeed = 5f;
         /// <summary>Degrees per second.</summary>
         public float TurnSpeed = 360f;
         /// <summary>From a corner's end, how far in the character can still peek around it.</summary>
@@ -21,8 +17,6 @@ namespace ThirdPersonCover
         /// <summary>Aim down the sight (the zoom control is held).</summary>
         public bool _wantsToZoom;
 
-        Vector3 movement;
-        bool running;
         Gun gun;
         bool reloadingShotgun;
 
@@ -48,9 +42,6 @@ namespace ThirdPersonCover
             }
         }
 
-        /// <summary>The cover whose zone the character stands in (taken or not).</summary>
-        public Cover PotentialCover { get { return IsAlive ? CoverSearch.FindCover(transform.position) : null; } }
-
         public bool IsInCover { get { return IsAlive && Cover != null; } }
         public bool IsInTallCover { get { return IsInCover && Cover.IsTall; } }
         public bool IsStandingLeftInCover { get { return IsInCover && Cover.LateralOffset(transform.position) < 0f; } }
@@ -70,26 +61,9 @@ namespace ThirdPersonCover
             get { return IsInCover && IsIntendingToAim && HasLookTarget && Vector3.Dot(Flat(LookTarget - transform.position), Cover.Forward) < 0f; }
         }
 
-        /// <summary>A world direction (y ignored, length up to 1 for a partial push); held until changed.</summary>
-        public void InputMovement(Vector3 direction, bool run = false)
-        {
-            movement = Flat(direction);
-            if (movement.magnitude > 1f) movement = movement.normalized;
-            running = run;
-        }
-
         public void SetLookTarget(Vector3 target) { LookTarget = target; HasLookTarget = true; }
         public void SetFireTarget(Vector3 target) { FireTarget = target; HasFireTarget = true; }
         public void FireFrom(Vector3 origin) { FireOrigin = origin; }
-
-        /// <summary>Takes the cover whose zone the character is in; false when there is none.</summary>
-        public bool TakeCover()
-        {
-            Cover = PotentialCover;
-            return Cover != null;
-        }
-
-        public void LeaveCover() { Cover = null; }
 
         public bool CheckCanToFire()
         {
@@ -104,7 +78,6 @@ namespace ThirdPersonCover
         {
             IsAlive = false;
             Cover = null;
-            movement = Vector3.zero;
             _wantsToZoom = false;
         }
 
@@ -121,14 +94,8 @@ namespace ThirdPersonCover
 
         void Update()
         {
-            if (!IsAlive) return;
-            Vector3 velocity = movement * (running ? RunSpeed : WalkSpeed);
-            if (IsInCover) velocity = Cover.Right * Vector3.Dot(velocity, Cover.Right);
-            transform.position += velocity * Time.deltaTime;
-
-            if (Cover != null && !Cover.IsInZone(transform.position)) Cover = null;
-
-            Vector3 face = IsIntendingToAim && HasLookTarget ? Flat(LookTarget - transform.position) : velocity;
+            if (!IsAlive || !IsIntendingToAim || !HasLookTarget) return;
+            Vector3 face = Flat(LookTarget - transform.position);
             if (face.sqrMagnitude > 1e-6f) TurnTowards(face, TurnSpeed * Time.deltaTime);
         }
 

@@ -1,8 +1,7 @@
 // Stand-in for the cover-shooter package's Cover (the package is outside code, not here): a cover
 // object of the level, a box the size of its transform's scale (as a scaled cube). thisHZdirection
 // points from the hiding side through the cover towards the danger (transform.forward when unset).
-// A character stands in its zone when it is behind the cover, within its width and at most
-// ZoneDistance from its back face. Covers register themselves in CoverSearch.CoverCacher.
+// Covers register themselves in CoverSearch.CoverCacher.
 using UnityEngine;
 
 namespace ThirdPersonCover
@@ -11,8 +10,6 @@ namespace ThirdPersonCover
     {
         /// <summary>Covers this high or higher hide a standing character.</summary>
         public const float TallHeight = 1.5f;
-        /// <summary>How far behind the back face the zone reaches.</summary>
-        public const float ZoneDistance = 1f;
 
         public Fraction allowedFraction = Fraction.All;
         public Vector3 thisHZdirection;
@@ -57,13 +54,6 @@ namespace ThirdPersonCover
             float along = Mathf.Clamp(LateralOffset(position), -HalfWidth, HalfWidth);
             Vector3 point = transform.position + Right * along - Forward * (transform.lossyScale.z * 0.5f);
             return new Vector3(point.x, position.y, point.z);
-        }
-
-        public bool IsInZone(Vector3 position)
-        {
-            if (Mathf.Abs(LateralOffset(position)) > HalfWidth) return false;
-            float behindFace = -Vector3.Dot(position - GetClosestPointOnCover(position), Forward);
-            return behindFace >= 0f && behindFace <= ZoneDistance;
         }
     }
 }
