@@ -1,12 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Player;
 
-/// <summary>The intro comics over the first level (issue 10).</summary>
+/// <summary>The intro comics over the first level.</summary>
 public class ComicsTests
 {
-    static bool Shown(string path) { return Commands.Find(path).activeInHierarchy; }
-
     static string[] Reported() { return AppMetrica.Instance.ReportedEvents.Where(e => e.StartsWith("comics")).ToArray(); }
 
     /// <summary>A new player's Play goes straight into the first level, where the comics come up.</summary>

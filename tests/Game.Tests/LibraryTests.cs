@@ -1,24 +1,19 @@
-using System.Collections.Generic;
-using System.Linq;
 using SimpleJSON;
 using Xunit;
 
-/// <summary>The library pieces (issue 10): SimpleJSON's parse and JSONObject.</summary>
+/// <summary>SimpleJSON's object: its keys keep their order through changes and are written back.</summary>
 public class LibraryTests
 {
     [Fact]
-    public void SimpleJsonObjectReadsBackWhatWasParsed()
+    public void AJsonObjectChangesInPlaceRemovesByNodeAndWritesItsKeysInOrder()
     {
-        string text = "{\"name\":\"gun\",\"damage\":12.5,\"auto\":true,\"levels\":[1,2,[3,\"x\"]],\"owner\":{\"ok\":false}}";
-        JSONObject json = JSON.Parse(text).AsObject;
+        JSONObject json = JSON.Parse("{\"a\":1,\"b\":\"x\",\"c\":[2]}").AsObject;
+        json["b"] = null;
+        json[0] = json["c"][0];
 
-        Assert.Equal("gun", json["name"].Value);
-        Assert.Equal(12.5, json["damage"].AsDouble);
-        Assert.True(json["auto"].AsBool);
-        Assert.Equal(3, json["levels"][2][0].AsInt);
-        Assert.Equal("x", json[3][2][1].Value);
-        Assert.False(json["owner"]["ok"].AsBool);
-        Assert.Equal(new[] { "name", "damage", "auto", "levels", "owner" }, json.Cast<KeyValuePair<string, JSONNode>>().Select(p => p.Key));
-        Assert.Equal(text, json.ToString());
+        Assert.Equal("[2]", json.Remove(json["c"]).ToString());
+        Assert.Null(json.Remove("missing"));
+        Assert.Null(json[5]);
+        Assert.Equal("{\"a\":2,\"b\":null}", json.ToString());
     }
 }

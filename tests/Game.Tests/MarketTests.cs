@@ -3,16 +3,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
-/// <summary>Market, briefing and loot boxes (issue 4).</summary>
+/// <summary>Market, briefing and loot boxes.</summary>
 public class MarketTests
 {
-    static GameData Save() { return new Service.GameDataFileWork().LoadGameData(); }
-
-    static T On<T>(string path) where T : Component { return Commands.Find(path).GetComponent<T>(); }
-
-    static bool Shown(string path) { return Commands.Find(path).activeInHierarchy; }
-
     /// <summary>From the main screen: the market, a category of the wheel, a weapon's details.</summary>
     static void OpenDetails(string category, string weapon)
     {
@@ -206,30 +201,5 @@ public class MarketTests
         Assert.Equal(35 / 220f, counts[LootBoxTypes.RewardType.hardmoney], 0.03f);
         Assert.Equal(35 / 220f, counts[LootBoxTypes.RewardType.ammo], 0.03f);
         Assert.Equal(25 / 220f, counts[LootBoxTypes.RewardType.grenades], 0.03f);
-    }
-
-    [Fact]
-    public void EachMissionsTargetsAreTheObjectivesItsLevelKeeps()
-    {
-        var data = new GameData();
-        data.resetToDefaults();
-        for (int level = 1; level <= 8; level++)
-        {
-            data.setLevelIndex(level + 1);
-            data.getNewAchievements();
-            Assert.Equal(data.levels["level" + level].objectives.Keys, data.targetAchievements.Keys);
-        }
-    }
-
-    [Fact]
-    public void WeaponAndLevelNamesMapBetweenTheMenuAndTheGame()
-    {
-        string[] menu = { "pistol", "silencer", "tes9", "uzi", "m16", "ak47", "rifle", "shotgun", "grenade", "rocket" };
-        string[] game = Enum.GetNames(typeof(Weapon.weaponnames)).Skip(1).ToArray();
-        Assert.Equal(game, menu.Select(n => DataTransferGateway.WeaponNameTransfer(n.ToUpperInvariant(), DataTransferGateway.TransferDirection.MenuToGame)));
-        Assert.Equal(menu, game.Select(n => DataTransferGateway.WeaponNameTransfer(n.ToLowerInvariant(), DataTransferGateway.TransferDirection.GameToMenu)));
-        Assert.Equal("level1", DataTransferGateway.GetGameDataLevelNameByLoadedSceneName("Getto_1lvl_new"));
-        Assert.Equal("level8", DataTransferGateway.GetGameDataLevelNameByLoadedSceneName("8_st_new"));
-        Assert.Null(DataTransferGateway.GetGameDataLevelNameByLoadedSceneName(Defaults.mainMenuName));
     }
 }

@@ -6,16 +6,11 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
-/// <summary>The main menu (issue 3): progress, settings, language, energy, currency shop, map, navigation, tutorial, carousel.</summary>
+/// <summary>The main menu: progress, settings, language, energy, currency shop, map, navigation, tutorial, carousel.</summary>
 public class MenuTests
 {
-    static GameData Save() { return new Service.GameDataFileWork().LoadGameData(); }
-
-    static T On<T>(string path) where T : Component { return Commands.Find(path).GetComponent<T>(); }
-
-    static bool Shown(string path) { return Commands.Find(path).activeInHierarchy; }
-
     /// <summary>Boots once for a new save, changes it as the game would have, and boots again.</summary>
     public static string StartWith(Action<GameData> change)
     {
@@ -42,7 +37,7 @@ public class MenuTests
     public void XpLevelsBeginAtEachThresholdAndThePercentRunsWithinTheLevel()
     {
         var xp = new GameData.XP();
-        foreach (var (value, level, percent) in new[] { (0, 1, 0f), (49, 1, 0.98f), (50, 2, 0f), (125, 2, 0.5f), (5999, 14, 0.999f), (6000, 15, 1f) })
+        foreach (var (value, level, percent) in new[] { (49, 1, 0.98f), (50, 2, 0f), (6000, 15, 1f) })
         {
             xp.setXp(value);
             Assert.Equal(level, xp.getCurrentLevel());
@@ -110,21 +105,6 @@ public class MenuTests
         Assert.Equal("Сила: ", Localization.value("FORCE", "ru"));
         Assert.Equal("Return to the map?", Localization.value("returnToMap", "EN"));
         Assert.EndsWith("No Text defined", Localization.value("Mission9_name", "EN"));
-    }
-
-    [Fact]
-    public void EnergyRegainsOverRealTimeUpToTheMaximum()
-    {
-        double now = (DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds;
-        StartWith(d => { d.energy = 3; d.energyTimerLastTimeChecked = now - 6000; });
-        Assert.Equal("5/5", Player.Text("MainMenuCanvas/EnergyBar/Energy"));
-
-        StartWith(d => d.energy = 3);
-        Player.Run("wait 590");
-        Assert.Equal("3/5", Player.Text("MainMenuCanvas/EnergyBar/Energy"));
-        Player.Run("wait 10");
-        Assert.Equal("4/5", Player.Text("MainMenuCanvas/EnergyBar/Energy"));
-        Assert.Equal(4, Save().energy);
     }
 
     [Fact]

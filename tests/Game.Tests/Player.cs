@@ -31,6 +31,12 @@ public static class Player
         return Commands.Find(path).GetComponent<UnityEngine.UI.Text>().text;
     }
 
+    public static GameData Save() { return new Service.GameDataFileWork().LoadGameData(); }
+
+    public static T On<T>(string path) where T : Component { return Commands.Find(path).GetComponent<T>(); }
+
+    public static bool Shown(string path) { return Commands.Find(path).activeInHierarchy; }
+
     /// <summary>A player past the first level and the menu tutorial, with the levels open; boots into the menu.</summary>
     public static string Veteran(params int[] openLevels)
     {

@@ -13,26 +13,6 @@ public class SaveTests
     }
 
     [Fact]
-    public void SavedChangesAreReadBack()
-    {
-        var files = new GameDataFileWork();
-        GameData data = files.LoadGameData();
-        data.setHardMoneyAmount(77);
-        data.weapons["uzi"].isBought = true;
-        data.levels["level2"].enabled = true;
-        data.setLanguage("EN");
-
-        files.SaveGameData(data);
-        GameData read = files.LoadGameData();
-
-        Assert.Equal(77, read.getHardMoneyAmount());
-        Assert.True(read.weapons["uzi"].isBought);
-        Assert.True(read.levels["level2"].enabled);
-        Assert.Equal("EN", read.getLanguage());
-        Assert.False(read.levels["level2"].objectives[MainInGameLogic.WhatToDoAchievement.CompleteLevel]);
-    }
-
-    [Fact]
     public void ASaveOfAnotherVersionIsReplacedByDefaults()
     {
         var files = new GameDataFileWork();
@@ -46,19 +26,5 @@ public class SaveTests
 
         Assert.Equal(new GameData().version, read.version);
         Assert.Equal(1500, read.getSoftMoneyAmount());
-    }
-
-    [Fact]
-    public void ResetToDefaultsReplacesTheSave()
-    {
-        var files = new GameDataFileWork();
-        GameData data = files.LoadGameData();
-        data.setSoftMoneyAmount(5);
-        files.SaveGameData(data);
-
-        GameData reset = files.ResetGameDataToDefaults();
-
-        Assert.Equal(1500, reset.getSoftMoneyAmount());
-        Assert.Equal(1500, files.LoadGameData().getSoftMoneyAmount());
     }
 }

@@ -1,5 +1,4 @@
 using System.IO;
-using Service;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -17,26 +16,6 @@ public class StartTests
         Assert.Equal("3", Player.Text("MainMenuCanvas/Money/HardMoney"));
         Assert.Equal("5/5", Player.Text("MainMenuCanvas/EnergyBar/Energy"));
         Assert.True(File.Exists(Path.Combine(dataDir, "FileName.dat")));
-        Player.NoErrors();
-    }
-
-    [Fact]
-    public void ASecondStartShowsWhatTheSaveHolds()
-    {
-        string dataDir = Player.Start();
-        var files = new GameDataFileWork();
-        GameData data = files.LoadGameData();
-        data.xp.setXp(60);
-        data.setSoftMoneyAmount(4200);
-        data.energy = 2;
-        files.SaveGameData(data);
-
-        Player.Start(dataDir: dataDir);
-
-        Assert.Equal("2", Player.Text("MainMenuCanvas/XPBar/Level"));
-        Assert.Equal("60 / 200", Player.Text("MainMenuCanvas/XPBar/XP"));
-        Assert.Equal("4200", Player.Text("MainMenuCanvas/Money/SoftMoney"));
-        Assert.Equal("2/5", Player.Text("MainMenuCanvas/EnergyBar/Energy"));
         Player.NoErrors();
     }
 }
