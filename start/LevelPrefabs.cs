@@ -272,12 +272,10 @@ public static class LevelPrefabs
         {
             GameObject panel = UI((Component)null, "DeadPanel", typeof(DeadModelPanel));
             GameObject window = UI(panel, "DeadModalWindow", typeof(Animator));
-            Text(UI(window, "Progress"), "Text");
             var dead = panel.GetComponent<DeadModelPanel>();
-            Text(Button(window, "RevAdButton", dead.AddHealthAndGo).gameObject, "Text");
             Text(Button(window, "RevHardButton", dead.RevHardButPress).gameObject, "HardMoneyText");
             Text(Button(window, "RevSoftButton", dead.RevSoftButPress).gameObject, "SoftMoneyText");
-            Text(Button(window, "ContinueBut", dead.Replay).gameObject, "Text");
+            Text(Button(window, "ContinueBut", dead.AddHealthAndGo).gameObject, "Text");
             Text(Button(window, "SurrenderButton", dead.Surrender).gameObject, "Text");
             return panel;
         });

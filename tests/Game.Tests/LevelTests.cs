@@ -112,7 +112,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void TheAdReviveIsAllowedTwiceThenTheDeathPanelReplaysAndSurrenderGoesToTheMap()
+    public void ContinueRevivesForAnAdTwiceThenReadsAndAsksReplayAndSurrenderGoesToTheMap()
     {
         Player.Mission(2);
         Level.Calm();
@@ -121,13 +121,14 @@ public class LevelTests
         {
             Level.Hit(hero, 1000f, Level.Foes()[0]);
             Player.Run("frames 30");
-            Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevAdButton");
+            Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/ContinueBut");
             Player.Run("wait 3");
             Assert.Equal(hero.maxCharacterHealth * 0.25f, hero.characterHealth);
         }
         Level.Hit(hero, 1000f, Level.Foes()[0]);
         Player.Run("frames 30");
-        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevAdButton");
+        Assert.Equal(Localization.value("ПЕРЕИГРАТЬ"), Player.Text("Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/ContinueBut/Text"));
+        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/ContinueBut");
         Assert.Equal(Localization.value("missionreplay"), Player.Text("Main/InGameCanvas/ModalWindow/Panel/Question"));
         Player.Run("click Main/InGameCanvas/ModalWindow/Panel/No");
 
