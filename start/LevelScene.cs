@@ -168,6 +168,7 @@ public static class LevelScene
         gameMenu.gameScreen = controls;
 
         GameObject map = UI(canvas, "Map", typeof(IngameMap));
+        Button(map, "SmallMap", () => map.GetComponent<IngameMap>().ShowBigMap(true));
         GameObject bigMap = Inactive(UI(map, "BigMap"));
         map.GetComponent<IngameMap>().bigMap = bigMap;
         map.GetComponent<IngameMap>().mapCamera = Go(map, "MapCamera", typeof(Camera)).transform;
