@@ -73,16 +73,16 @@ public class InGameMenuElementsLogic : MonoBehaviour
         UnityAction yesAction = () =>
         {
             Debug.Log("restarting.......", true, null);
-            MainProcessLogic.instance.CloseGame();
 
             // Captured before loading so the loading scene knows which scene to reload.
             Scene currScene = SceneManager.GetActiveScene();
             GetComponentInChildren<IngameMap>().ShowBigMap(false);
       
             // The scene load is delayed 0.3 s of real time; the ad request and the caller's action
-            // run immediately, before it.
+            // run immediately, before it. The level's session ends with the load, so the level
+            // keeps its logic while it still runs.
             StartCoroutine(this.WaitTime(0.3f, ()=> {
-               
+                MainProcessLogic.instance.CloseGame();
                 MainProcessLogic.instance.postBox.sceneToLoad = currScene.name;
                 SceneManager.LoadScene("loadingscene");
             }, TimeType.RealTime));

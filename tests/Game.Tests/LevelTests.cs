@@ -140,6 +140,20 @@ public class LevelTests
     }
 
     [Fact]
+    public void ReplayFromThePauseMenuReloadsTheLevelWithoutAnError()
+    {
+        Player.Mission(2);
+        Player.Run("wait 3");
+        Player.Run("click Main/InGameCanvas/GameMenu/PauseButton");
+        Player.Run("click Main/InGameCanvas/GameMenu/GameMenuScreen/ReplayButton");
+        Player.Run("click Main/InGameCanvas/ModalWindow/Panel/Yes");
+        Player.Run("wait 3");
+
+        Assert.DoesNotContain(EngineLoop.Errors, e => e.Contains("Exception"));
+        Assert.Equal("2st_new", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
     public void TheRestartButtonKillsTheHeroAndReloadsTheLevel()
     {
         Player.Mission(2);
