@@ -32,9 +32,10 @@ public class RestartController : Controller
         AppMetrica.Instance.ReportEvent("level_restart_"+Extensions.GetLevelName());
         Debug.Log("restarting.......");
         yield return new WaitForSeconds(2);
-        // The game is closed before the active scene reloads by name.
+        // The game is closed before the active scene reloads through the loading scene, which
+        // also reloads a downloaded level.
         MainProcessLogic.instance.CloseGame();
-        var scene = SceneManager.GetActiveScene();
-        SceneManager.LoadScene(scene.name);
+        MainProcessLogic.instance.postBox.sceneToLoad = SceneManager.GetActiveScene().name;
+        SceneManager.LoadScene("loadingscene");
     }
 }

@@ -154,19 +154,6 @@ public class LevelTests
     }
 
     [Fact]
-    public void TheRestartButtonKillsTheHeroAndReloadsTheLevel()
-    {
-        Player.Mission(2);
-        GameObject oldHero = Level.Hero;
-        Player.Run("touch Main/InGameCanvas/RestartButton down 10 10");
-        Player.Run("wait 3");
-
-        Assert.Equal("2st_new", SceneManager.GetActiveScene().name);
-        Assert.True(oldHero == null);
-        Assert.NotNull(Level.Hero);
-    }
-
-    [Fact]
     public void EventsCountTheDeadFoesAndTellWhenTheCompanionIsKnockedOut()
     {
         Player.Mission(2);
@@ -255,11 +242,11 @@ public class LevelTests
     }
 }
 
-public class BossTests : System.IDisposable
+public class DownloadedLevelTests : System.IDisposable
 {
     readonly BundleServer server = BundleServer.Start();
 
-    public BossTests() { System.Environment.SetEnvironmentVariable("GAME_BUNDLE_HOST", server.Host); }
+    public DownloadedLevelTests() { System.Environment.SetEnvironmentVariable("GAME_BUNDLE_HOST", server.Host); }
 
     public void Dispose()
     {
@@ -284,5 +271,18 @@ public class BossTests : System.IDisposable
         Level.Hit(boss, 100000f, Level.Hero.GetComponent<CharacterMain>());
         Player.Run("frames 5");
         Assert.True(bar == null);
+    }
+
+    [Fact]
+    public void TheRestartButtonKillsTheHeroAndReloadsADownloadedLevel()
+    {
+        Player.Mission(5);
+        GameObject oldHero = Level.Hero;
+        Player.Run("touch Main/InGameCanvas/RestartButton down 10 10");
+        Player.Run("wait 5");
+
+        Assert.Equal("5_st_new", SceneManager.GetActiveScene().name);
+        Assert.True(oldHero == null);
+        Assert.NotNull(Level.Hero);
     }
 }
