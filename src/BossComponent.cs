@@ -37,17 +37,19 @@ public class BossComponent : MonoBehaviour {
 		panel = (GameObject) Instantiate(bossPanelPrefab, root);
 		panel.transform.SetParent(root);
 		bossInfoPanel = panel.GetComponent<BossInfoPanel>();
-		// The panel is sized from the unscaled initial health, while enemy health itself is scaled
-		// by level in Initialize.
-		bossInfoPanel.Init(bossCharacterMain.InitialCharacterHealth, Localization.value("boss name", string.Empty));
+		// The panel is sized from the initial health scaled by level, as Initialize scales the
+		// boss's own health.
+		bossInfoPanel.Init(MainInGameLogic.GetInstance().HealthLevelMultiplier(bossCharacterMain.InitialCharacterHealth), Localization.value("boss name", string.Empty));
 		bossCharacterMain.OnHealthChange += bossInfoPanel.SetHealth;
 		bossCharacterMain.OnDieCharacterEvent += OnDie;
 	}
 
 	/// <summary>
-	/// The panel is removed on death only; the health subscription is dropped later in OnDisable.
+	/// The panel is removed on death only, and the boss's end is told; the health subscription is
+	/// dropped later in OnDisable.
 	/// </summary>
 	void OnDie(CharacterMain _characterMain){
 		Destroy(panel);
+		EventManager.Instance.OnBossEnd();
 	}
 }

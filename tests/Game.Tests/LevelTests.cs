@@ -258,19 +258,21 @@ public class DownloadedLevelTests : System.IDisposable
     public void TheBossAnnouncesItselfItsPanelFollowsItsHealthAndGoesWithIt()
     {
         Player.Mission(8);
+        Level.Calm();
         Assert.Equal(Localization.value("boss appears"), Player.Text("Main/InGameCanvas/PopupText"));
         CharacterMain boss = Level.Character("Boss");
         Image bar = Commands.Find("Main/InGameCanvas/BossInfoPanel(Clone)/HealthBar/healthFill").GetComponent<Image>();
 
-        float damage = boss.characterHealth - boss.InitialCharacterHealth / 2f;
+        float damage = boss.characterHealth / 2f;
         Level.Hit(boss, damage, Level.Hero.GetComponent<CharacterMain>());
         Player.Run("frames 5");
         Assert.Equal(0.5f, bar.fillAmount, 2);
         Assert.Contains(Object.FindObjectsOfType<FlyMessage>(), m => m.messageText.text == ((int)damage).ToString());
 
         Level.Hit(boss, 100000f, Level.Hero.GetComponent<CharacterMain>());
-        Player.Run("frames 5");
+        Player.Run("wait 1");
         Assert.True(bar == null);
+        Assert.Equal(Localization.value("boss elemenated"), Player.Text("Main/InGameCanvas/PopupText"));
     }
 
     [Fact]
