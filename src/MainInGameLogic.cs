@@ -157,7 +157,11 @@ public class MainInGameLogic : MonoBehaviour
         mainvariables.weaponAbilitiesSet = new WeaponAbilitiesSet();
         mainAchievements = new Achievements(gameData);
         impacts = new Impacts();
-        FindObjectOfType<HeroStartPoint>().BornMainHero().GetComponent<AutoFire>().enabled = gameData.autoAim;
+        GameObject hero = FindObjectOfType<HeroStartPoint>().BornMainHero();
+        hero.GetComponent<AutoFire>().enabled = gameData.autoAim;
+        // The companions picked in the briefing are born in a row beside the hero.
+        for (int i = 1; i <= cachedGameData.gangSelected; i++)
+            Instantiate(ResourceManager.instance.GetResourceItemAsObject(Defaults.persPrefabsResourcePath + "/Companion"), hero.transform.position - hero.transform.right * 2f * i, hero.transform.rotation);
         Initialized = true;
     }
 

@@ -36,6 +36,7 @@ public static class LevelPrefabs
     {
         var root = manager.resourceItems;
         Add(root, "Prefabs/Character/MainHero", Hero());
+        Add(root, "Prefabs/Character/Companion", Companion());
         foreach (string weapon in gameWeapons)
         {
             Add(root, "weaponprefabs/" + weapon, WeaponPrefab(weapon));

@@ -230,6 +230,18 @@ public class LevelTests
     }
 
     [Fact]
+    public void TheCompanionsPickedInTheBriefingAreBornBesideTheHero()
+    {
+        Player.Veteran(2);
+        Player.StartMission(2, "GangPlus", "GangPlus");
+        Player.Run("wait 5");
+
+        CharacterMain[] companions = Object.FindObjectsOfType<CompanionAI>().Select(c => c.GetComponent<CharacterMain>()).ToArray();
+        Assert.Equal(3, companions.Length);
+        Assert.Equal(2, companions.Count(c => c.name != "Companion" && c.amIInitialized && Vector3.Distance(c.transform.position, Level.Hero.transform.position) < 6f));
+    }
+
+    [Fact]
     public void EnemyHealthGrowsWithTheDifficultyAndTheLevel()
     {
         Player.Mission(2);
