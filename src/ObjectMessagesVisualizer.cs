@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// The ThrowMessage body is empty, so messages are neither stored nor shown.
-/// </summary>
 public class ObjectMessagesVisualizer : MonoBehaviour
 {
 
@@ -21,6 +18,11 @@ public class ObjectMessagesVisualizer : MonoBehaviour
 
     public static void ThrowMessage(GameObject _go, string _msg, bool _throwToScreen = false)
     {
-
+        string message = _go.name + ": " + _msg;
+        instance.messages[instance.ptr] = message;
+        instance.ptr = (instance.ptr + 1) % MAX_MESSAGES;
+        instance.counter = Mathf.Min(instance.counter + 1, MAX_MESSAGES);
+        if (_throwToScreen)
+            OnScreenMessager.MessageToScreen(message, OnScreenMessager.MesswindowType.info, 3f);
     }
 }
