@@ -68,8 +68,12 @@ public class MainController : MonoBehaviour
         switch (_controller)
         {
             case ControllerType.CameraRotation:
-                // The value must be a Vector2 for the camera and joystick types.
-                mainInGameCameraController.SetRotateCamera((Vector2)_value);
+                // The value must be a Vector2 for the camera and joystick types. The drag turns the
+                // player's direction anchor (his walk and fire line); the view looks along the fire line.
+                playerControllerScript.SetRotationValue((Vector2)_value);
+                Vector3 view = Quaternion.LookRotation(playerControllerScript.GetFireRay().direction).eulerAngles;
+                mainInGameCameraController.Horizontal = view.y;
+                mainInGameCameraController.Vertical = Mathf.Repeat(view.x + 180f, 360f) - 180f;
                 break;
             case ControllerType.JoysticPosition:
                 playerControllerScript.SetMoveVector((Vector2)_value);

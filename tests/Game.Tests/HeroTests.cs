@@ -40,7 +40,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void DraggingTheLookAreaTurnsTheCameraThatFollowsTheHero()
+    public void DraggingTheLookAreaTurnsTheCameraThatFollowsTheHeroByTheSavedSensitivity()
     {
         Player.Mission(2);
         var camera = Object.FindObjectOfType<ThirdPersonCamera>();
@@ -49,8 +49,40 @@ public class HeroTests
         Player.Run("touch " + Controls + "AreaControl drag 320 0");
         Player.Run("frames 2");
 
-        Assert.Equal(Mathf.Repeat(yaw + 45f, 360f), camera.Horizontal, 1);
+        Assert.Equal(Mathf.Repeat(yaw + 27f, 360f), camera.Horizontal, 1);
         Assert.True(Vector3.Distance(camera.transform.position, Level.Hero.transform.position) < 5f);
+        Player.Run("click Main/InGameCanvas/GameMenu/PauseButton");
+        Player.Run("click Main/InGameCanvas/GameMenu/GameMenuScreen/SettingsButton");
+        Player.Run("set Main/InGameCanvas/SettingsScrollView/SensivitySlider 0.8");
+        Player.Run("click Main/InGameCanvas/SettingsScrollView/Close");
+        Player.Run("click Main/InGameCanvas/GameMenu/BackButton");
+        Player.Run("touch " + Controls + "AreaControl drag 320 0");
+        Player.Run("frames 2");
+        Assert.Equal(Mathf.Repeat(yaw + 27f + 54f, 360f), camera.Horizontal, 1);
+    }
+
+    [Fact]
+    public void TheHeroWalksOnUpAndHitsWhatIsInTheMiddleOfTheTurnedView()
+    {
+        Player.Mission(2);
+        Level.Calm();
+        Transform view = Object.FindObjectOfType<ThirdPersonCamera>().transform;
+        Vector3 start = Level.Hero.transform.position;
+        Player.Run("touch " + Controls + "AreaControl down 640 360");
+        Player.Run("touch " + Controls + "AreaControl drag 1067 0");
+        Player.Run("touch " + Controls + "AreaControl up");
+        Player.Run("touch " + Controls + "JoystickArea down 640 360");
+        Player.Run("touch " + Controls + "JoystickArea drag 0 60");
+        Player.Run("wait 1");
+        Player.Run("touch " + Controls + "JoystickArea up");
+        Assert.True(Vector3.Angle(Level.Hero.transform.position - start, Vector3.right) < 5f);
+
+        CharacterMain foe = Level.Foes()[0];
+        Vector3 middle = view.position + Vector3.ProjectOnPlane(view.forward, Vector3.up).normalized * 8f;
+        foe.transform.position = new Vector3(middle.x, 0f, middle.z);
+        Player.Run("touch " + Controls + "FireControl down 640 360");
+        Player.Run("frames 3");
+        Assert.True(foe.characterHealth < foe.maxCharacterHealth);
     }
 
     [Fact]
