@@ -723,14 +723,17 @@ using System.Linq;
             if (myType != CharacterType.Player) Debug.LogError("Weapon availability is not allowed for NPC", true);
 
             var myChar = gameObject.GetComponent<CharacterMain>();
-            var currWeapon = myChar.currentWeapon.weaponName.ToLower(); // This comes from system - Uzi, Deagle , etc.
+            // With no weapon held the cycle starts from the first usable one.
+            var currWeapon = myChar.currentWeapon == null ? null : myChar.currentWeapon.weaponName.ToLower(); // This comes from system - Uzi, Deagle , etc.
             var playerWeaponResources = MainController.instance.GetPlayer().GetComponent<CharacterMain>().characterWeaponsSet.weaponResources;
             var availableWPs = playerWeaponResources.Where(wp => wp.IsWeaponCanBeUsed()).Select(wp => wp.inGameWeaponName).ToArray();
             string weaponNameRet = null;
 
+            // With nothing usable the hero keeps what he holds (or nothing).
             if (availableWPs.Length < 1)
             {
                 Debug.LogError("CycleChangeWeapon no available wps", true);
+                return;
             }
 
             // The loop stops one short of the end, because ix + 1 is read. If the current weapon

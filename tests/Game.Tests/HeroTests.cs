@@ -272,6 +272,27 @@ public class HeroTests
     }
 
     [Fact]
+    public void AnEmptyStartWeaponLeavesTheHeroUnarmedOrTakesTheFirstUsableOne()
+    {
+        string save = Player.Veteran(2);
+        Saves.Change(d => d.weapons["pistol"].ammo = 0);
+        Player.Start(dataDir: save);
+        Player.StartMission(2);
+        Player.Run("wait 5");
+        Assert.Null(Hero.currentWeapon);
+        Assert.Equal("0", Player.Text(Controls + "Throw/Text"));
+        Tap("ChangeWeapon");
+        Player.Run("wait 1");
+        Assert.DoesNotContain(EngineLoop.Errors, e => e.Contains("Exception"));
+
+        Saves.Change(TwoWeapons);
+        Player.Start(dataDir: save);
+        Player.StartMission(2);
+        Player.Run("wait 5");
+        Assert.Equal("uzi", Hero.currentWeapon.weaponName);
+    }
+
+    [Fact]
     public void TheFirstLevelNeverTakesTheHeroBelowHalfHealthAndHealingStopsAtTheMaximum()
     {
         Player.Start();
