@@ -1150,6 +1150,8 @@ using System.Linq;
             TurnInGamePhysic(true);
             characterState = CharacterStates.Active;
             GetComponent<CharacterMain>().SetHealth(reviveHealth);
+            // A revived hero is immune for a while, so the foes do not kill him again at once.
+            if (myType == CharacterType.Player) GetComponent<CharacterMain>().SetInvulnerabilityDelay();
         }
 
         protected float WakeUp()

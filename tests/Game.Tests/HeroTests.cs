@@ -293,6 +293,25 @@ public class HeroTests
     }
 
     [Fact]
+    public void ARevivedHeroTakesNoDamageForSixSeconds()
+    {
+        Player.Mission(2);
+        Level.Calm();
+        CharacterMain foe = Level.Foes()[0];
+        Level.Hit(Hero, 1000f, foe);
+        Player.Run("frames 30");
+        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevAdButton");
+        Player.Run("wait 2");
+        Level.Hit(Hero, 10f, foe);
+        Player.Run("wait 4.5");
+        Level.Hit(Hero, 10f, foe);
+        Assert.Equal(25f, Hero.characterHealth);
+        Player.Run("wait 2");
+        Level.Hit(Hero, 10f, foe);
+        Assert.True(Hero.characterHealth < 25f);
+    }
+
+    [Fact]
     public void TheFirstLevelNeverTakesTheHeroBelowHalfHealthAndHealingStopsAtTheMaximum()
     {
         Player.Start();

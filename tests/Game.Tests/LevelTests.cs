@@ -122,7 +122,7 @@ public class LevelTests
             Level.Hit(hero, 1000f, Level.Foes()[0]);
             Player.Run("frames 30");
             Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/ContinueBut");
-            Player.Run("wait 3");
+            Player.Run("wait 8");
             Assert.Equal(hero.maxCharacterHealth * 0.25f, hero.characterHealth);
         }
         Level.Hit(hero, 1000f, Level.Foes()[0]);
