@@ -67,7 +67,8 @@ public static class LevelPrefabs
         Add(root, "gui/panels/bossinfopanel", BossPanel());
         Add(root, "GUI/Panels/InGameConnectionErrorWindowPrefab", ConnectionWindow());
         foreach (Impacts.ImpactType type in new[] { Impacts.ImpactType.Flesh, Impacts.ImpactType.Dirt, Impacts.ImpactType.Wood, Impacts.ImpactType.Metall })
-            Resources.RegisterPrefab("impacts/" + type, () => Prefab("impact" + type, () => new GameObject(type.ToString(), typeof(ParticleSystem), typeof(AudioSource), typeof(ImpactSound))));
+            Resources.RegisterPrefab("impacts/" + type, () => Prefab("impact" + type, () => new GameObject(type.ToString(), typeof(ParticleSystem), typeof(AudioSource), typeof(ImpactSound)),
+                go => go.GetComponent<ImpactSound>().sounds = new[] { Art<AudioClip>("impact" + type) }));
     }
 
     /// <summary>Puts the object at the path of the tree, making the nodes on the way.</summary>

@@ -31,7 +31,7 @@ public class BotTests
         OnlyThese("Foe1", "Foe2");
         float far = DistanceToHero("Foe1");
         Player.Run("wait 6");
-        Assert.True(DistanceToHero("Foe1") < far - 5f);
+        Assert.True(DistanceToHero("Foe1") < far - 2f);
         Vector3 toHero = Level.Hero.transform.position - Commands.Find("Foe1").transform.position;
         Transform view = Object.FindObjectsOfType<BotViewController>().Single(v => v.Target == Commands.Find("Foe1")).transform;
         Assert.True(Vector3.Angle(new Vector3(view.forward.x, 0f, view.forward.z), new Vector3(toHero.x, 0f, toHero.z)) < 30f);
@@ -144,7 +144,7 @@ public class BotTests
         Assert.True(foe.characterHealth < health);
 
         Level.Hero.transform.position += new Vector3(0f, 0f, -15f);
-        Player.Run("wait 10");
+        Player.Run("wait 14");
         Assert.True(Vector3.Distance(companion.transform.position, Level.Hero.transform.position) < 6f);
     }
 

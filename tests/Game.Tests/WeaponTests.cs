@@ -24,7 +24,7 @@ public class WeaponTests
         return foe;
     }
 
-    /// <summary>Level 2 with the weapons bought and three grenades owned, chosen at the briefing by its taps.</summary>
+    /// <summary>Level 2 with the weapons bought and three grenades owned, chosen at the briefing by its taps; the bots calmed.</summary>
     static void Armed(string[] bought, params string[] briefingTaps)
     {
         Player.Veteran(2);
@@ -36,6 +36,7 @@ public class WeaponTests
         Player.Start(dataDir: System.Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
         Player.StartMission(2, briefingTaps);
         Player.Run("wait 5");
+        Level.Calm();
     }
 
     static void Tap(string control)
