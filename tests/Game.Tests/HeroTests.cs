@@ -300,7 +300,7 @@ public class HeroTests
         CharacterMain foe = Level.Foes()[0];
         Level.Hit(Hero, 1000f, foe);
         Player.Run("frames 30");
-        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevAdButton");
+        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/ContinueBut");
         Player.Run("wait 2");
         Level.Hit(Hero, 10f, foe);
         Player.Run("wait 4.5");
