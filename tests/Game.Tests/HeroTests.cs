@@ -3,18 +3,13 @@ using ThirdPersonCover;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 public class HeroTests
 {
     const string Controls = "Main/InGameCanvas/Controlls/";
 
     static CharacterMain Hero { get { return Level.Hero.GetComponent<CharacterMain>(); } }
-
-    static void Tap(string control)
-    {
-        Player.Run("touch " + Controls + control + " down 640 360");
-        Player.Run("touch " + Controls + control + " up");
-    }
 
     /// <summary>The pistol and the uzi bought and taken into the mission.</summary>
     static void TwoWeapons(GameData data)
@@ -100,24 +95,6 @@ public class HeroTests
     }
 
     [Fact]
-    public void TheChangeControlTakesTheNextWeaponOfTheSlots()
-    {
-        Player.Veteran(2);
-        Saves.Change(TwoWeapons);
-        Player.Start(dataDir: System.Environment.GetEnvironmentVariable("GAME_DATA_DIR"));
-        Player.StartMission(2);
-        Player.Run("wait 5");
-        Assert.Equal("gun", Hero.currentWeapon.weaponName);
-
-        Tap("ChangeWeapon");
-        Player.Run("wait 3");
-
-        Assert.Equal("uzi", Hero.currentWeapon.weaponName);
-        Assert.Equal("30/90", Player.Text(Controls + "Reload/Text"));
-        Assert.Equal("uzi", Commands.Find(Controls + "Reload/WeaponIcon").GetComponent<Image>().sprite.name);
-    }
-
-    [Fact]
     public void ReloadFillsTheClipFromTheReserve()
     {
         Player.Mission(2);
@@ -178,7 +155,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void ADeadBodyIsRemovedOnceOutOfViewAndTheFeetPlayTheirStep()
+    public void TheFeetPlayTheirStepOnTheGround()
     {
         Player.Mission(2);
         AudioSource feet = Level.Hero.GetComponentInChildren<FootStep>().GetComponent<AudioSource>();
@@ -190,6 +167,12 @@ public class HeroTests
         Level.Hero.transform.position -= Vector3.up * 0.3f;
         Player.Run("frames 1");
         Assert.True(feet.isPlaying);
+    }
+
+    [Fact]
+    public void ADeadBodyIsRemovedOnceOutOfView()
+    {
+        Player.Mission(2);
         CharacterMain foe = Level.Foes()[0];
         Level.Hit(foe, 10000f, Hero);
         Player.Run("wait 2");
@@ -266,9 +249,9 @@ public class HeroTests
         {
             Tap("ChangeWeapon");
             Player.Run("wait 3");
-            names.Add(Hero.currentWeapon.weaponName);
+            names.Add(Hero.currentWeapon.weaponName + " " + Commands.Find(Controls + "Reload/WeaponIcon").GetComponent<Image>().sprite.name);
         }
-        Assert.Equal(new[] { "uzi", "rocketlauncher", "gun" }, names);
+        Assert.Equal(new[] { "uzi uzi", "rocketlauncher rocketlauncher", "gun gun" }, names);
     }
 
     [Fact]

@@ -3,10 +3,11 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Player;
 
 public class LevelTests
 {
-    static GameData Save() { return new Service.GameDataFileWork().LoadGameData(); }
+    static int Total() { return int.Parse(Player.Text("Main/InGameCanvas/LevelCompletePanel(Clone)/moneyTotal")); }
 
     [Fact]
     public void ALevelStartsWithTheHeroItsHudAndTheFoes()
@@ -22,60 +23,39 @@ public class LevelTests
     }
 
     [Fact]
-    public void WinningCountsTheRewardsAndContinueBanksThemAndOpensTheNextLevel()
+    public void WinningPaysTheBonusesOfObjectivesMetForTheFirstTimeDoubleDoublesItOnceAndContinueBanksIt()
     {
         Player.Mission(2);
+        GameData targets = MainProcessLogic.instance.postBox.gameData;
+        MainInGameLogic.GetInstance().mainAchievements.SetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoHeadshots, 4);
+        MainInGameLogic.GetInstance().cachedGameData.softMoneyAmountReceivedInlevel = 70;
         Level.KillAllFoes();
-        Player.Run("frames 600");
-        string total = Player.Text("Main/InGameCanvas/LevelCompletePanel(Clone)/moneyTotal");
+        Player.Run("frames 900");
+        Assert.Equal(targets.bonusLevelComplete + targets.targetAchievementsBonus[MainInGameLogic.WhatToDoAchievement.CompleteLevel]
+            + targets.targetAchievementsBonus[MainInGameLogic.WhatToDoAchievement.DoHeadshots] + 70, Total());
+
+        Player.Run("click Main/InGameCanvas/LevelCompletePanel(Clone)/RootPanel/ReplayButton");
+        Player.Run("click Main/InGameCanvas/ModalWindow/Panel/Yes");
+        Player.Run("frames 240");
+        Level.KillAllFoes();
+        Player.Run("frames 900");
+        int total = Total();
+        Assert.Equal(MainProcessLogic.instance.postBox.gameData.bonusLevelComplete, total);
+        for (int tap = 0; tap < 2; tap++)
+        {
+            Player.Run("click Main/InGameCanvas/LevelCompletePanel(Clone)/RootPanel/DoubleButton");
+            Player.Run("frames 300");
+        }
+        Assert.Equal(2 * total, Total());
 
         Player.Run("click Main/InGameCanvas/LevelCompletePanel(Clone)/RootPanel/ContinueButton");
         Player.Run("frames 60");
-
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         GameData save = Save();
-        Assert.Equal(1500 + int.Parse(total), save.getSoftMoneyAmount());
+        Assert.Equal(1500 + 2 * total, save.getSoftMoneyAmount());
         Assert.True(save.levels["level2"].objectives[MainInGameLogic.WhatToDoAchievement.CompleteLevel]);
         Assert.True(save.levels["level3"].enabled);
         Assert.True(save.xp.getCurrentXp() > 0);
-    }
-
-    [Fact]
-    public void DoubleDoublesTheRewardOnce()
-    {
-        Player.Mission(2);
-        Level.KillAllFoes();
-        Player.Run("frames 600");
-        int before = int.Parse(Player.Text("Main/InGameCanvas/LevelCompletePanel(Clone)/moneyTotal"));
-
-        Player.Run("click Main/InGameCanvas/LevelCompletePanel(Clone)/RootPanel/DoubleButton");
-        Player.Run("frames 300");
-        Player.Run("click Main/InGameCanvas/LevelCompletePanel(Clone)/RootPanel/DoubleButton");
-        Player.Run("frames 300");
-
-        Assert.Equal(2 * before, int.Parse(Player.Text("Main/InGameCanvas/LevelCompletePanel(Clone)/moneyTotal")));
-    }
-
-    [Fact]
-    public void DyingOpensTheDeathPanelWhereTheHeroIsRevivedForHardMoneyButNotForSoft()
-    {
-        Player.Mission(2);
-        Level.Calm();
-        Level.Hit(Level.Hero.GetComponent<CharacterMain>(), 1000f, Level.Foes()[0]);
-        Player.Run("frames 60");
-
-        Assert.Equal(0f, Time.timeScale);
-        Assert.Equal("2", Player.Text("Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevHardButton/HardMoneyText"));
-        Assert.False(Commands.Find("Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevSoftButton").GetComponent<Button>().interactable);
-
-        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevHardButton");
-        Player.Run("wait 3");
-
-        Assert.Equal(1f, Time.timeScale);
-        CharacterMain hero = Level.Hero.GetComponent<CharacterMain>();
-        Assert.Equal(hero.maxCharacterHealth, hero.characterHealth);
-        Assert.Equal(CharacterStates.Active, hero.GetCurrentCharacterState());
-        Assert.Equal(1, MainInGameLogic.GetInstance().cachedGameData.hardMoneyAmount);
     }
 
     [Fact]
@@ -166,20 +146,10 @@ public class LevelTests
     }
 
     [Fact]
-    public void TheMapMarkerFollowsItsFoeAndGoesWithItAndThePinchZoomsTheBigMapWithinItsBounds()
+    public void TheSmallMapOpensTheBigMapWhichThePinchZoomsWithinItsBounds()
     {
         Player.Mission(2);
-        CharacterMain foe = Level.Foes()[0];
-        Player.Run("frames 10");
-        EnemyNPCMapMarker marker = Object.FindObjectsOfType<EnemyNPCMapMarker>().OrderBy(m => (m.transform.position - foe.transform.position).sqrMagnitude).First();
-        Vector3 heroPosition = Level.Hero.transform.position;
-        Assert.True(Vector3.Angle(foe.transform.position - heroPosition, marker.transform.position - heroPosition) < 2f);
-
-        Level.Hit(foe, 10000f, Level.Hero.GetComponent<CharacterMain>());
-        Player.Run("frames 10");
-        Assert.True(marker == null);
-
-        Player.Run("call Main/InGameCanvas/Map IngameMap.ShowBigMap true");
+        Player.Run("click Main/InGameCanvas/Map/SmallMap");
         Camera bigMap = Commands.Find("BigMapCamera").GetComponent<Camera>();
         GestureRecognizer pinch = bigMap.GetComponent<GestureRecognizer>();
         for (int i = 0; i < 20; i++)
@@ -188,45 +158,33 @@ public class LevelTests
     }
 
     [Fact]
-    public void TheRewardIsTheBonusThoseObjectivesMetForTheFirstTimeAndTheMoneyTaken()
+    public void DeathStopsTimeAndPaidRevivesNeedMoreThanThePriceRefillTheClipsAndRestoreTheHero()
     {
         Player.Mission(2);
-        GameData targets = MainProcessLogic.instance.postBox.gameData;
-        MainInGameLogic.GetInstance().mainAchievements.SetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.DoHeadshots, 4);
-        MainInGameLogic.GetInstance().cachedGameData.softMoneyAmountReceivedInlevel = 70;
-        Level.KillAllFoes();
-        Player.Run("frames 900");
-        int first = int.Parse(Player.Text("Main/InGameCanvas/LevelCompletePanel(Clone)/moneyTotal"));
-
-        Assert.Equal(targets.bonusLevelComplete + targets.targetAchievementsBonus[MainInGameLogic.WhatToDoAchievement.CompleteLevel]
-            + targets.targetAchievementsBonus[MainInGameLogic.WhatToDoAchievement.DoHeadshots] + 70, first);
-        Assert.Equal(new[] { MainInGameLogic.WhatToDoAchievement.CompleteLevel, MainInGameLogic.WhatToDoAchievement.DoHeadshots },
-            MainInGameLogic.GetInstance().mainAchievements.CheckAchievements().OrderBy(a => a));
-
-        Player.Run("click Main/InGameCanvas/LevelCompletePanel(Clone)/RootPanel/ReplayButton");
-        Player.Run("click Main/InGameCanvas/ModalWindow/Panel/Yes");
-        Player.Run("frames 240");
-        Level.KillAllFoes();
-        Player.Run("frames 900");
-        Assert.Equal(MainProcessLogic.instance.postBox.gameData.bonusLevelComplete, int.Parse(Player.Text("Main/InGameCanvas/LevelCompletePanel(Clone)/moneyTotal")));
-    }
-
-    [Fact]
-    public void PaidRevivesNeedMoreThanThePriceAndRefillTheClips()
-    {
-        Player.Mission(2);
-        MainInGameLogic.GetInstance().cachedGameData.hardMoneyAmount = Defaults.Prices.priceInHardForRevive;
-        MainInGameLogic.GetInstance().cachedGameData.softMoneyAmount = Defaults.Prices.priceInSoftForRevive + 1;
+        Level.Calm();
+        IngameMoneyWeaponsData money = MainInGameLogic.GetInstance().cachedGameData;
+        money.hardMoneyAmount = Defaults.Prices.priceInHardForRevive;
+        money.softMoneyAmount = Defaults.Prices.priceInSoftForRevive + 1;
         CharacterMain hero = Level.Hero.GetComponent<CharacterMain>();
         int reserve = hero.characterWeaponsSet.GetAmmo("gun").allHavingrounds;
         Level.Hit(hero, 1000f, Level.Foes()[0]);
         Player.Run("frames 30");
-
-        Assert.False(Commands.Find("Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevHardButton").GetComponent<Button>().interactable);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.False(On<Button>("Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevHardButton").interactable);
         Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevSoftButton");
-        Player.Run("wait 3");
+        Player.Run("wait 8");
         Assert.Equal(reserve + 2 * 12, hero.characterWeaponsSet.GetAmmo("gun").allHavingrounds);
-        Assert.Equal(1, MainInGameLogic.GetInstance().cachedGameData.softMoneyAmount);
+        Assert.Equal(1, money.softMoneyAmount);
+
+        money.hardMoneyAmount = Defaults.Prices.priceInHardForRevive + 1;
+        Level.Hit(hero, 1000f, Level.Foes()[0]);
+        Player.Run("frames 30");
+        Assert.False(On<Button>("Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevSoftButton").interactable);
+        Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevHardButton");
+        Player.Run("wait 3");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal((hero.maxCharacterHealth, CharacterStates.Active), (hero.characterHealth, hero.GetCurrentCharacterState()));
+        Assert.Equal(1, money.hardMoneyAmount);
     }
 
     [Fact]

@@ -37,6 +37,13 @@ public static class Player
 
     public static bool Shown(string path) { return Commands.Find(path).activeInHierarchy; }
 
+    /// <summary>A tap on an on-screen control of the level.</summary>
+    public static void Tap(string control)
+    {
+        Run("touch Main/InGameCanvas/Controlls/" + control + " down 640 360");
+        Run("touch Main/InGameCanvas/Controlls/" + control + " up");
+    }
+
     /// <summary>A player past the first level and the menu tutorial, with the levels open; boots into the menu.</summary>
     public static string Veteran(params int[] openLevels)
     {

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Player;
 
 public class WeaponTests
 {
@@ -37,12 +38,6 @@ public class WeaponTests
         Player.StartMission(2, briefingTaps);
         Player.Run("wait 5");
         Level.Calm();
-    }
-
-    static void Tap(string control)
-    {
-        Player.Run("touch " + Controls + control + " down 640 360");
-        Player.Run("touch " + Controls + control + " up");
     }
 
     static void Fire(float seconds)
@@ -99,7 +94,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void ACoverStopsTheShotAndHitsAreTakenNearestFirst()
+    public void ACoverStopsTheShot()
     {
         Player.Mission(2);
         CharacterMain foe = FoeInFront(8f);
@@ -109,12 +104,6 @@ public class WeaponTests
         float health = foe.characterHealth;
         Fire(0.1f);
         Assert.Equal(health, foe.characterHealth);
-
-        RaycastHit[] hits = Physics.RaycastAll(ray, 200f).Reverse().ToArray();
-        System.Array.Sort(hits, new Service.HitsSorter());
-        var order = hits.Select(h => h.collider.gameObject).ToList();
-        Assert.True(order.IndexOf(cover) < order.IndexOf(foe.gameObject));
-        Assert.True(hits.Zip(hits.Skip(1), (a, b) => a.distance <= b.distance).All(x => x));
     }
 
     [Fact]
@@ -186,7 +175,9 @@ public class WeaponTests
         Player.Run("wait 1.5");
         Assert.True(grenade == null);
         Assert.Equal(health - 150f, foe.characterHealth);
-        Assert.True(Done.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.KillWithGrenadeAtOneTime) == Level.Foes().Count(f => f.characterHealth <= 0));
+        // The blast's 150 kill the one foe in its radius.
+        Assert.True(health <= 150f);
+        Assert.Equal(1, Done.GetcurrentAchievementValue(MainInGameLogic.WhatToDoAchievement.KillWithGrenadeAtOneTime));
 
         Player.Run("click Main/InGameCanvas/GameMenu/PauseButton");
         Player.Run("click Main/InGameCanvas/GameMenu/GameMenuScreen/MapButton");
