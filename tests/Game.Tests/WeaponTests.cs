@@ -183,7 +183,7 @@ public class WeaponTests
         Player.Run("click Main/InGameCanvas/GameMenu/GameMenuScreen/MapButton");
         Player.Run("click Main/InGameCanvas/ModalWindow/Panel/Yes");
         Player.Run("frames 60");
-        GameData save = new Service.GameDataFileWork().LoadGameData();
+        GameData save = Save();
         Assert.Equal(2, save.grenadeAmount);
     }
 
