@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly List<(KeyCode key, bool press)> queued = new List<(KeyCode, bool)>();
         static readonly HashSet<int> mouseDown = new HashSet<int>();
         public static Vector3 mousePosition { get; internal set; }
@@ -20,15 +20,16 @@ namespace UnityEngine
 
         /// <summary>The key goes down in the next frame (and up in the one after, when pressed); down alone holds it.</summary>
         public static void QueueKey(KeyCode key, bool press) { queued.Add((key, press)); }
-        public static void QueueKeyUp(KeyCode key) { queued.Add((key, false)); up.Add(key); held.Remove(key); }
+        /// <summary>A held (or queued) key goes up in the next frame after it is down.</summary>
+        public static void QueueKeyUp(KeyCode key) { if (held.Contains(key) || queued.Contains((key, false))) queued.Add((key, true)); }
 
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear(); mouseDown.Clear();
+            down.Clear(); mouseDown.Clear();
             foreach (var q in queued.ToArray())
             {
                 queued.Remove(q);
-                if (held.Contains(q.key) && q.press) { held.Remove(q.key); up.Add(q.key); continue; }
+                if (held.Contains(q.key) && q.press) { held.Remove(q.key); continue; }
                 if (held.Contains(q.key)) continue;
                 held.Add(q.key); down.Add(q.key);
                 if (q.press) queued.Add((q.key, true));

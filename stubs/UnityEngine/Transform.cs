@@ -57,11 +57,6 @@ namespace UnityEngine
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
 
         List<Transform> Siblings { get { return parentRef != null ? parentRef.children : null; } }
-        public int GetSiblingIndex()
-        {
-            if (Siblings != null) return Siblings.IndexOf(this);
-            return go.owner != null ? go.owner.roots.IndexOf(go) : 0;
-        }
         public void SetSiblingIndex(int index)
         {
             if (Siblings == null) return;
