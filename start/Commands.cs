@@ -246,10 +246,12 @@ public static class Commands
 
     static string Touch(GameObject target, string[] args)
     {
+        PointerEventData pointer;
+        fingers.TryGetValue(target, out pointer);
         switch (args[0])
         {
             case "down":
-                pointer = Pointer(target, new Vector2(Float(args[1]), Float(args[2])));
+                fingers[target] = pointer = Pointer(target, new Vector2(Float(args[1]), Float(args[2])));
                 foreach (IPointerDownHandler h in target.GetComponents<IPointerDownHandler>()) h.OnPointerDown(pointer);
                 return "finger down on " + PathOf(target.transform) + " at " + pointer.position;
             case "drag":
@@ -264,13 +266,14 @@ public static class Commands
                 if (pointer == null) return "no finger down";
                 if (pointer.dragging) foreach (IEndDragHandler h in target.GetComponents<IEndDragHandler>()) h.OnEndDrag(pointer);
                 foreach (IPointerUpHandler h in target.GetComponents<IPointerUpHandler>()) h.OnPointerUp(pointer);
-                pointer = null;
+                fingers.Remove(target);
                 return "finger up from " + PathOf(target.transform);
         }
         throw new ArgumentException("touch PATH down X Y | drag DX DY | up");
     }
 
-    static PointerEventData pointer;
+    // One finger a control, as a phone gives: a down elsewhere leaves this one held.
+    static readonly Dictionary<GameObject, PointerEventData> fingers = new Dictionary<GameObject, PointerEventData>();
 
     static string Set(GameObject target, string value)
     {
