@@ -100,6 +100,8 @@ public class BotTests
     {
         Player.Mission(2);
         OnlyThese("Foe2");
+        // The companion, the foe's other enemy, goes, so the hero is the only one it can aim at.
+        Level.Hit(Level.Character("Companion"), 10000f, Level.Character("Foe2"));
         GameObject foe = Commands.Find("Foe2");
         Put(foe, Level.Hero.transform.position + new Vector3(0f, 0f, 10f));
         GameObject wall = GameObject.Find("Cover");

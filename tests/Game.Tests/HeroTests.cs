@@ -23,6 +23,8 @@ public class HeroTests
     {
         Player.Mission(2);
         Vector3 start = Level.Hero.transform.position;
+        Transform spine = Level.Hero.transform.SearchHierarchyForChild("mixamorig:Spine2");
+        Quaternion twist = spine.localRotation;
         Player.Run("touch " + Controls + "JoystickArea down 640 360");
         Player.Run("touch " + Controls + "JoystickArea drag 0 60");
         Player.Run("wait 1");
@@ -32,6 +34,7 @@ public class HeroTests
 
         Assert.InRange(walked.z - start.z, 3f, 4f);
         Assert.True((Level.Hero.transform.position - walked).magnitude < 0.2f);
+        Assert.True(Vector3.Angle(spine.localRotation * Vector3.forward, twist * Vector3.forward) < 1f);
     }
 
     [Fact]

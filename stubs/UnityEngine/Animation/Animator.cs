@@ -2,7 +2,8 @@
 // each layer plays. There is no controller asset, so a state is the name last given to Play on that
 // layer; its normalized time moves each frame by deltaTime * speed multiplier / clip length.
 // The start declares what the asset would hold: layers, state clips, state behaviours and the
-// clips' animation events.
+// clips' animation events. Each frame, before LateUpdate, it puts the rig's bones (the "mixamorig:"
+// hierarchy) back to their pose; with no clips that is the pose they had when it first ran.
 using System;
 using System.Collections.Generic;
 
@@ -18,6 +19,10 @@ namespace UnityEngine
         [SerializeField] List<float> layerWeights = new List<float> { 1f };
         [SerializeField] List<StateSetup> states = new List<StateSetup>();
 
+        readonly List<Transform> bones = new List<Transform>();
+        readonly List<Vector3> bonePositions = new List<Vector3>();
+        readonly List<Quaternion> boneRotations = new List<Quaternion>();
+        bool rigRead;
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         readonly List<LayerPlay> playing = new List<LayerPlay>();
         // Each animator runs its own copy of a state behaviour, as in Unity; a copied animator makes its own.
@@ -198,6 +203,7 @@ namespace UnityEngine
 
         void Tick(float dt)
         {
+            WritePose();
             for (int layer = 0; layer < playing.Count; layer++)
             {
                 LayerPlay p = playing[layer];
@@ -216,6 +222,26 @@ namespace UnityEngine
                     Notify(layer, (b, info) => b.OnStateUpdate(this, info, layer));
                     FireEvents(Setup(p.state, layer, false), before, p.time);
                 }
+            }
+        }
+
+        void WritePose()
+        {
+            if (!rigRead)
+            {
+                rigRead = true;
+                foreach (Transform t in GetComponentsInChildren<Transform>(true))
+                {
+                    if (!t.name.StartsWith("mixamorig:")) continue;
+                    bones.Add(t);
+                    bonePositions.Add(t.localPosition);
+                    boneRotations.Add(t.localRotation);
+                }
+            }
+            for (int i = 0; i < bones.Count; i++)
+            {
+                bones[i].localPosition = bonePositions[i];
+                bones[i].localRotation = boneRotations[i];
             }
         }
 
