@@ -19,10 +19,8 @@ namespace UnityEngine
         [SerializeField] List<float> layerWeights = new List<float> { 1f };
         [SerializeField] List<StateSetup> states = new List<StateSetup>();
 
-        readonly List<Transform> bones = new List<Transform>();
-        readonly List<Vector3> bonePositions = new List<Vector3>();
-        readonly List<Quaternion> boneRotations = new List<Quaternion>();
-        bool rigRead;
+        // The rig's bones with their pose, read when the animator first runs.
+        List<(Transform bone, Vector3 position, Quaternion rotation)> rig;
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         readonly List<LayerPlay> playing = new List<LayerPlay>();
         // Each animator runs its own copy of a state behaviour, as in Unity; a copied animator makes its own.
@@ -227,21 +225,16 @@ namespace UnityEngine
 
         void WritePose()
         {
-            if (!rigRead)
+            if (rig == null)
             {
-                rigRead = true;
+                rig = new List<(Transform, Vector3, Quaternion)>();
                 foreach (Transform t in GetComponentsInChildren<Transform>(true))
-                {
-                    if (!t.name.StartsWith("mixamorig:")) continue;
-                    bones.Add(t);
-                    bonePositions.Add(t.localPosition);
-                    boneRotations.Add(t.localRotation);
-                }
+                    if (t.name.StartsWith("mixamorig:")) rig.Add((t, t.localPosition, t.localRotation));
             }
-            for (int i = 0; i < bones.Count; i++)
+            foreach (var (bone, position, rotation) in rig)
             {
-                bones[i].localPosition = bonePositions[i];
-                bones[i].localRotation = boneRotations[i];
+                bone.localPosition = position;
+                bone.localRotation = rotation;
             }
         }
 
