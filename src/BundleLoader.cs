@@ -214,7 +214,15 @@ public class BundleLoader : MonoBehaviour {
 						tmps = tmps.Replace("\r\n"," ");
 						tmps = tmps.Replace("\r"," ");
 						tmps = tmps.Replace("\n"," ");
-						var splitted = tmps.Split(' ');
+						var splitted = tmps.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
+						int parsedVersion;
+						if(splitted.Length < 2 || !int.TryParse(splitted[0], out parsedVersion))
+						{
+							Error("Error Loading bundleVersion."+"\n"+www.text + "\nload from gdata");
+							bundleVersionNumber = gd.bundleVersionNumber;
+							versionTaken = true;
+							yield break;
+						}
 						string versionNumber = splitted[0];
 						Defaults.bundleUrlRoot = splitted[1];
 						bundleVersionNumber =Convert.ToInt32(versionNumber);

@@ -51,7 +51,7 @@ public class LoadingTests : IDisposable
     }
 
     [Fact]
-    public void TheVersionFileGivesTheVersionAndTheRootTheBundlesAreTakenFrom()
+    public void TheVersionFileGivesTheVersionAndTheRootTheBundlesAreTakenFromAndOneThatDoesNotReadKeepsTheSavedOnes()
     {
         string site = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(site, "game", "v7"));
@@ -60,12 +60,21 @@ public class LoadingTests : IDisposable
         using (BundleServer other = BundleServer.Start(site))
         {
             Environment.SetEnvironmentVariable("GAME_BUNDLE_HOST", other.Host);
-            Player.Veteran(7);
+            string dataDir = Player.Veteran(7);
             Player.StartMission(7);
             Player.Run("wait 5");
-        }
+            Assert.Equal("7_st_new", SceneManager.GetActiveScene().name);
+            Assert.Equal(7, new Service.GameDataFileWork().LoadGameData().bundleVersionNumber);
 
-        Assert.Equal("7_st_new", SceneManager.GetActiveScene().name);
+            foreach (string version in new[] { "8", "v8 http://bundles.example/game/v8/" })
+            {
+                File.WriteAllText(Path.Combine(site, "game", "version"), version);
+                Player.Start(dataDir: dataDir);
+                Player.StartMission(7);
+                Player.Run("wait 5");
+                Assert.Equal("7_st_new", SceneManager.GetActiveScene().name);
+            }
+        }
         Assert.Equal(7, new Service.GameDataFileWork().LoadGameData().bundleVersionNumber);
     }
 
