@@ -99,9 +99,13 @@ public class IngameMoneyWeaponsData
         _gameData.gangSelected = gangSelected;
         _gameData.gangAmount = gangAmmount;
 
-        // After this the game data holds the same dictionary, so later in-level changes affect it
-        // directly.
-        _gameData.weapons = weapons;
+        // Copies each Weapon, as the constructor does, so later in-level changes do not touch the
+        // game data until the next save.
+        _gameData.weapons = new Dictionary<string, GameData.Weapon>();
+        foreach (var itemPair in weapons)
+        {
+            _gameData.weapons.Add(itemPair.Key, new GameData.Weapon(itemPair.Value.name, itemPair.Value.isBought, itemPair.Value.ammo, itemPair.Value.wasWatched, itemPair.Value.isTrial, itemPair.Value.wasTested));
+        }
 
         string weaponName = DataTransferGateway.WeaponNameTransfer("throwweapon", DataTransferGateway.TransferDirection.GameToMenu);
         // Reads grenades left from the global cached data, not from this object's own weapons.
