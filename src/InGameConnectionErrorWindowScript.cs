@@ -24,7 +24,9 @@ public class InGameConnectionErrorWindowScript : MonoBehaviour
 
     public void Cancel()
     {
-        MainProcessLogic.instance.ToMapOnMainMenuScene();
+        // Leaves as the menu's map button does once confirmed, with no ad: the progress is saved
+        // and the game closed.
+        logic.OnToMapMenuButton(new InGameMenuElementsLogic.ToMapParamsContainer(null, false, false));
     }
     /// <summary>
     /// Freezes the game and blocks controls while the error is shown.

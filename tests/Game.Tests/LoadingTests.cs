@@ -111,10 +111,14 @@ public class LevelExitTests
     }
 
     [Fact]
-    public void LosingTheInternetInALevelPausesItUntilThePlayerGoesToTheMap()
+    public void LosingTheInternetInALevelPausesItUntilThePlayerGoesToTheMapWithTheRoundsLeft()
     {
         Player.Mission(2);
         Level.Calm();
+        Weapon.WeaponResource gun = Level.Hero.GetComponent<CharacterMain>().characterWeaponsSet.GetAmmo("gun");
+        Player.Run("touch Main/InGameCanvas/Controlls/FireControl down 640 360");
+        Player.Run("wait 0.5");
+        Player.Run("touch Main/InGameCanvas/Controlls/FireControl up");
         Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
         try
         {
@@ -130,5 +134,6 @@ public class LevelExitTests
         Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Commands.Find("MainMenuCanvas/LevelSelection").activeInHierarchy);
+        Assert.Equal(gun.rounds + gun.allHavingrounds, Player.Save().weapons["pistol"].ammo);
     }
 }
