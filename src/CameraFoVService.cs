@@ -43,7 +43,10 @@ public class CameraFoVService : MonoBehaviour
             if (deleteQueue.Count > 0)
             {
                 Transform tr = deleteQueue[0];
-                if (!IsTransformInFov(tr))
+                // An object destroyed elsewhere only leaves the queue.
+                if (tr == null)
+                    deleteQueue.RemoveAt(0);
+                else if (!IsTransformInFov(tr))
                 {
                     deleteQueue.RemoveAt(0);
                     Destroy(tr.gameObject, 0.3f);
