@@ -33,14 +33,15 @@ public class OnScreenMessager : MonoBehaviour
             {
                 if (_alphaK > 0)
                 {
-                    if (!txtComp.enabled)
+                    if (txtComp != null && !txtComp.enabled)
                     {
                         txtComp.enabled = true;
                     }
 
                     // Example: a 3 s popup at 60 fps loses about 0.0056 alpha per frame.
                     _alphaK -= (_deltaTime / duration);
-                    txtComp.color = new Color(TextColor.r, TextColor.g, TextColor.b, _alphaK);
+                    if (txtComp != null)
+                        txtComp.color = new Color(TextColor.r, TextColor.g, TextColor.b, _alphaK);
                 }
                 else
                 {

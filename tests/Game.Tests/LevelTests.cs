@@ -23,6 +23,20 @@ public class LevelTests
     }
 
     [Fact]
+    public void APopupSlotWithOnlyAnInfoBoxShowsTheMessageForItsTime()
+    {
+        Player.Mission(2);
+        OnScreenMessager.MessageBoxItem popup = On<OnScreenMessager>("Main/InGameCanvas/Messages").mboxItems[0];
+        popup.infoBox = popup.txtComp.gameObject;
+        popup.txtComp = null;
+        OnScreenMessager.MessageToScreen("hello", OnScreenMessager.MesswindowType.popup, 1f);
+        Player.Run("frames 5");
+        Assert.Equal("hello", Player.Text("Main/InGameCanvas/PopupText"));
+        Player.Run("wait 2");
+        Assert.False(Shown("Main/InGameCanvas/PopupText"));
+    }
+
+    [Fact]
     public void WinningPaysTheBonusesOfObjectivesMetForTheFirstTimeDoubleDoublesItOnceAndContinueBanksIt()
     {
         Player.Mission(2);
