@@ -146,10 +146,10 @@ public class DeadModelPanel : MonoBehaviour
         GameObject revButHard = transform.SearchHierarchyForChild("RevHardButton", false).gameObject;
         GameObject revButSoft = transform.SearchHierarchyForChild("RevSoftButton", false).gameObject;
         GameObject makeDecal = transform.SearchHierarchyForChild("ContinueBut", false).gameObject;
-        // Strict comparison, so a balance exactly equal to the price leaves the button disabled.
-        bool isAffordable = cachedGameData.hardMoneyAmount > Defaults.Prices.priceInHardForRevive ? true : false;
+        // A balance equal to the price is enough.
+        bool isAffordable = cachedGameData.hardMoneyAmount >= Defaults.Prices.priceInHardForRevive ? true : false;
         revButHard.GetComponent<Button>().interactable = isAffordable;
-        isAffordable = cachedGameData.softMoneyAmount > Defaults.Prices.priceInSoftForRevive ? true : false;
+        isAffordable = cachedGameData.softMoneyAmount >= Defaults.Prices.priceInSoftForRevive ? true : false;
         revButSoft.GetComponent<Button>().interactable = isAffordable;
         // Must stay one below the check in AddHealthAndGo so the label reads replay exactly when
         // the next press will replay.

@@ -172,13 +172,13 @@ public class LevelTests
     }
 
     [Fact]
-    public void DeathStopsTimeAndPaidRevivesNeedMoreThanThePriceRefillTheClipsAndRestoreTheHero()
+    public void DeathStopsTimeAndPaidRevivesNeedThePriceRefillTheClipsAndRestoreTheHero()
     {
         Player.Mission(2);
         Level.Calm();
         IngameMoneyWeaponsData money = MainInGameLogic.GetInstance().cachedGameData;
-        money.hardMoneyAmount = Defaults.Prices.priceInHardForRevive;
-        money.softMoneyAmount = Defaults.Prices.priceInSoftForRevive + 1;
+        money.hardMoneyAmount = Defaults.Prices.priceInHardForRevive - 1;
+        money.softMoneyAmount = Defaults.Prices.priceInSoftForRevive;
         CharacterMain hero = Level.Hero.GetComponent<CharacterMain>();
         int reserve = hero.characterWeaponsSet.GetAmmo("gun").allHavingrounds;
         Level.Hit(hero, 1000f, Level.Foes()[0]);
@@ -188,9 +188,9 @@ public class LevelTests
         Player.Run("click Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevSoftButton");
         Player.Run("wait 8");
         Assert.Equal(reserve + 2 * 12, hero.characterWeaponsSet.GetAmmo("gun").allHavingrounds);
-        Assert.Equal(1, money.softMoneyAmount);
+        Assert.Equal(0, money.softMoneyAmount);
 
-        money.hardMoneyAmount = Defaults.Prices.priceInHardForRevive + 1;
+        money.hardMoneyAmount = Defaults.Prices.priceInHardForRevive;
         Level.Hit(hero, 1000f, Level.Foes()[0]);
         Player.Run("frames 30");
         Assert.False(On<Button>("Main/InGameCanvas/DeadPanel(Clone)/DeadModalWindow/RevSoftButton").interactable);
@@ -198,7 +198,7 @@ public class LevelTests
         Player.Run("wait 3");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal((hero.maxCharacterHealth, CharacterStates.Active), (hero.characterHealth, hero.GetCurrentCharacterState()));
-        Assert.Equal(1, money.hardMoneyAmount);
+        Assert.Equal(0, money.hardMoneyAmount);
     }
 
     [Fact]
