@@ -105,7 +105,10 @@ public class BundleLoader : MonoBehaviour {
 
         Debug.Log("Cache is Ok");
 
-		string bundleUrl = BundleURLRoot + GetBundleFileName(sceneName);
+		string bundleFileName = GetBundleFileName(sceneName);
+		if(bundleFileName == null)
+			yield break;
+		string bundleUrl = BundleURLRoot + bundleFileName;
 
 
 				Debug.Log(string.Format("Download from {0} bundle ver {1}",BundleURLRoot,bundleVersionNumber));
@@ -145,7 +148,11 @@ public class BundleLoader : MonoBehaviour {
 					}
 
 					if(!found)
+					{
+						bundle.Unload(false);
+						bundle = null;
 						Error("Scene "+sceneName+" not found in resource"+bundleUrl);
+					}
 				}
 			
 	}
