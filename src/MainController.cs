@@ -112,7 +112,11 @@ public class MainController : MonoBehaviour
     public Camera GetPlayerCamera_camera()
     {
         if (mainInGameCamera == null)
-            mainInGameCamera = GetPlayerCameraObject().GetComponent<Camera>();
+        {
+            GameObject cameraObject = GetPlayerCameraObject();
+            if (cameraObject != null)
+                mainInGameCamera = cameraObject.GetComponent<Camera>();
+        }
 
         return mainInGameCamera;
     }
@@ -214,8 +218,10 @@ public class MainController : MonoBehaviour
     {
         Controller cntr = GetControllerByName(_controlName);
         if (cntr == null)
+        {
             Debug.LogError(_controlName + " not found in " + this.ToString());
-        // If the control is missing this still dereferences after logging.
+            return;
+        }
         cntr.gameObject.SetActive(state);
         Debug.Log("Control " + _controlName + " is " + state);
     }

@@ -15,7 +15,10 @@ namespace Service
             Transform ttt = MainProcessLogic.GetMainInGameCanvas();
 
             if (ttt == null)
+            {
                 Debug.LogError("No root canvas named: " + Defaults.InGameCanvasContollsName, false);
+                return;
+            }
             foreach (var t in names)
             {
                 Transform temp = ttt.SearchHierarchyForChild(t, true);
@@ -24,7 +27,10 @@ namespace Service
             Transform canvasAim = MainProcessLogic.GetMainInGameCanvas().SearchHierarchyForChild("HUD", true);
 
             if (canvasAim == null)
+            {
                 Debug.LogError("No root canvas here ", false);
+                return;
+            }
             canvasAim.gameObject.SetActive(flag);
 
         }
