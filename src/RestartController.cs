@@ -7,6 +7,7 @@ using EntityId = System.String;
 
 public class RestartController : Controller
 {
+    bool restarting = false;
     public RestartController()
     { }
     void Start ()
@@ -21,7 +22,10 @@ public class RestartController : Controller
 
     public override void OnPointerDown(PointerEventData data)
     {
-        // The player is killed first, then the scene is reloaded after 2 seconds.
+        // The player is killed first, then the scene is reloaded after 2 seconds; a tap while
+        // that runs does nothing.
+        if (restarting) return;
+        restarting = true;
         MainController.instance.GetPlayer().GetComponent<PlayerCharacterController>().Die();
         StartCoroutine(RestartLevel());
     }
