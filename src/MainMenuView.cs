@@ -190,9 +190,9 @@ public class MainMenuView : MonoBehaviour, IMainMenuView
 
     void Update()
     {
-        // GetKey is true on every frame the key is held, so the back action repeats for as long as
-        // Escape stays down. It is ignored while the tutorial runs.
-        if(Input.GetKey( KeyCode.Escape ) && !tutorial.isTutorial )
+        // GetKeyDown is true only on the frame the key goes down, so holding Escape goes back one
+        // step. It is ignored while the tutorial runs.
+        if(Input.GetKeyDown( KeyCode.Escape ) && !tutorial.isTutorial )
         { 
             backButtonPressed();
         }

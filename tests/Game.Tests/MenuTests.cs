@@ -223,6 +223,11 @@ public class MenuTests
         Assert.Equal(MainMenuState.MarketWeaponWheel, presenter.returnMenuState());
         Player.Run("click MainMenuCanvas/TopBar/BackButton");
         Assert.Equal(MainMenuState.MarketWeapons, presenter.returnMenuState());
+        Player.Run("click MainMenuCanvas/Market/Categories/Main");
+        Player.Run("key Escape down");
+        Player.Run("frames 5");
+        Player.Run("key Escape up");
+        Assert.Equal(MainMenuState.MarketWeapons, presenter.returnMenuState());
         Player.Run("frames 60");
         Player.Run("key Escape");
         Player.Run("frames 60");
