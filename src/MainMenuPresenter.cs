@@ -648,24 +648,18 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 
 	public void rewardHard()
 	{
-		if (Appodeal.show (Appodeal.REWARDED_VIDEO))
-		{
-			gameData.changeHardMoneyValue (-hardReward);
-			view.updateCurrency ();
-			marketView.getMoneyValues ();
-			saveCurrentData ();
-		}
+		// The reward is granted once, by onRewardedVideoFinished, when the video has been watched.
+		currencyBuyType = "hard";
+		Appodeal.setRewardedVideoCallbacks (this);
+		Appodeal.show (Appodeal.REWARDED_VIDEO);
 	}
 
 	public void rewardSoft()
 	{
-		if (Appodeal.show (Appodeal.REWARDED_VIDEO))
-		{
-			gameData.changeSoftMoneyValue (-softReward);
-			view.updateCurrency ();
-			marketView.getMoneyValues ();
-			saveCurrentData ();
-		}
+		// The reward is granted once, by onRewardedVideoFinished, when the video has been watched.
+		currencyBuyType = "soft";
+		Appodeal.setRewardedVideoCallbacks (this);
+		Appodeal.show (Appodeal.REWARDED_VIDEO);
 	}
 
 	/// <summary>
@@ -1158,8 +1152,8 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 	public void onRewardedVideoFinished(int amount, string name) {
 		// This runs for any rewarded video shown with this presenter as listener. currencyBuyType
 		// decides the grant: soft 1500, hard 1 or one energy. It is set by currencyScreenPressed,
-		// or to "energy" by index 10. Only an amount of 0 grants, but the save and refresh run
-		// either way.
+		// rewardSoft and rewardHard, or to "energy" by index 10. Only an amount of 0 grants, but
+		// the save and refresh run either way.
 		if (amount == 0) {
 			if (currencyBuyType == "soft") {
 				gameData.changeSoftMoneyValue (-currencyRecieveAmountSoft1);

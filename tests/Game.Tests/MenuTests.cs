@@ -171,12 +171,14 @@ public class MenuTests
         Player.Run("frames 2");
         Player.Run("click MainMenuCanvas/Money/HardButton");
         Player.Run("click MainMenuCanvas/Currency/Content/Buy0");
+        Player.Run("call MainMenuCanvas MainMenuView.rewardSoft");
+        Player.Run("call MainMenuCanvas MainMenuView.rewardHard");
 
-        Assert.Equal("3000", Player.Text("MainMenuCanvas/Money/SoftMoney"));
-        Assert.Equal("4", Player.Text("MainMenuCanvas/Money/HardMoney"));
+        Assert.Equal("4500", Player.Text("MainMenuCanvas/Money/SoftMoney"));
+        Assert.Equal("5", Player.Text("MainMenuCanvas/Money/HardMoney"));
         Assert.Equal("4/5", Player.Text("MainMenuCanvas/EnergyBar/Energy"));
         GameData save = Save();
-        Assert.Equal((3000, 4, 4), (save.getSoftMoneyAmount(), save.getHardMoneyAmount(), save.energy));
+        Assert.Equal((4500, 5, 4), (save.getSoftMoneyAmount(), save.getHardMoneyAmount(), save.energy));
     }
 
     [Fact]
