@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Pinch zoom for the big map camera. It changes orthographicSize and clamps it between
-/// CameraOrthosize.min and max.
+/// -CameraOrthosize.max and -CameraOrthosize.min, the bounds being stored negated.
 /// </summary>
 public class GestureRecognizer : MonoBehaviour
 {
@@ -60,7 +60,9 @@ public class GestureRecognizer : MonoBehaviour
         {
             orthographicSize = this.bigMapCamera.orthographicSize / (1f + Mathf.Abs(distance));
         }
-        orthographicSize = Mathf.Clamp(orthographicSize, this.CameraOrthosize.min, this.CameraOrthosize.max);
+        // The bounds are stored negated (see CalcuclateMinMax), so the smallest stored value is the
+        // largest size.
+        orthographicSize = Mathf.Clamp(orthographicSize, -this.CameraOrthosize.max, -this.CameraOrthosize.min);
         this.bigMapCamera.orthographicSize = orthographicSize;
     }
 

@@ -168,7 +168,7 @@ public class LevelTests
         GestureRecognizer pinch = bigMap.GetComponent<GestureRecognizer>();
         for (int i = 0; i < 20; i++)
             Player.Run("call BigMapCamera GestureRecognizer.PinchEmulate -0.5");
-        Assert.Equal(pinch.CameraOrthosize.min, bigMap.orthographicSize);
+        Assert.Equal(-pinch.CameraOrthosize.min, bigMap.orthographicSize);
     }
 
     [Fact]
