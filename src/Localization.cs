@@ -25,8 +25,10 @@ public static class Localization
 
 
 
-        // The flag is set before parsing, so a failed load is not tried again unless forced.
+        // The flag is set before parsing, so a failed load is not tried again unless forced. A
+        // forced load starts from an empty table.
         isInit = true;
+        _content.Clear();
 
         string[] names = {"Localization", "LocalizationInGame"};
 

@@ -102,6 +102,8 @@ public class MenuTests
     [Fact]
     public void LocalizationLooksKeysUpInBothFilesInTheAskedLanguageWhateverTheCase()
     {
+        Localization.init();
+        Localization.init(true);
         Assert.Equal("Сила: ", Localization.value("FORCE", "ru"));
         Assert.Equal("Return to the map?", Localization.value("returnToMap", "EN"));
         Assert.EndsWith("No Text defined", Localization.value("Mission9_name", "EN"));
