@@ -243,7 +243,7 @@ public class GameData
 
         qualityLevel = 1;
         resolutionLevel = 2;
-        sensitivityLevel = 0.7f;
+        sensitivityLevel = 0.4f;
         
         levelIndex = 0;
     }

@@ -54,8 +54,14 @@ public class MainMenuInteractor : IMainMenuInteractor
     public void saveData(GameData data)
     {
         file = File.Open(Application.persistentDataPath + "/FileName.dat", FileMode.Create);
-        bf.Serialize(file, data);
-        file.Close();
+        try
+        {
+            bf.Serialize(file, data);
+        }
+        finally
+        {
+            file.Close();
+        }
     }
 
     public GameData loadData()

@@ -936,6 +936,7 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 			if (menuState == MainMenu.MainMenuState.WeaponDetails) {
 				if (previousScreen == "Briefing Screen") {
 					menuState = MainMenu.MainMenuState.Briefing;
+					previousScreen = "Main Screen";
 				} else {
 					menuState = MainMenu.MainMenuState.MarketWeaponWheel;
 				}

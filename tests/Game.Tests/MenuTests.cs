@@ -77,7 +77,7 @@ public class MenuTests
         Assert.Equal(1f, On<Slider>("MainMenuCanvas/Settings/Volume").value);
         Assert.Equal("Средняя", Player.Text("MainMenuCanvas/Settings/Difficulty/Label"));
         GameData save = Save();
-        Assert.Equal((1f, 1, 0.7f), (save.getVolumeData(), save.getDifficultyLevel(), save.getSensitivityLevel()));
+        Assert.Equal((1f, 1, 0.4f), (save.getVolumeData(), save.getDifficultyLevel(), save.getSensitivityLevel()));
         Assert.Equal((777, 60), (save.getSoftMoneyAmount(), save.xp.getCurrentXp()));
     }
 
