@@ -32,9 +32,9 @@ public class LanguageDropdownListener : MonoBehaviour
             
     }
     /// <summary>
-    /// Unity does not call a method named Destroy on its own; only OnDestroy runs automatically.
+    /// Runs when the component is destroyed, so the dropdown no longer calls it.
     /// </summary>
-    private void Destroy()
+    private void OnDestroy()
     {
         dropdown.onValueChanged.RemoveAllListeners();
     }

@@ -18,6 +18,11 @@ public class LocBase : MonoBehaviour
         languageChanged();
     }
 
+    void OnDestroy()
+    {
+        Localization.onLanguageChange -= languageChanged;
+    }
+
     public void languageChanged()
     {
         try
@@ -25,7 +30,7 @@ public class LocBase : MonoBehaviour
             textComponent = GetComponent<Text>();
 
             translation = Localization.value(key);
-            textComponent.text = translation;
+            textComponent.text = translation + additionalText;
         }
         catch
         {

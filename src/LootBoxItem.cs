@@ -80,7 +80,7 @@ public class LootBoxItem : MonoBehaviour
                 
                 float z = (UnityEngine.Random.value * shakeRange) - shakeRange / 2;
                 
-                transform.eulerAngles = new Vector3(originalRotation.x, originalRotation.y, originalRotation.z + z);
+                transform.eulerAngles = new Vector3(originalRotation.eulerAngles.x, originalRotation.eulerAngles.y, originalRotation.eulerAngles.z + z);
                 yield return null;
 
             }
