@@ -849,6 +849,9 @@ using System.Linq;
                 yield break;
             }
             bool controllerTurnOn = false;
+            // The type is kept for the collider restore after the wait, since a zone exit clears
+            // possibleHiding meanwhile.
+            HidingPlaceType hidingPlaceType = possibleHiding;
             if (myType == CharacterType.Player)
             {
                 MainController.instance.SetControlActive("FireControl", controllerTurnOn);
@@ -912,7 +915,7 @@ using System.Linq;
                         Debug.LogError("No shootAnchor in hiding place", false);
                     }
                     hideDestinationAnchor = new DestinationAnchor(HidingAnchor.transform.position);
-                    fireDestinationAnchor = new DestinationAnchor(shootAnchor.transform.position);
+                    fireDestinationAnchor = shootAnchor != null ? new DestinationAnchor(shootAnchor.transform.position) : null;
                     destinationAnchor = hideDestinationAnchor;
 
                     // The pre-cover position is saved here and becomes the destination when
@@ -956,7 +959,7 @@ using System.Linq;
             yield return new WaitForSeconds(1);
             if (!amIHiding)
             {
-                ChangeCollider(amIHiding, possibleHiding);
+                ChangeCollider(amIHiding, hidingPlaceType);
             }
 
             controllerTurnOn = true;

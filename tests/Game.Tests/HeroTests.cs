@@ -128,6 +128,20 @@ public class HeroTests
         Tap("Hide");
         Player.Run("wait 2");
         Assert.False(Hero.cachedCharacterController.amIHiding);
+
+        // A cover with no fire anchor still gives the controls back; its zone leaving the hidden
+        // hero stands him up again.
+        CapsuleCollider capsule = Level.Hero.GetComponent<CapsuleCollider>();
+        Object.Destroy(Hero.cachedCharacterController.hidingPlace.transform.Find("ShootAnchor").gameObject);
+        Player.Run("frames 1");
+        Tap("Hide");
+        Player.Run("wait 2");
+        Assert.True(Hero.cachedCharacterController.amIHiding && Player.On<Controller>(Controls + "Reload").GetEnabled());
+        Assert.Equal(1f, capsule.height);
+        Hero.cachedCharacterController.hidingPlace.transform.position += Vector3.right * 20f;
+        Player.Run("wait 2");
+        Assert.False(Hero.cachedCharacterController.amIHiding);
+        Assert.Equal(1.8f, capsule.height);
     }
 
     [Fact]
