@@ -68,9 +68,9 @@ public class ThrowWeapon : WeaponBase {
     
     private void AmmoDecrement() {
          Weapon.WeaponResource res= ownerMain.characterWeaponsSet.GetAmmo(weaponName);
-         // One grenade is held at a time: the loaded round is cleared and one spare is spent.
-         res.rounds=0;
-         res.allHavingrounds--;
+         // One grenade is spent: the loaded one if Reload put one there, else a spare.
+         if(res.rounds>0) res.rounds=0;
+         else res.allHavingrounds--;
          
          //если мы играем аватаром то отображаем патроны
         if(ownerType == CharacterType.avatar) {

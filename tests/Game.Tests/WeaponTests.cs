@@ -159,9 +159,11 @@ public class WeaponTests
         Armed(new string[0], "GrenadePlus", "GrenadePlus");
         Weapon.WeaponResource grenades = Hero.characterWeaponsSet.GetAmmo("throwweapon");
         Assert.Equal(2, grenades.allHavingrounds);
+        // A grenade made ready by a reload is the one thrown.
+        Hero.throwWeapon.Reload();
         Tap("Throw");
         Player.Run("wait 1");
-        Assert.Equal(1, grenades.allHavingrounds);
+        Assert.Equal((0, 1), (grenades.rounds, grenades.allHavingrounds));
         Grenade grenade = Object.FindObjectOfType<Grenade>();
         Assert.True(grenade.transform.position.y > 2f);
         Player.Run("wait 1");
