@@ -56,8 +56,9 @@ public class FootStep : MonoBehaviour
     {
         if (isInitialized)
         {
-            // The same buffer is reused for both feet; leftover entries from an earlier query can
-            // still be read by CheckFloor.
+            // The same buffer is reused for both feet, so it is cleared before each query: the
+            // query fills only as many slots as it finds.
+            System.Array.Clear(foundColliders, 0, MAX_FOUND_COLLIDERS_COUNT);
             Physics.OverlapSphereNonAlloc(footBones[LEFT_FOOT].position, SEARCHRADIUS, foundColliders, layer);
             if (CheckFloor(foundColliders))
             {
@@ -74,6 +75,7 @@ public class FootStep : MonoBehaviour
                 leftFootIn = false;
             }
 
+            System.Array.Clear(foundColliders, 0, MAX_FOUND_COLLIDERS_COUNT);
             Physics.OverlapSphereNonAlloc(footBones[RIGHT_FOOT].position, SEARCHRADIUS, foundColliders, layer);
             if (CheckFloor(foundColliders))
             {
@@ -104,8 +106,8 @@ public class FootStep : MonoBehaviour
         footBones[LEFT_FOOT] = transform.parent.SearchHierarchyForChild(footBonesNames[LEFT_FOOT], false);
         footBones[RIGHT_FOOT] = transform.parent.SearchHierarchyForChild(footBonesNames[RIGHT_FOOT], false);
 
-        // Stored inverted; CheckFloor compares against ~layer to recover the floor layer index.
-        layer = ~LayerMask.NameToLayer("floor");
+        // A mask with the floor layer's one bit; CheckFloor compares each hit's layer bit with it.
+        layer = 1 << LayerMask.NameToLayer("floor");
         isInitialized = true;
     }
 
@@ -162,7 +164,7 @@ public class FootStep : MonoBehaviour
             if (_foundColliders[i] == null)
                 continue;
 
-            if (_foundColliders[i].gameObject.layer == ~layer)
+            if (1 << _foundColliders[i].gameObject.layer == layer)
                 return true;
         }
         return false;

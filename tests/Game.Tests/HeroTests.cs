@@ -145,6 +145,21 @@ public class HeroTests
     }
 
     [Fact]
+    public void AFootSetDownAgainSoundsAStep()
+    {
+        Player.Mission(2);
+        foreach (string clip in new[] { "footstep1", "footstep2" })
+            ((AudioClip)ResourceManager.instance.GetResourceItemAsObject("Audio/footsteps/" + clip)).length = 1f;
+        AudioSource feet = Level.Hero.transform.Find("Feet").GetComponent<AudioSource>();
+        Level.Hero.transform.SearchHierarchyForChild("mixamorig:RightToeBase").position += Vector3.up * 0.5f;
+        Player.Run("frames 1");
+        Assert.False(feet.isPlaying);
+        // The rig's pose sets the foot down again.
+        Player.Run("frames 1");
+        Assert.True(feet.isPlaying);
+    }
+
+    [Fact]
     public void DamageLowersTheHealthAndItsBarAndTellsTheIndicator()
     {
         Player.Mission(2);
