@@ -122,6 +122,8 @@ public class NavigationAgentScript : MonoBehaviour
 
     private void DropDownAgentSpeed()
     {
+        // The agent is not stuck now, so the next stuck period starts a fresh timer.
+        warpTimer = -1f;
         if (ValidateAgentMoveDistance())
         {
             // Speed falls from settings.speed toward 0.01 as distance to the hunter grows; at 1.5
@@ -172,8 +174,7 @@ public class NavigationAgentScript : MonoBehaviour
                 // The value is an angle in degrees, not a cosine; below 30 degrees the first two
                 // corners lie in a similar direction from the hunter.
                 float cosAngle = Vector3.Angle(vectToCorner0, vectToCorner1);
-                if (cosAngle < 30f)
-                    return true;
+                return cosAngle < 30f;
             }
             else
             {

@@ -116,6 +116,28 @@ public class BotTests
     }
 
     [Fact]
+    public void ANavigationAnchorFarOffTheWayStopsAndIsWarpedBackHalfASecondAfterEachStop()
+    {
+        Player.Mission(2);
+        Level.Calm();
+        MobAI hunter = Commands.Find("Foe1").GetComponent<MobAI>();
+        NavigationAgentScript agent = Object.FindObjectsOfType<NavigationAgentScript>().Single(n => n.settings != null && n.settings.hunter == hunter);
+        Vector3 toTarget = agent.settings.target.position - hunter.transform.position;
+        Vector3 aside = hunter.transform.position + Vector3.Cross(Vector3.up, toTarget).normalized * 5f;
+        var nav = agent.GetComponent<UnityEngine.AI.NavMeshAgent>();
+        nav.Warp(aside);
+        Player.Run("wait 0.3");
+        Assert.True(Vector3.Distance(agent.transform.position, aside) < 0.001f);
+        nav.Warp(hunter.transform.position);
+        Player.Run("wait 1");
+        nav.Warp(aside);
+        Player.Run("wait 0.3");
+        Assert.True(Vector3.Distance(agent.transform.position, aside) < 0.001f);
+        Player.Run("wait 0.4");
+        Assert.True(Vector3.Distance(agent.transform.position, hunter.transform.position) < 1f);
+    }
+
+    [Fact]
     public void ACoverJustLeftOrHeldIsNotChosenForFiveSeconds()
     {
         Player.Mission(2);
