@@ -34,7 +34,8 @@ public class ShotGun : WeaponBase
         {
             Debug.LogError(audio.errMsg, true);
         }
-        audioSource.PlaySound(audio.data.GetObject() as AudioClip);
+        else
+            audioSource.PlaySound(audio.data.GetObject() as AudioClip);
         // Seven pellets, each with its own random spread and its own damage and head-shot check.
         for (int i = 0; i < 7; i++)
         {

@@ -364,7 +364,7 @@ public class WeaponBase : MonoBehaviour {
         {
              // If the nearest target also has a head collider on this ray, that hit replaces the
              // nearest one.
-             if(hit.collider.name.ToLower()=="head" && hit.collider.transform.root==nearestHit.transform.root)
+             if(hit.collider.name.ToLower()=="head" && nearestHit.collider!=null && hit.collider.transform.root==nearestHit.transform.root)
              {
                 nearestHit=hit;
                 return nearestHit; 
@@ -451,8 +451,8 @@ public class WeaponBase : MonoBehaviour {
     }
     
     protected void Start() {
-        MainController.instance.GetControllerByName("Reload").transform.SearchHierarchyForChild("WeaponIcon").GetComponent<Image>().enabled=true;
         if(ownerMain.myType==CharacterType.avatar) {
+        MainController.instance.GetControllerByName("Reload").transform.SearchHierarchyForChild("WeaponIcon").GetComponent<Image>().enabled=true;
         MainController.instance.GetControllerByName("Reload").ChangeIconStyle(weaponName);
         }
         

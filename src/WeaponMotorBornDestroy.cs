@@ -48,8 +48,10 @@ public class WeaponMotorBornDestroy {
 		currentWeaponName = weaponSet[index].inGameWeaponName;
 
 		
-		// Unlike the empty branch, ammo display is shown here without checking for the hero.
-		MainController.instance.SetAmmoVisible (true);
+		// As in the empty branch, only the hero's weapon changes the ammo display.
+		if(characterMain.myType == CharacterType.MainHero){
+			MainController.instance.SetAmmoVisible (true);
+		}
 
 		return cachedGunComponent;
 	}
