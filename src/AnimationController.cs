@@ -759,8 +759,7 @@ public class AnimationController : MonoBehaviour
     }
 
     /// <summary>
-    /// Eases rotAngles to idle over 0.25 s in 0.02 s steps. The loop ends before t reaches 1, so
-    /// the final value is close to but not exactly the idle offset.
+    /// Eases rotAngles to idle over 0.25 s in 0.02 s steps, ending on the idle offset.
     /// </summary>
     IEnumerator ChangeRotAnglesToIdle(string weaponName)
     {
@@ -776,6 +775,7 @@ public class AnimationController : MonoBehaviour
 
             yield return new WaitForSeconds(0.02f);
         }
+        rotAngles = endRotAngles;
     }
 
     public void LerpRotAnglesToMethod(string _weaponName, float _duration, string _state)
@@ -803,10 +803,11 @@ public class AnimationController : MonoBehaviour
         while (Time.time < startTime + _duration)
         {
             float t = (Time.time - startTime) / _duration;
-            rotAngles = Vector3.Lerp(endRotAngles, endRotAngles, t);
+            rotAngles = Vector3.Lerp(startRotAngles, endRotAngles, t);
 
             yield return new WaitForSeconds(0.3f);
         }
+        rotAngles = endRotAngles;
 
         if (_action != null) _action();
     }
@@ -875,9 +876,11 @@ public class AnimationController : MonoBehaviour
 
         aoc["emptyAction"] = clip;
         aoc["emptyIdle"] = GetIdleClip();
-        // Assigning a new controller resets the Animator's state; callers issue Play right after
-        // to pick the intended state.
+        // Assigning a new controller resets the Animator's state, so each layer is put back to the
+        // state and time it was playing; callers issue Play right after to pick the action state.
         characterAnimator.runtimeAnimatorController = aoc;
+        for (int i = 0; i < characterAnimator.layerCount; i++)
+            characterAnimator.Play(layerInfos[i].fullPathHash, i, layerInfos[i].normalizedTime);
     }
 
     private void ChangeActionClip(AnimationClip clip)
@@ -906,7 +909,10 @@ public class AnimationController : MonoBehaviour
         foreach (var el in animationChangeSet)
             aoc[el.clipChangedName] = el.clip;
 
+        // The swap resets every layer, so each goes back to the state and time it was playing.
         characterAnimator.runtimeAnimatorController = aoc;
+        for (int i = 0; i < characterAnimator.layerCount; i++)
+            characterAnimator.Play(layerInfos[i].fullPathHash, i, layerInfos[i].normalizedTime);
     }
 
     #endregion

@@ -136,10 +136,16 @@ namespace UnityEngine
             return hash;
         }
 
+        /// <summary>As Play(name); a hash of 0 is the layer's current state, so only its time changes.</summary>
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             string name;
-            hashedNames.TryGetValue(stateNameHash, out name);
+            if (stateNameHash == 0 && layer >= 0)
+            {
+                name = layer < playing.Count ? playing[layer].pending ?? playing[layer].state : null;
+                if (name == null) return;
+            }
+            else hashedNames.TryGetValue(stateNameHash, out name);
             if (name == null) { Debug.LogWarning("Animator.GotoState: State could not be found"); return; }
             Play(name, layer, normalizedTime);
         }
@@ -278,5 +284,7 @@ namespace UnityEngine
         public float normalizedTime { get; }
         public float length { get; }
         public float speedMultiplier { get; }
+        /// <summary>The hash of "Layer.State" (0 while the layer plays nothing), as Animator.StringToHash gives it.</summary>
+        public int fullPathHash { get { return stateName == null ? 0 : Animator.StringToHash(layerName + "." + stateName); } }
     }
 }
