@@ -399,10 +399,9 @@ public class AIMissionManager
 	        closestHideZOnes[closestHideZonesCount] = hideGO;
 	        closestHideZonesCount++;
 	        
-	        // After 100 candidates the count wraps to 0, so only the ones found after the last
-	        // wrap are compared.
+	        // The first 100 candidates fill the buffer; the search stops there and compares them.
 	        if(closestHideZonesCount >= MAX_ALLOWED_HIDEZONECOUNT)
-	            closestHideZonesCount = 0;
+	            break;
 	    }
 	    
 	    Single closestHideZonesDistance = Single.PositiveInfinity;

@@ -9,6 +9,10 @@ public class AttackMarkerSelfDestroy : MonoBehaviour
 		Transform villian = transform.root;
 		villian.GetComponent<CharacterMain>().OnDieCharacterEvent += SelfDestroy;
 	}
+	private void OnDisable()
+	{
+		transform.root.GetComponent<CharacterMain>().OnDieCharacterEvent -= SelfDestroy;
+	}
 	public void SelfDestroy(CharacterMain characterMain)
 	{
 		Destroy (gameObject);

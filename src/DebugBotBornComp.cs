@@ -6,6 +6,8 @@ public class DebugBotBornComp : MonoBehaviour {
 
     public void Start()
     {
+        // The component removing itself is no bot death, so that removal is not reported.
+        disabled = true;
         Destroy(this);
     }
     /// <summary>

@@ -28,17 +28,19 @@ public class RKTesterScript : MonoBehaviour
             var weps = m.characterWeaponsSet.weaponResources;
             foreach (var wpr in weps)
             {
-                // The general assignments below run for every weapon, including silencer, so its
-                // 20 rounds are overwritten with 120.
+                // The silencer gets 20 spare rounds, every other weapon 120.
                 if (wpr.inGameWeaponName == "silencer")
                 {
                     wpr.isWeaponinSlot = true;
                     wpr.isBought = true;
                     wpr.allHavingrounds = 20;
                 }
-                wpr.isWeaponinSlot = true;
-                wpr.isBought = true;
-                wpr.allHavingrounds = 120;
+                else
+                {
+                    wpr.isWeaponinSlot = true;
+                    wpr.isBought = true;
+                    wpr.allHavingrounds = 120;
+                }
             }
             m.cachedCharacterController.TakeWeapon("gun");
         }, TimeType.GameTime));
