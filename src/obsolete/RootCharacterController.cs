@@ -584,13 +584,13 @@ using System.Linq;
         {
             ResourceManager.ItemResponse res = ResourceManager.instance.GetResource(resName);
 
-            // A failed lookup is logged, but playback is still attempted with the returned data.
+            // A failed lookup is logged and plays nothing, since it returns no data.
             if (res.responseType != ResourceManager.ItemResponse.ResponseType.Ok)
             {
                 Debug.LogError(res.errMsg, true);
             }
-
-            audioSource.PlaySound(res.data.GetObject() as AudioClip, pos);
+            else
+                audioSource.PlaySound(res.data.GetObject() as AudioClip, pos);
         }
 
         private IEnumerator ChangeWeaponProcess(GameObject _weaponPrefab, Action<int, int> _method = null)
