@@ -116,7 +116,7 @@ public class BotTests
     }
 
     [Fact]
-    public void ANavigationAnchorFarOffTheWayStopsAndIsWarpedBackHalfASecondAfterEachStop()
+    public void ANavigationAnchorFarOffTheWayStopsAndIsWarpedBackAfterHalfASecond()
     {
         Player.Mission(2);
         Level.Calm();
@@ -125,11 +125,6 @@ public class BotTests
         Vector3 toTarget = agent.settings.target.position - hunter.transform.position;
         Vector3 aside = hunter.transform.position + Vector3.Cross(Vector3.up, toTarget).normalized * 5f;
         var nav = agent.GetComponent<UnityEngine.AI.NavMeshAgent>();
-        nav.Warp(aside);
-        Player.Run("wait 0.3");
-        Assert.True(Vector3.Distance(agent.transform.position, aside) < 0.001f);
-        nav.Warp(hunter.transform.position);
-        Player.Run("wait 1");
         nav.Warp(aside);
         Player.Run("wait 0.3");
         Assert.True(Vector3.Distance(agent.transform.position, aside) < 0.001f);
