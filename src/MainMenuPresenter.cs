@@ -648,18 +648,16 @@ public class MainMenuPresenter : MonoBehaviour,IMainMenuPresenter,IRewardedVideo
 
 	public void rewardHard()
 	{
-		// The reward is granted once, by onRewardedVideoFinished, when the video has been watched.
+		// The video tier: onRewardedVideoFinished grants the reward once the video has been watched.
 		currencyBuyType = "hard";
-		Appodeal.setRewardedVideoCallbacks (this);
-		Appodeal.show (Appodeal.REWARDED_VIDEO);
+		currencyBuyPressed (0);
 	}
 
 	public void rewardSoft()
 	{
-		// The reward is granted once, by onRewardedVideoFinished, when the video has been watched.
+		// The video tier: onRewardedVideoFinished grants the reward once the video has been watched.
 		currencyBuyType = "soft";
-		Appodeal.setRewardedVideoCallbacks (this);
-		Appodeal.show (Appodeal.REWARDED_VIDEO);
+		currencyBuyPressed (0);
 	}
 
 	/// <summary>
