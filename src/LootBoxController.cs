@@ -50,8 +50,7 @@ public class LootBoxController : MonoBehaviour
             lootBoxesArray[i].init(this);
 
 
-            LootBoxTypes.RewardType type = this.randomizeRewardType();
-            lootBoxesArray[i].rewardType = type;
+            lootBoxesArray[i].rewardType = this.randomizeRewardType();
             lootBoxesArray[i].isOpened = false;
             lootBoxesArray[i].shakeIntensity = shakeIntensity;
             lootBoxesArray[i].shakeRange = shakeRange;
@@ -71,14 +70,14 @@ public class LootBoxController : MonoBehaviour
     {
         LootBoxTypes.RewardType type = LootBoxTypes.RewardType.energy;
 
-        int randomNumber = 0;
+        int weightSum = 0;
         int itemIndex = 0;
 
-        var random = UnityEngine.Random.Range(0, this.weightTotal);
+        var roll = UnityEngine.Random.Range(0, this.weightTotal);
         for (itemIndex = 0; itemIndex < this.weights.Length; ++itemIndex)
         {
-            randomNumber += this.weights[itemIndex];
-            if (randomNumber > random)
+            weightSum += this.weights[itemIndex];
+            if (weightSum > roll)
                 break;
         }
         switch (itemIndex)
