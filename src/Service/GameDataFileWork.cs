@@ -16,21 +16,18 @@ namespace Service
         /// </summary>
         public GameData LoadGameData()
         {
-            MainMenuInteractor dio = null;
-            dio = new MainMenuInteractor();
-            dio.Initialize();
-            GameData e = dio.loadData();
-            return e;
+            MainMenuInteractor interactor = new MainMenuInteractor();
+            interactor.Initialize();
+            return interactor.loadData();
         }
         /// <summary>
         /// Returns true whatever saveData does.
         /// </summary>
         public bool SaveGameData(GameData gameData)
         {
-            MainMenuInteractor dio = null;
-            dio = new MainMenuInteractor();
-            dio.Initialize();
-            dio.saveData(gameData);
+            MainMenuInteractor interactor = new MainMenuInteractor();
+            interactor.Initialize();
+            interactor.saveData(gameData);
             return true;
         }
         /// <summary>
@@ -40,14 +37,13 @@ namespace Service
         public GameData ResetGameDataToDefaults()
         {
 
-            MainMenuInteractor dio = null;
-            dio = new MainMenuInteractor();
-            dio.Initialize();
-            dio.deleteData();
+            MainMenuInteractor interactor = new MainMenuInteractor();
+            interactor.Initialize();
+            interactor.deleteData();
             GameData gm = new GameData();
             gm.resetToDefaults();
-            dio.saveData(gm);
-            return dio.loadData();
+            interactor.saveData(gm);
+            return interactor.loadData();
 
         }
 
