@@ -42,8 +42,6 @@ public class AchievementSprite
         }
 
         // The cast yields null when the resource is missing or not a Sprite.
-        Sprite retSprite = ResourceManager.instance.GetResourceItemAsObject("achievementIcons/" + achievementString) as Sprite;
-
-        return retSprite;
+        return ResourceManager.instance.GetResourceItemAsObject("achievementIcons/" + achievementString) as Sprite;
     }
 }

@@ -7,8 +7,6 @@ public static class GetLocalizedLabel
     /// </summary>
     public static string getLabel(string key)
     {
-        string language = Localization.language;
-        string result = Localization.value(key, language);
-        return result;
+        return Localization.value(key, Localization.language);
     }
 }

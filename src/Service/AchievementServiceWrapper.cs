@@ -10,9 +10,7 @@ namespace Service
         }
         public GameData GetAchievementsForLevel(string levelName)
         {
-            GameData _gameData = new GameData();
-
-            return _gameData;
+            return new GameData();
 
         }
         /// <summary>
