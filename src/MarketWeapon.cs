@@ -38,15 +38,15 @@ public class MarketWeapon : MonoBehaviour
         // Scale shrinks with horizontal distance from the screen x of world point (Screen.width/2,
         // 0, 0). size = distance / Screen.width / 20, clamped to 1..5, so scale runs from 1 down
         // to 0.2. Example: width 1080 and distance 43200 give size 2, scale 0.5.
-        float height = Screen.width;
-        float half = height / 2f;
-        float middleHeight = camera.WorldToScreenPoint(new Vector3(half, 0, 0)).x;
+        float width = Screen.width;
+        float half = width / 2f;
+        float middleX = camera.WorldToScreenPoint(new Vector3(half, 0, 0)).x;
 
         var pos = camera.WorldToScreenPoint(this.transform.position);
 
-        dif = Mathf.Abs(middleHeight - pos.x);
+        dif = Mathf.Abs(middleX - pos.x);
 
-        size = dif / height / 20f;
+        size = dif / width / 20f;
 
         dif = Mathf.Clamp(size, 1f, 5f);
 
