@@ -63,8 +63,7 @@ public class GameData
             // Example: 125 XP is level 2, (125 - 50) / (200 - 50) = 0.5.
             decimal xp = (decimal)currentXp - (decimal)xpTargets[lvl - 1];
 			decimal xpToLvlUp = (decimal)xpTargets [lvl] - (decimal)xpTargets[lvl - 1];
-            float percentInToLevel = ((float)xp / (float)xpToLvlUp);
-            return percentInToLevel;
+            return ((float)xp / (float)xpToLvlUp);
         }
 
         public void setXp(int newXp)
@@ -465,7 +464,7 @@ public class GameData
     public PacketAchievementData GetAchievement(MainInGameLogic.WhatToDoAchievement _achievementType)
     {
         // Throws if the type was never added with AddTargetAchievement.
-        PacketAchievementData _packet = new PacketAchievementData()
+        return new PacketAchievementData()
         {
             type = _achievementType,
             amount = targetAchievements[_achievementType],
@@ -473,7 +472,6 @@ public class GameData
             bonus = targetAchievementsBonus[_achievementType],
             XP = targetAchievementsXP[_achievementType]
         };
-        return _packet;
     }
 
     public bool IsWeaponInSlot (string menuWeaponName)
