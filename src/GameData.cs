@@ -152,7 +152,7 @@ public class GameData
         autoAim = true;
 
         //Contruct the actual data for player who first starts the game
-        language = SetDefaultLocal();
+        language = GetDefaultLanguage();
         created = true;
         gameVolume = 1f;
         // These flags are stored as "off" states, so true here means music and sound start muted.
@@ -232,7 +232,7 @@ public class GameData
     public void restoreDefaultSettings()
     {
         //To make sure
-        language = SetDefaultLocal();
+        language = GetDefaultLanguage();
         created = true;
         gameVolume = 1f;
         isMusicOff = true;
@@ -253,7 +253,7 @@ public class GameData
     /// </summary>
     public void DebugValueSet()
     {
-		language = SetDefaultLocal ();
+		language = GetDefaultLanguage ();
 		created = true;
 		gameVolume = 1f;
 		isMusicOff = true;
@@ -488,7 +488,7 @@ public class GameData
         return weaponInSlot;
     }
 
-    private string SetDefaultLocal()
+    private string GetDefaultLanguage()
     {
         // Russian, Ukrainian and Belarusian devices default to Russian text; every other language
         // gets English.
