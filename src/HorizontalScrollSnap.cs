@@ -208,7 +208,7 @@ public class HorizontalScrollSnap : MonoBehaviour, IBeginDragHandler, IEndDragHa
 
         absPoz = Mathf.Clamp(absPoz, 1, _containerSize - 1);
 
-        float calc = (float)(absPoz / _containerSize) * _screens;
+        float calc = (absPoz / _containerSize) * _screens;
 
         return (int)calc; ;
     }
