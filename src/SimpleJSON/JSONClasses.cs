@@ -184,18 +184,18 @@ namespace SimpleJSON
 		internal override void WriteToStringBuilder(StringBuilder aSB, int aIndent, int aIndentInc, JSONTextMode aMode)
 		{
 			aSB.Append('{');
-			bool flag = true;
+			bool first = true;
 			if (this.inline)
 			{
 				aMode = JSONTextMode.Compact;
 			}
 			foreach (KeyValuePair<string, JSONNode> current in this.m_Dict)
 			{
-				if (!flag)
+				if (!first)
 				{
 					aSB.Append(',');
 				}
-				flag = false;
+				first = false;
 				if (aMode == JSONTextMode.Indent)
 				{
 					aSB.AppendLine();
