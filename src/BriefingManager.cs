@@ -412,7 +412,7 @@ public class BriefingManager : MonoBehaviour, IInterstitialAdListener, INonSkipp
 		adPurchaseType = AdPurchaseType.grenades;
 		Appodeal.setNonSkippableVideoCallbacks (this);
 		Appodeal.setInterstitialCallbacks (this);
-		if (Appodeal.show (128)) {
+		if (Appodeal.show (Appodeal.NON_SKIPPABLE_VIDEO)) {
 		}
 	}
 
@@ -420,7 +420,7 @@ public class BriefingManager : MonoBehaviour, IInterstitialAdListener, INonSkipp
 		adPurchaseType = AdPurchaseType.gang;
 		Appodeal.setNonSkippableVideoCallbacks (this);
 		Appodeal.setInterstitialCallbacks (this);
-		if (Appodeal.show (128)) {
+		if (Appodeal.show (Appodeal.NON_SKIPPABLE_VIDEO)) {
 		}
 	}
 
@@ -431,7 +431,7 @@ public class BriefingManager : MonoBehaviour, IInterstitialAdListener, INonSkipp
 		ammoAdType = type;
 		Appodeal.setNonSkippableVideoCallbacks (this);
 		Appodeal.setInterstitialCallbacks (this);
-		if (Appodeal.show (128)) {
+		if (Appodeal.show (Appodeal.NON_SKIPPABLE_VIDEO)) {
 		}
 	}
 
@@ -671,7 +671,7 @@ public class BriefingManager : MonoBehaviour, IInterstitialAdListener, INonSkipp
 	{
 		// Makes a second show request. The adPurchaseType set before the first request still
 		// decides what adWatched grants.
-		Appodeal.show(1);
+		Appodeal.show(Appodeal.INTERSTITIAL);
 	}
 
 	public void onNonSkippableVideoShown()
