@@ -875,14 +875,12 @@ public class MainMenuView : MonoBehaviour, IMainMenuView
 	{
 		// The cast truncates toward zero, so the slider must use whole numbers. A value of 0.9
 		// would be sent as 0.
-		int intValue = (int) value;
-		presenter.soundStateChanged(intValue);
+		presenter.soundStateChanged((int) value);
 	}
 
 	public void toggleMusicState(float value)
 	{
-		int intValue = (int) value;
-		presenter.musicStateChanged(intValue);
+		presenter.musicStateChanged((int) value);
 	}
 
 	public void levelSelected(int index)
@@ -923,14 +921,12 @@ public class MainMenuView : MonoBehaviour, IMainMenuView
 
 	public void setQualityLevel(float value)
 	{
-		int intValue = (int) value;
-		presenter.qualityChanged(intValue);
+		presenter.qualityChanged((int) value);
 	}
 
 	public void changeResolutionPressed(float value)
 	{
-		int intValue = (int) value;
-		presenter.resolutionChanged(intValue);
+		presenter.resolutionChanged((int) value);
 	}
 
 	public void setShadowsPressed()
@@ -942,8 +938,7 @@ public class MainMenuView : MonoBehaviour, IMainMenuView
 
 	public void setDifficultyPressed(float value)
 	{
-		int intValue = (int) value;
-		presenter.difficultyChanged(intValue);
+		presenter.difficultyChanged((int) value);
 	}
 
 	public void setSensitivityPressed(float value)
