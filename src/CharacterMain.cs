@@ -246,7 +246,7 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
 						break;
 				}
 				if(markerObj != null){
-					GameObject mapMarker = (GameObject)Instantiate(markerObj, transform.position, Quaternion.identity);
+					GameObject mapMarker = Instantiate(markerObj, transform.position, Quaternion.identity);
 					var enemymap = mapMarker.GetComponent<EnemyNPCMapMarker>();
 					enemymap.SetupMe(gameObject);
 				}
@@ -432,7 +432,7 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
 		string weaponName = "Throwweapon";
 		GameObject resourceThrowWeaponPrefab = ResourceManager.instance.GetResource("weaponprefabs/" +  weaponName).data.GetObject() as GameObject;
 		GameObject rightHandObj = Extensions.SearchHierarchyForChild(transform, "mixamorig:RightHand").gameObject;
-		GameObject throwweaponObj = (GameObject) Instantiate(resourceThrowWeaponPrefab, rightHandObj.transform,false); 
+		GameObject throwweaponObj = Instantiate(resourceThrowWeaponPrefab, rightHandObj.transform,false); 
 		GetComponent<CharacterMain>().throwWeapon = throwweaponObj.GetComponent<WeaponBase>() as ThrowWeapon;
 		if(myType == CharacterType.MainHero){
 			ThrowController throwcontroller = MainController.instance.GetController("Throw").GetComponent<ThrowController>();

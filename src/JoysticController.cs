@@ -15,7 +15,7 @@ public class JoysticController : Controller
     void Start()
     {
         InitJoysticBodyTransforms();
-        canvasScaler = GameObject.Find("InGameCanvas").GetComponent<CanvasScaler>() as CanvasScaler;
+        canvasScaler = GameObject.Find("InGameCanvas").GetComponent<CanvasScaler>();
     }
 
     // Update is called once per frame

@@ -46,7 +46,7 @@ public class ReloadController : Controller
         response = ResourceManager.instance.GetResource(fileNameWpnIco, null);
         if (response.responseType == ResourceManager.ItemResponse.ResponseType.Ok)
         {
-            Image wpnImg = transform.Find("WeaponIcon").GetComponent<Image>() as Image;
+            Image wpnImg = transform.Find("WeaponIcon").GetComponent<Image>();
             Sprite sprt = response.data.GetObject() as Sprite;
             wpnImg.sprite = sprt;
             wpnImg.SetNativeSize();

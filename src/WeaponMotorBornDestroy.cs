@@ -59,7 +59,7 @@ public class WeaponMotorBornDestroy {
 	GameObject BornNewWeapon(string _weaponName){
 		string path = "weaponprefabs/" + _weaponName;
 		GameObject weaponResourceGO = ResourceManager.instance.GetResourceItemAsObject(path)as GameObject;
-		currentObject = GameObject.Instantiate(weaponResourceGO, weaponBone) as GameObject; 
+		currentObject = GameObject.Instantiate(weaponResourceGO, weaponBone); 
 		cachedGunComponent = currentObject.GetComponent<Gun>();
 		SetupWeapon(currentObject);
 		return currentObject;

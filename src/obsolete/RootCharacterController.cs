@@ -638,7 +638,7 @@ using System.Linq;
             var weaponAnchor = transform.SearchHierarchyForChild("weapon_end").gameObject;
             // Parented under the weapon_end bone without keeping world position, so the prefab's
             // local offset applies.
-            GameObject weapon = (GameObject)Instantiate(_weaponPrefab, weaponAnchor.transform, false);
+            GameObject weapon = Instantiate(_weaponPrefab, weaponAnchor.transform, false);
             GetComponent<CharacterMain>().currentWeapon = weapon.GetComponent<WeaponBase>();
 
             if (myType == CharacterType.Player)
@@ -1131,7 +1131,7 @@ using System.Linq;
             var itemGameObj = ResourceManager.instance.GetResourceItemAsObject(path) as GameObject;
 
             // Instantiate
-            var goLoot = Instantiate(itemGameObj, transform.position + Vector3.up * 1.4f, Quaternion.identity) as GameObject;
+            var goLoot = Instantiate(itemGameObj, transform.position + Vector3.up * 1.4f, Quaternion.identity);
 
             // Add Manager
             MainInGameLogic.GetInstance().lootManager.AddLootItem(goLoot);
