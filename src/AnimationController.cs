@@ -611,8 +611,7 @@ public class AnimationController : MonoBehaviour
         string animationName = RESOURCE_PREFIX + "idle" + weaponName;
 
         var clipResponse = ResourceManager.instance.GetResource(animationName, OnError);
-        AnimationClip clip = clipResponse.data.GetObject() as AnimationClip;
-        return clip;
+        return clipResponse.data.GetObject() as AnimationClip;
     }
 
     public void SetIdleClip()
@@ -958,8 +957,7 @@ public class AnimationController : MonoBehaviour
     {
         if (!tuneFlag)
         {
-            Vector3 retr = rotations.GetRotation(_type, _weaponName);
-            return retr;
+            return rotations.GetRotation(_type, _weaponName);
         }
         return rotAngles;
     }

@@ -82,8 +82,7 @@ public class BotViewController : ThirdPersonCamera
             Vector3 pivot = _motorRotation * _pivot + _motorPosition;
             Vector3 offset = pivot + cameraRotation * _offset;
             Vector3 limitPivot = _motorPosition + _pivot + cameraRotation * Vector3.forward * 100f;
-            Vector3 vector2 = Quaternion.Euler(_orientation) * (limitPivot - offset);
-            limitPivot = offset + vector2;
+            limitPivot = offset + Quaternion.Euler(_orientation) * (limitPivot - offset);
             transform.position = offset;
             transform.rotation = Quaternion.Euler(Vertical, Horizontal, 0f);
 
@@ -91,9 +90,8 @@ public class BotViewController : ThirdPersonCamera
             // direction.
             Vector3 limitVector = transform.position + transform.forward * 1000;
             motor.SetLookTarget(limitVector);
-            Vector3 limitPos = limitVector;
-            _lastTargetDistance = Vector3.Distance(transform.position, limitPos);
-            motor.SetFireTarget(limitPos);
+            _lastTargetDistance = Vector3.Distance(transform.position, limitVector);
+            motor.SetFireTarget(limitVector);
 
             motor.FireFrom(transform.position);
             CameraState state;

@@ -190,8 +190,7 @@ public class NavigationAgentScript : MonoBehaviour
     private bool ValidateAgentMoveDistance()
     {
         // Keeps moving while far from the target or while the hunter cannot see it.
-        var res = (settings.target.transform.position - transform.position).magnitude > settings.minDistanceClose || !settings.hunter.VisibilityTargetCheck();
-        return res;
+        return (settings.target.transform.position - transform.position).magnitude > settings.minDistanceClose || !settings.hunter.VisibilityTargetCheck();
     }
 
     public void OnMoveToTargetMissionUpdate()

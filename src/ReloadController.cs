@@ -47,8 +47,7 @@ public class ReloadController : Controller
         if (response.responseType == ResourceManager.ItemResponse.ResponseType.Ok)
         {
             Image wpnImg = transform.Find("WeaponIcon").GetComponent<Image>();
-            Sprite sprt = response.data.GetObject() as Sprite;
-            wpnImg.sprite = sprt;
+            wpnImg.sprite = response.data.GetObject() as Sprite;
             wpnImg.SetNativeSize();
         }
         else Debug.LogError(response.errMsg);

@@ -88,7 +88,6 @@ public class WeaponMotorBornDestroy {
 
 	CharacterMain Character(){
 		GameObject g = weaponBone.root.gameObject;//Hierarchy search root object
-		var ch = g.GetComponent<CharacterMain>(); //COMPONENT CharacterMain assigned in root object, otherwise - nullReference
-		return ch;
+		return g.GetComponent<CharacterMain>(); //COMPONENT CharacterMain assigned in root object, otherwise - nullReference
 	}
 }
