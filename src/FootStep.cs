@@ -113,7 +113,7 @@ public class FootStep : MonoBehaviour
 
     private int GetNextFootStep()
     {
-        var pretendNumber = 0;
+        var attempts = 0;
         int nextStep;
 
         // With more than two clips, up to 10 attempts are made to avoid repeating the last clip;
@@ -129,7 +129,7 @@ public class FootStep : MonoBehaviour
                     break;
                 }
 
-                if (++pretendNumber < 10)
+                if (++attempts < 10)
                     continue;
 
                 break;
