@@ -37,31 +37,31 @@ public class AIMissionItem
 
 		private float GetMissionDuration (AIMissionsType _type)
 		{
-				float local = 1.0f;
+				float duration = 1.0f;
 				switch (_type)
 				{
 				case AIMissionsType.Wait:
-						local = 4f;
+						duration = 4f;
 						break;
 
 				case AIMissionsType.MoveToTarget:
-						local = 3f;
+						duration = 3f;
 						break;
 
 				case AIMissionsType.TargetShoot:
-						local = 3f;
+						duration = 3f;
 						break;
 
 				case AIMissionsType.Idle:
-						local = 1f;
+						duration = 1f;
 						break;
 
 				case AIMissionsType.SearchForHide:
-						local = 20f;
+						duration = 20f;
 						break;
 				}
 
-				return local;
+				return duration;
 		}
 
 		public void StartMission ()

@@ -224,7 +224,7 @@ public class MobAI : MonoBehaviour {
         }
         if(moveTarget != null) {
             Vector3 directionToCurrentDestination = transform.InverseTransformPoint(currentDestinationPosition);
-            Vector2 OldVector;
+            Vector2 targetMoveVector;
             bool moveFlag = false;
 
             if(aiMissionManager.missions.Count > 0) {
@@ -269,9 +269,9 @@ public class MobAI : MonoBehaviour {
                     directionToCurrentDestination = new Vector3(currentDestinationPosition.x - transform.position.x, 0, currentDestinationPosition.z - transform.position.z);
                     float angle = Vector3.Angle(botViewController.transform.forward, directionToCurrentDestination);
                     if (Mathf.Abs(angle) < MIN_ANGLE_THRESHHOLD) {
-                        OldVector = Vector2.up;
+                        targetMoveVector = Vector2.up;
                     } else {
-                        OldVector = Vector2.zero;
+                        targetMoveVector = Vector2.zero;
                     }
                 } else {
                     float x = 0, y = 0;
@@ -283,20 +283,20 @@ public class MobAI : MonoBehaviour {
                     }
                     Vector2 moveVector = new Vector2(x, y);
 
-                    OldVector = moveVector;
+                    targetMoveVector = moveVector;
 
                     // The strafe input is worked out in body space, then rotated by the yaw gap
                     // between the body and the view, so it is expressed in the view controller's
                     // frame.
                     float localToGlodalYAngle = Quaternion.FromToRotation(botViewController.transform.forward, transform.forward).eulerAngles.y;
-                    OldVector = moveVector.RotateByAngles(localToGlodalYAngle);
+                    targetMoveVector = moveVector.RotateByAngles(localToGlodalYAngle);
                 }
             } else {
-                OldVector = Vector2.zero;
+                targetMoveVector = Vector2.zero;
             }
             // With MOVE_THRESHHOLD as the factor, the input moves 10% of the way toward the goal
             // each frame. Starting and stopping are smoothed, so the speed depends on frame rate.
-            lerpedMoveControllerVector = Vector2.Lerp(lerpedMoveControllerVector, OldVector, MOVE_THRESHHOLD);
+            lerpedMoveControllerVector = Vector2.Lerp(lerpedMoveControllerVector, targetMoveVector, MOVE_THRESHHOLD);
             // The smoothed vector is scaled by 1.5, so a full diagonal step goes past unit length.
             controller.SetMoveVector(lerpedMoveControllerVector*1.5f);
         }

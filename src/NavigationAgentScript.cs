@@ -171,10 +171,10 @@ public class NavigationAgentScript : MonoBehaviour
             {
                 Vector3 vectToCorner0 = (path.corners[0] - settings.hunter.transform.position);
                 Vector3 vectToCorner1 = (path.corners[1] - settings.hunter.transform.position);
-                // The value is an angle in degrees, not a cosine; below 30 degrees the first two
-                // corners lie in a similar direction from the hunter.
-                float cosAngle = Vector3.Angle(vectToCorner0, vectToCorner1);
-                return cosAngle < 30f;
+                // Below 30 degrees the first two corners lie in a similar direction from the
+                // hunter.
+                float cornerAngle = Vector3.Angle(vectToCorner0, vectToCorner1);
+                return cornerAngle < 30f;
             }
             else
             {
