@@ -158,18 +158,18 @@ public class AutoFire : MonoBehaviour
             {
                 // Hits are resolved to their root object, because the registry of damageable
                 // objects is keyed by roots.
-                var sthatObserved = cachedHits[i].transform.root.gameObject;
-                if (MainInGameLogic.GetInstance().mainvariables.destroyableObjects.ContainsKey(sthatObserved))//если попали в персонажа, то не важно, триггер это, или нет, так как это реальный перс.
+                var hitRoot = cachedHits[i].transform.root.gameObject;
+                if (MainInGameLogic.GetInstance().mainvariables.destroyableObjects.ContainsKey(hitRoot))//если попали в персонажа, то не важно, триггер это, или нет, так как это реальный перс.
                 {
                     distance = d;
-                    hit = sthatObserved;
+                    hit = hitRoot;
                     continue;
                 }
 
                 if (!cachedHits[i].collider.isTrigger)//если всетаки попали в объект, то проверяем, что это не триггер.
                 {
                     distance = d;
-                    hit = sthatObserved;
+                    hit = hitRoot;
                     continue;
                 }
 
@@ -183,10 +183,10 @@ public class AutoFire : MonoBehaviour
         {
             if (MainInGameLogic.GetInstance().mainvariables.destroyableObjects.ContainsKey(hit))
             {
-                var monoBJ = MainInGameLogic.GetInstance().mainvariables.destroyableObjects[hit];
-                if (monoBJ.GetMyFraction() != Fraction.Foe)
+                var damageable = MainInGameLogic.GetInstance().mainvariables.destroyableObjects[hit];
+                if (damageable.GetMyFraction() != Fraction.Foe)
                     hit = null;
-                if (monoBJ.GetCurrentCharacterState() != CharacterStates.Alive)
+                if (damageable.GetCurrentCharacterState() != CharacterStates.Alive)
                     return null;
             }
             else
