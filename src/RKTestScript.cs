@@ -197,18 +197,18 @@ public class RKTesterScript : MonoBehaviour
 }
 
 /// <summary>
-/// Holds an action and runs it when tram is called.
+/// Holds an action and runs it when Run is called.
 /// </summary>
 class TesterAction
 {
     System.Action delayedAction;
-    public TesterAction(System.Action doit)
+    public TesterAction(System.Action action)
     {
-        delayedAction = doit;
+        delayedAction = action;
     }
 
 
-    public void tram()
+    public void Run()
     {
         delayedAction();
     }
