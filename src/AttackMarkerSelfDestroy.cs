@@ -6,8 +6,7 @@ public class AttackMarkerSelfDestroy : MonoBehaviour
 	{
 		// Expects a CharacterMain on the root of the hierarchy, so the marker is removed when that
 		// character dies.
-		Transform villian = transform.root;
-		villian.GetComponent<CharacterMain>().OnDieCharacterEvent += SelfDestroy;
+		transform.root.GetComponent<CharacterMain>().OnDieCharacterEvent += SelfDestroy;
 	}
 	private void OnDisable()
 	{

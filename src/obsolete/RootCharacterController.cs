@@ -192,9 +192,7 @@ using System.Linq;
 
         private void CheckVelocity()
         {
-            var allComponets = cachedRbsComponets;
-
-            foreach (var rb in allComponets)
+            foreach (var rb in cachedRbsComponets)
             {
                 if (rb.velocity.magnitude > 5) //Check speed
                 {
@@ -391,8 +389,7 @@ using System.Linq;
 
         private void ShowMaxDepenetrationVelocity()
         {
-            var allComponets = cachedRbsComponets;
-            foreach (var rb in allComponets)
+            foreach (var rb in cachedRbsComponets)
             {
                 Debug.Log(rb.name + ". Max: " + rb.maxDepenetrationVelocity, false, null);
                 rb.maxDepenetrationVelocity = 0.1f;
