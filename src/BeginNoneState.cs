@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class BeginNoneState : StateMachineBehaviour
 {
-    private CharacterMotor component;
+    private CharacterMotor characterMotor;
 
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
@@ -14,10 +14,10 @@ public class BeginNoneState : StateMachineBehaviour
     /// </summary>
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        if (component == null)
+        if (characterMotor == null)
         {
-            component = animator.GetComponent<CharacterMotor>();
+            characterMotor = animator.GetComponent<CharacterMotor>();
         }
-        component.OnNoneStateUpdate();
+        characterMotor.OnNoneStateUpdate();
     }
 }

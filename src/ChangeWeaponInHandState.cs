@@ -2,17 +2,17 @@ using UnityEngine;
 
 public class ChangeWeaponInHandState : StateMachineBehaviour
 {
-    private ThirdPersonCover.CharacterMotor component;
+    private ThirdPersonCover.CharacterMotor characterMotor;
 
     /// <summary>
     /// Looks up CharacterMotor once, then reports each entry into the weapon-change state.
     /// </summary>
     public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        if (component == null)
+        if (characterMotor == null)
         {
-            component = animator.GetComponent<ThirdPersonCover.CharacterMotor>();
+            characterMotor = animator.GetComponent<ThirdPersonCover.CharacterMotor>();
         }
-        component.OnBeginWeaponChangeState();
+        characterMotor.OnBeginWeaponChangeState();
     }
 }
