@@ -470,10 +470,10 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
 			return;
 		if(MainProcessLogic.instance.mainIngameLogicInstance.gameState != MainInGameLogic.GameState.Play)return;
 		
-		float newDb = CalculateDamage(damage);
+		float takenDamage = CalculateDamage(damage);
 
-		characterHealth -= newDb ;
-		OnHealthChange(characterHealth, newDb);
+		characterHealth -= takenDamage ;
+		OnHealthChange(characterHealth, takenDamage);
 		// The sender's root must be registered in destroyableObjects and hold a CharacterMain,
 		// otherwise this lookup throws after health is already reduced. An explosive stands for
 		// its launcher.

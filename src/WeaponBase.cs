@@ -384,8 +384,8 @@ public class WeaponBase : MonoBehaviour {
         if(_i_can_get_damage==null) return false; //просто попали в землю
         
         
-        var isMyObject=owner.GetComponent<I_ThisObjCanGetDamage>();
-        if(isMyObject==null) { 
+        var ownerDamageable=owner.GetComponent<I_ThisObjCanGetDamage>();
+        if(ownerDamageable==null) { 
             Debug.LogError("Can't Find owner GetDamage component "+owner.name, true);
         }
         // Same fraction as the owner means ignore; objects without a damage component are never
