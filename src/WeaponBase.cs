@@ -214,8 +214,8 @@ public class WeaponBase : MonoBehaviour {
                  hitBodyPart=rayHit.collider.name
                 };
         
-            var s = rayHitResult!=null ? rayHitResult.rootGameObject.GetComponent<I_ThisObjCanGetDamage>():null; 
-            if(s!=null && Shooter.transform.root.gameObject!=rayHitResult.rootGameObject) { //если попали не в себя
+            var damageable = rayHitResult!=null ? rayHitResult.rootGameObject.GetComponent<I_ThisObjCanGetDamage>():null; 
+            if(damageable!=null && Shooter.transform.root.gameObject!=rayHitResult.rootGameObject) { //если попали не в себя
                 //оценка фракции заложена внутри
                 float headShotMul=1f;
                 
@@ -223,7 +223,7 @@ public class WeaponBase : MonoBehaviour {
                     headShotMul=3f;
                 }
                 
-                s.GetDamage(weaponAbilities.damage*headShotMul,gameObject, headShotMul>1?true:false);
+                damageable.GetDamage(weaponAbilities.damage*headShotMul,gameObject, headShotMul>1?true:false);
                 
             }
     }
@@ -271,13 +271,13 @@ public class WeaponBase : MonoBehaviour {
            
            MainInGameLogic.impacts.Impact (rayHit);
            
-            var s = rayHit.collider.transform.root.GetComponent<I_ThisObjCanGetDamage>();
-            if(s!=null) {
+            var damageable = rayHit.collider.transform.root.GetComponent<I_ThisObjCanGetDamage>();
+            if(damageable!=null) {
                 
                 //проверить попал ли луч в голову
                 bool _headShot=CheckHeadShot(rayHit.collider.transform.root,rayHits);
              
-                s.GetDamage(weaponAbilities.damage*(_headShot?3:1),gameObject, _headShot );
+                damageable.GetDamage(weaponAbilities.damage*(_headShot?3:1),gameObject, _headShot );
             }
             
             // The ray stops at the first collider without a pierceable impact entry; a missing
