@@ -112,10 +112,10 @@ public class CharacterMain : MonoBehaviour, I_ThisObjCanGetDamage, I_GetObjectTr
 			// A missing DamageHUD object or component is logged and skipped so hero setup still
 			// continues.
 			try{
-				var dir = GameObject.Find("DamageHUD").GetComponent<bl_IndicatorManager>();
-				var shd = GameObject.Find("DamageHUD").GetComponent<bl_HudDamageManager>();
-				dir.SetPlayer(this.transform);
-				shd.SetMaxHealth(characterHealth);
+				var indicatorManager = GameObject.Find("DamageHUD").GetComponent<bl_IndicatorManager>();
+				var hudDamageManager = GameObject.Find("DamageHUD").GetComponent<bl_HudDamageManager>();
+				indicatorManager.SetPlayer(this.transform);
+				hudDamageManager.SetMaxHealth(characterHealth);
 
 			}catch{
 				Debug.LogError("something wrong with setup player to damageHud", true);
