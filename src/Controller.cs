@@ -140,11 +140,11 @@ public class Controller : MonoBehaviour, IPointerDownHandler, IPointerUpHandler,
     {
         // Scales pixels to reference resolution, e.g. x 540 on a 1080 wide screen with reference
         // 1920 gives 960.
-        var ppux = _pointerPosition.x / Screen.width * canvasScaler.referenceResolution.x;
+        var canvasX = _pointerPosition.x / Screen.width * canvasScaler.referenceResolution.x;
 
-        var ppuy = _pointerPosition.y / Screen.height * canvasScaler.referenceResolution.y;
+        var canvasY = _pointerPosition.y / Screen.height * canvasScaler.referenceResolution.y;
 
-        return new Vector2(ppux, ppuy);
+        return new Vector2(canvasX, canvasY);
     }
 
     public virtual void LoadMySprites(bool _overwrite)
