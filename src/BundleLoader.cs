@@ -62,7 +62,7 @@ public class BundleLoader : MonoBehaviour {
 
 	bool IsSceneInBuild (string scenename)
 	{
-		List<string> localel = new List<string>() {
+		List<string> buildSceneNames = new List<string>() {
 			"preloadScene",
 			"EntryPoint",
 			"MainMenu",
@@ -71,7 +71,7 @@ public class BundleLoader : MonoBehaviour {
 			"3_st_new",
 			"loadingscene"};
 		
-		return localel.Contains(scenename);
+		return buildSceneNames.Contains(scenename);
 	}
 
 	public IEnumerator DownloadSceneProcess(string sceneName)
@@ -159,7 +159,7 @@ public class BundleLoader : MonoBehaviour {
 
 	string GetBundleFileName(string _name)
 	{
-		Dictionary<string, string> locald = new Dictionary<string, string>()
+		Dictionary<string, string> bundleFileNames = new Dictionary<string, string>()
 		{
 			{"4_st_new","scb1.dat"},
 			{"5_st_new","scb1.dat"},
@@ -168,14 +168,14 @@ public class BundleLoader : MonoBehaviour {
 			{"8_st_new","scb2.dat"},
 		};
 
-		if(!locald.ContainsKey(_name))
+		if(!bundleFileNames.ContainsKey(_name))
 		{
 			Error("wrong scene name to load bundle");
 			return null;
 		}
 		else
 		{
-			return locald[_name];
+			return bundleFileNames[_name];
 		}
 	}
 
@@ -217,11 +217,11 @@ public class BundleLoader : MonoBehaviour {
 						}
 					}
 					while(!www.isDone );
-						string tmps = www.text.Replace("\n\r"," ");
-						tmps = tmps.Replace("\r\n"," ");
-						tmps = tmps.Replace("\r"," ");
-						tmps = tmps.Replace("\n"," ");
-						var splitted = tmps.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
+						string versionText = www.text.Replace("\n\r"," ");
+						versionText = versionText.Replace("\r\n"," ");
+						versionText = versionText.Replace("\r"," ");
+						versionText = versionText.Replace("\n"," ");
+						var splitted = versionText.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries);
 						int parsedVersion;
 						if(splitted.Length < 2 || !int.TryParse(splitted[0], out parsedVersion))
 						{
