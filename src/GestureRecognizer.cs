@@ -38,10 +38,10 @@ public class GestureRecognizer : MonoBehaviour
 
     public void RecalcRealWorldDistance()
     {
-        Vector3 vector = this.bigMapCamera.ScreenToWorldPoint(new Vector3((float)Screen.width, 0f, this.bigMapCamera.nearClipPlane)) - this.bigMapCamera.ScreenToWorldPoint(new Vector3(0f, 0f, this.bigMapCamera.nearClipPlane));
+        Vector3 screenWidthInWorld = this.bigMapCamera.ScreenToWorldPoint(new Vector3((float)Screen.width, 0f, this.bigMapCamera.nearClipPlane)) - this.bigMapCamera.ScreenToWorldPoint(new Vector3(0f, 0f, this.bigMapCamera.nearClipPlane));
         // World units per screen pixel, measured across the bottom edge of the screen at the near
         // clip plane.
-        this._screenToWorldCoefficient = vector.magnitude / (float)Screen.width;
+        this._screenToWorldCoefficient = screenWidthInWorld.magnitude / (float)Screen.width;
     }
 
     public void PinchEmulate(float value)
@@ -80,13 +80,13 @@ public class GestureRecognizer : MonoBehaviour
             }
             if (touch.phase == TouchPhase.Moved || touch2.phase == TouchPhase.Moved)
             {
-                float num = Vector3.Distance(touch.position, touch2.position);
-                float value = num - this._lastFramePinchDistance;
-                this._lastFramePinchDistance = num;
-                if (Mathf.Abs(value) > 0f && this.onPinchGesture != null)
+                float pinchDistance = Vector3.Distance(touch.position, touch2.position);
+                float pinchDelta = pinchDistance - this._lastFramePinchDistance;
+                this._lastFramePinchDistance = pinchDistance;
+                if (Mathf.Abs(pinchDelta) > 0f && this.onPinchGesture != null)
                 {
                     // Divided by screen width so pinch speed is the same at any resolution.
-                    this.onPinchGesture(value / (float)Screen.width);
+                    this.onPinchGesture(pinchDelta / (float)Screen.width);
                 }
             }
             if (touch.phase == TouchPhase.Ended || touch2.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled || touch2.phase == TouchPhase.Canceled)
@@ -106,7 +106,7 @@ public class GestureRecognizer : MonoBehaviour
         RectTransform rectTransform = null;
         Transform transform = null;
         // The aspect ratio turns the plane's half width into an equivalent half height.
-        float num = (float)Screen.width / (float)Screen.height;
+        float aspect = (float)Screen.width / (float)Screen.height;
         if (rectTransform == null)
         {
             try
@@ -123,17 +123,17 @@ public class GestureRecognizer : MonoBehaviour
         {
             // The plane's size in world units, dividing pixels by 100 per unit. The larger half
             // extent decides the value, and it is stored negated.
-            Vector2 vector = new Vector2(rectTransform.rect.width * rectTransform.localScale.x / 100f, rectTransform.rect.height * rectTransform.localScale.y / 100f);
-            float num2 = vector.x / 2f / num;
-            float num3 = vector.y / 2f;
-            this.CameraOrthosize.min = Mathf.Max(num2, num3) * -1f;
+            Vector2 planeSize = new Vector2(rectTransform.rect.width * rectTransform.localScale.x / 100f, rectTransform.rect.height * rectTransform.localScale.y / 100f);
+            float halfWidthAsHeight = planeSize.x / 2f / aspect;
+            float halfHeight = planeSize.y / 2f;
+            this.CameraOrthosize.min = Mathf.Max(halfWidthAsHeight, halfHeight) * -1f;
         }
         else if (transform != null)
         {
-            Vector2 vector2 = new Vector2(transform.localScale.x, transform.localScale.y);
-            float num4 = vector2.x / 2f / num;
-            float num5 = vector2.y / 2f;
-            this.CameraOrthosize.min = Mathf.Max(num4, num5) * -1f;
+            Vector2 planeScale = new Vector2(transform.localScale.x, transform.localScale.y);
+            float scaleHalfWidthAsHeight = planeScale.x / 2f / aspect;
+            float scaleHalfHeight = planeScale.y / 2f;
+            this.CameraOrthosize.min = Mathf.Max(scaleHalfWidthAsHeight, scaleHalfHeight) * -1f;
         }
     }
 }
