@@ -28,12 +28,12 @@ public class LevelCompleteModalPanel : MonoBehaviour
         // Game time stops while the panel is open, so every wait and timer here uses real time.
         Time.timeScale = 0f;
         this.FadeIn();
-        RectTransform component = base.GetComponent<RectTransform>();
+        RectTransform rectTransform = base.GetComponent<RectTransform>();
         // The offsets and scale are reset so the panel fills its parent exactly.
-        component.anchoredPosition = new Vector2(0f, 0f);
-        component.offsetMin = new Vector2(0f, 0f);
-        component.offsetMax = new Vector2(0f, 0f);
-        component.localScale = Vector3.one;
+        rectTransform.anchoredPosition = new Vector2(0f, 0f);
+        rectTransform.offsetMin = new Vector2(0f, 0f);
+        rectTransform.offsetMax = new Vector2(0f, 0f);
+        rectTransform.localScale = Vector3.one;
         base.StartCoroutine(this.FillAchievements());
         new InGameControls().TurnGameControlls(false);
         AppMetrica.Instance.ReportEvent("level_complite_" + Extensions.GetLevelName());
@@ -41,8 +41,8 @@ public class LevelCompleteModalPanel : MonoBehaviour
 
     public void FadeOut()
     {
-        Animator component = Extensions.SearchHierarchyForChild(base.transform, "RootPanel", false).GetComponent<Animator>();
-        component.Play("ZoominPanelOut");
+        Animator animator = Extensions.SearchHierarchyForChild(base.transform, "RootPanel", false).GetComponent<Animator>();
+        animator.Play("ZoominPanelOut");
         // This wait runs in real time because timeScale is 0; with scaled time it would never
         // finish.
         MainProcessLogic.instance.ExecuteThread(this.WaitTime(0.5f, new Action(this.DestroyMe), TimeType.RealTime));
@@ -65,8 +65,8 @@ public class LevelCompleteModalPanel : MonoBehaviour
 
     public void FadeIn()
     {
-        Animator component = Extensions.SearchHierarchyForChild(base.transform, "RootPanel", false).GetComponent<Animator>();
-        component.Play("ZoominPanelIn");
+        Animator animator = Extensions.SearchHierarchyForChild(base.transform, "RootPanel", false).GetComponent<Animator>();
+        animator.Play("ZoominPanelIn");
     }
 
     private void Update()
@@ -90,11 +90,11 @@ public class LevelCompleteModalPanel : MonoBehaviour
         this.SetLevelScore(this.receivedMoneyFromLevel);
         this.doubleButton.interactable = false;
         // Every row is hidden first; rows with no target objective stay hidden.
-        for (int stageTotal = 0; stageTotal < Achieve.Length; stageTotal++)
+        for (int row = 0; row < Achieve.Length; row++)
         {
-            Achieve[stageTotal].enabled = false;
-            AchieveAmount[stageTotal].enabled = false;
-            AchieveAmount[stageTotal].text = 0.ToString();
+            Achieve[row].enabled = false;
+            AchieveAmount[row].enabled = false;
+            AchieveAmount[row].text = 0.ToString();
         }
         yield return new WaitForSecondsRealtime(0.2f);
         GameData gameData = MainProcessLogic.instance.postBox.gameData;
@@ -234,18 +234,18 @@ public class LevelCompleteModalPanel : MonoBehaviour
     {
         GameData gameData = MainProcessLogic.instance.postBox.gameData;
         IngameMoneyWeaponsData cachedGameData = MainInGameLogic.GetInstance().cachedGameData;
-        int num = gameData.bonusLevelComplete;
+        int total = gameData.bonusLevelComplete;
         MainInGameLogic.WhatToDoAchievement[] completedAchievements = MainInGameLogic.GetInstance().mainAchievements.CheckAchievements();
         for (int i = 0; i < completedAchievements.Length; i++)
         {
             MainInGameLogic.WhatToDoAchievement achievement = completedAchievements[i];
             if (!this.cachedGameDataObjectives[achievement])
             {
-                num += gameData.GetAchievement(achievement).bonus;
+                total += gameData.GetAchievement(achievement).bonus;
             }
         }
-        num += cachedGameData.softMoneyAmountReceivedInlevel;
-        return num;
+        total += cachedGameData.softMoneyAmountReceivedInlevel;
+        return total;
     }
 
     public void ReplayButton()
@@ -281,12 +281,12 @@ public class LevelCompleteModalPanel : MonoBehaviour
     {
         string name = SceneManager.GetActiveScene().name;
         Dictionary<int, string> scenesNamesFromIndex = Defaults.scenesNamesFromIndex;
-        int num = -1;
+        int sceneIndex = -1;
         foreach (KeyValuePair<int, string> pair in scenesNamesFromIndex)
         {
             if (pair.Value.ToLower() == name.ToLower())
             {
-                num = pair.Key;
+                sceneIndex = pair.Key;
             }
         }
         int[] scenesNumberByOrder = Defaults.ScenesNumberByOrder;
@@ -294,7 +294,7 @@ public class LevelCompleteModalPanel : MonoBehaviour
         int index = -1;
         for (int i = 0; i < scenesNumberByOrder.Length; i++)
         {
-            if (scenesNumberByOrder[i] == num)
+            if (scenesNumberByOrder[i] == sceneIndex)
             {
                 key = "level" + (i + 1).ToString();
                 index = i;
@@ -316,13 +316,13 @@ public class LevelCompleteModalPanel : MonoBehaviour
         }
         if (key != string.Empty)
         {
-            Dictionary<MainInGameLogic.WhatToDoAchievement, bool> objects = MainProcessLogic.instance.postBox.gameData.levels[key].objectives;
+            Dictionary<MainInGameLogic.WhatToDoAchievement, bool> objectives = MainProcessLogic.instance.postBox.gameData.levels[key].objectives;
             foreach (MainInGameLogic.WhatToDoAchievement achievement in MainInGameLogic.GetInstance().mainAchievements.CheckAchievements())
             {
                 // Only objectives this level already tracks are marked done; others are skipped.
-                if (objects.ContainsKey(achievement))
+                if (objectives.ContainsKey(achievement))
                 {
-                    objects[achievement] = true;
+                    objectives[achievement] = true;
                 }
             }
         }
