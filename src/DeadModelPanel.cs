@@ -1,4 +1,5 @@
 using Service;
+using AppodealAds.Unity.Api;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,7 +39,7 @@ public class DeadModelPanel : MonoBehaviour
     {
         RectTransform rectTransform = GetComponent<RectTransform>();
         rectTransform.localScale = Vector3.one;
-        Monetization.instance.ShowAd(8, delegate { });
+        Monetization.instance.ShowAd(Appodeal.BANNER_BOTTOM, delegate { });
     }
     void Update()
     {
@@ -62,7 +63,7 @@ public class DeadModelPanel : MonoBehaviour
         playerCharacterMain = MainController.instance.GetPlayer().GetComponent<CharacterMain>();
         playerCharacterConroller = MainController.instance.GetPlayer().GetComponent<RootCharacterController>();
 
-        Monetization.instance.ShowAd(1, delegate { });
+        Monetization.instance.ShowAd(Appodeal.INTERSTITIAL, delegate { });
     }
     public void FadeOut()
     {
@@ -109,7 +110,7 @@ public class DeadModelPanel : MonoBehaviour
     {
 
         AppMetrica.Instance.ReportEvent("level_leave_" + Extensions.GetLevelName()); //Аналитика 1-го провала
-        Monetization.instance.ShowAd(1, delegate //Показ рекламы после провала
+        Monetization.instance.ShowAd(Appodeal.INTERSTITIAL, delegate //Показ рекламы после провала
         {
 
         });
@@ -133,7 +134,7 @@ public class DeadModelPanel : MonoBehaviour
                 MainProcessLogic.instance.ExecuteThread(playerCharacterConroller.InactiveAction(0f, playerCharacterMain.maxCharacterHealth * 0.25f));
                 FadeOut(true);
             };
-            Monetization.instance.ShowAd(129, ready2ReloadAction);
+            Monetization.instance.ShowAd(Appodeal.INTERSTITIAL | Appodeal.NON_SKIPPABLE_VIDEO, ready2ReloadAction);
         }
         else
         {

@@ -1,3 +1,4 @@
+using AppodealAds.Unity.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -87,7 +88,7 @@ public class InGameMenuElementsLogic : MonoBehaviour
                 SceneManager.LoadScene("loadingscene");
             }, TimeType.RealTime));
 
-            Monetization.instance.ShowAd(129, () => { });
+            Monetization.instance.ShowAd(Appodeal.INTERSTITIAL | Appodeal.NON_SKIPPABLE_VIDEO, () => { });
 
             if (_yesAction != null)
             {
@@ -145,7 +146,7 @@ public class InGameMenuElementsLogic : MonoBehaviour
 
             if (needToShowAd)
             {
-                Monetization.instance.ShowAd(129, () => { });
+                Monetization.instance.ShowAd(Appodeal.INTERSTITIAL | Appodeal.NON_SKIPPABLE_VIDEO, () => { });
             }
         };
         UnityAction noAction = () => { };

@@ -2,6 +2,7 @@ using Service;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using AppodealAds.Unity.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -83,7 +84,7 @@ public class LevelCompleteModalPanel : MonoBehaviour
         // This must run before CalcAllReceived and the loop, because both look up objectives
         // completed earlier in this cache.
         this.CacheObjectives();
-        MainInGameLogic.GetInstance().AddXP(15);
+        MainInGameLogic.GetInstance().AddXP(Defaults.XP_FOR__FINISH_LEVEL);
         this.receivedMoneyFromLevel = this.CalcAllReceived();
         // Progress is saved right away, before the animation runs, so leaving early still keeps
         // the unlock.
@@ -269,7 +270,7 @@ public class LevelCompleteModalPanel : MonoBehaviour
             this.receivedMoneyFromLevel *= 2;
             this.moneyTotal.text = this.receivedMoneyFromLevel.ToString();
         };
-        Monetization.instance.ShowAd(0x81, action);
+        Monetization.instance.ShowAd(Appodeal.INTERSTITIAL | Appodeal.NON_SKIPPABLE_VIDEO, action);
     }
 
     /// <summary>

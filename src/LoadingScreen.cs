@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Service;
+using AppodealAds.Unity.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -71,7 +72,7 @@ public class LoadingScreen : MonoBehaviour, I_SceneLoaderInvoker
             if (Monetization.instance != null)
             {
                 view.showBannerAds();
-                Monetization.instance.ShowAd(1, () => { });
+                Monetization.instance.ShowAd(Appodeal.INTERSTITIAL, () => { });
             }
         }
 
