@@ -164,12 +164,12 @@ public class InGameMenuElementsLogic : MonoBehaviour
 
     public void ClickSound()
     {
-        AudioSource lclAD = GetComponent<AudioSource>();
+        AudioSource audioSource = GetComponent<AudioSource>();
         // A missing clip or AudioSource is logged instead of thrown.
         try
         {
-            AudioClip lclAC = ResourceManager.instance.GetResourceItemAsObject("audio/misc/clicksound") as AudioClip;
-            lclAD.PlayOneShot(lclAC);
+            AudioClip clickClip = ResourceManager.instance.GetResourceItemAsObject("audio/misc/clicksound") as AudioClip;
+            audioSource.PlayOneShot(clickClip);
         }
         catch
         {
@@ -196,11 +196,11 @@ public class InGameMenuElementsLogic : MonoBehaviour
             // The static flag keeps a second error window from stacking while one is shown.
             if (!InGameConnectionErrorWindowScript.isPresent)
             {
-                GameObject go = ResourceManager.instance.GetResourceItemAsObject("GUI/Panels/InGameConnectionErrorWindowPrefab") as GameObject;
-                GameObject cGO = Instantiate(go, GetComponent<RectTransform>());
+                GameObject windowPrefab = ResourceManager.instance.GetResourceItemAsObject("GUI/Panels/InGameConnectionErrorWindowPrefab") as GameObject;
+                GameObject window = Instantiate(windowPrefab, GetComponent<RectTransform>());
                 // Reset to 1 so the instantiated window is not distorted by the parent's scale.
-                cGO.GetComponent<RectTransform>().localScale = Vector3.one;
-                cGO.GetComponent<InGameConnectionErrorWindowScript>().Init(this);
+                window.GetComponent<RectTransform>().localScale = Vector3.one;
+                window.GetComponent<InGameConnectionErrorWindowScript>().Init(this);
 
 
             }

@@ -12,26 +12,26 @@ namespace Service
         public void TurnGameControlls(bool flag)
         {
             string[] names = new string[] { "AreaControl", "JoystickArea", "FireControl", "Aim", "Reload", "ChangeWeapon", "Hide", "Throw" };
-            Transform ttt = MainProcessLogic.GetMainInGameCanvas();
+            Transform canvas = MainProcessLogic.GetMainInGameCanvas();
 
-            if (ttt == null)
+            if (canvas == null)
             {
                 Debug.LogError("No root canvas named: " + Defaults.InGameCanvasContollsName, false);
                 return;
             }
-            foreach (var t in names)
+            foreach (var controlName in names)
             {
-                Transform temp = ttt.SearchHierarchyForChild(t, true);
-                temp.gameObject.SetActive(flag);
+                Transform control = canvas.SearchHierarchyForChild(controlName, true);
+                control.gameObject.SetActive(flag);
             }
-            Transform canvasAim = MainProcessLogic.GetMainInGameCanvas().SearchHierarchyForChild("HUD", true);
+            Transform hud = MainProcessLogic.GetMainInGameCanvas().SearchHierarchyForChild("HUD", true);
 
-            if (canvasAim == null)
+            if (hud == null)
             {
                 Debug.LogError("No root canvas here ", false);
                 return;
             }
-            canvasAim.gameObject.SetActive(flag);
+            hud.gameObject.SetActive(flag);
 
         }
         public void TurnOffAllNonPlayablePanels()
