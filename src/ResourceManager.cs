@@ -79,18 +79,18 @@ public class ResourceManager : MonoBehaviour
             {
                 // The first child whose name matches wins. Later children with the same name are
                 // never reached.
-                foreach (ResourceUnorderedItem o in resourceList)
+                foreach (ResourceUnorderedItem child in resourceList)
                 {
-                    if (o.resourceName.ToLower() == nameParsed[0])
+                    if (child.resourceName.ToLower() == nameParsed[0])
                     {
-                        string newname = string.Empty;
+                        string restPath = string.Empty;
                         // Joins the remaining segments with "/" and no trailing slash.
                         for (int i = 1; i < nameParsed.Length; i++)
                         {
-                            newname += nameParsed[i];
-                            newname += (i >= nameParsed.Length - 1) ? string.Empty : "/";
+                            restPath += nameParsed[i];
+                            restPath += (i >= nameParsed.Length - 1) ? string.Empty : "/";
                         }
-                        return o.GetItem(newname);
+                        return child.GetItem(restPath);
                     }
                 }
                 ItemResponse od = new ItemResponse();
