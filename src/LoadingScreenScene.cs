@@ -9,7 +9,7 @@ public class LoadingScreenScene : LoadingScreen
     [SerializeField]
     string debugSceneName;
     float fakeProgress;
-    static Action akg;
+    static Action scenario;
 
     void Start()
     {
@@ -32,8 +32,8 @@ public class LoadingScreenScene : LoadingScreen
         }
         try
         {
-            Action akg = MainProcessLogic.instance.postBox.loadingSceneScenario;
-            akg();
+            Action scenario = MainProcessLogic.instance.postBox.loadingSceneScenario;
+            scenario();
             MainProcessLogic.instance.postBox.loadingSceneScenario = () => { };
         }
         catch
