@@ -146,7 +146,7 @@ public class DeadModelPanel : MonoBehaviour
     {
         GameObject revButHard = transform.SearchHierarchyForChild("RevHardButton", false).gameObject;
         GameObject revButSoft = transform.SearchHierarchyForChild("RevSoftButton", false).gameObject;
-        GameObject makeDecal = transform.SearchHierarchyForChild("ContinueBut", false).gameObject;
+        GameObject continueButton = transform.SearchHierarchyForChild("ContinueBut", false).gameObject;
         // A balance equal to the price is enough.
         bool isAffordable = cachedGameData.hardMoneyAmount >= Defaults.Prices.priceInHardForRevive ? true : false;
         revButHard.GetComponent<Button>().interactable = isAffordable;
@@ -156,11 +156,11 @@ public class DeadModelPanel : MonoBehaviour
         // the next press will replay.
         if (MainInGameLogic.GetInstance().reviveUsedCount < MAX_REVIVE_COUNT - 1)
         {
-            GetButtonText(makeDecal).text = Localization.value("ПРОДОЛЖИТЬ");
+            GetButtonText(continueButton).text = Localization.value("ПРОДОЛЖИТЬ");
         }
         else
         {
-            GetButtonText(makeDecal).text = Localization.value("ПЕРЕИГРАТЬ");
+            GetButtonText(continueButton).text = Localization.value("ПЕРЕИГРАТЬ");
         }
 
         transform.SearchHierarchyForChild("HardMoneyText", false).GetComponent<Text>().text = Defaults.Prices.priceInHardForRevive.ToString();
