@@ -109,8 +109,8 @@ public class OnScreenMessager : MonoBehaviour
             if (infoBox != null)
             {
                 infoBox.SetActive(true);
-                Text sup = infoBox.GetComponentInChildren<Text>();
-                sup.text = _message;
+                Text boxText = infoBox.GetComponentInChildren<Text>();
+                boxText.text = _message;
                 Debug.Log(infoBox.GetComponentInChildren<Text>().font.ToString(), false, null);
             }
 
