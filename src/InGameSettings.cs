@@ -44,7 +44,7 @@ public class InGameSettings : MonoBehaviour
             .GetComponent<Slider>().value = gd.getVolumeData();
 
         settingsScrollView.SearchHierarchyForChild("DifficultySlider", true)
-            .GetComponent<Slider>().value = (float)gd.getDifficultyLevel();
+            .GetComponent<Slider>().value = gd.getDifficultyLevel();
 
         settingsScrollView.SearchHierarchyForChild("SensivitySlider", true)
             .GetComponent<Slider>().value = gd.getSensitivityLevel();

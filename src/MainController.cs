@@ -132,12 +132,12 @@ public class MainController : MonoBehaviour
             else
             {
                 mainIngameCameraObject = cameras[0].gameObject;
-                mainInGameCameraController = mainIngameCameraObject.GetComponent<ThirdPersonCamera>() as ThirdPersonCamera;
+                mainInGameCameraController = mainIngameCameraObject.GetComponent<ThirdPersonCamera>();
             }
         }
 
         if (mainInGameCameraController == null && mainIngameCameraObject != null)
-            mainInGameCameraController = mainIngameCameraObject.GetComponent<ThirdPersonCamera>() as ThirdPersonCamera;
+            mainInGameCameraController = mainIngameCameraObject.GetComponent<ThirdPersonCamera>();
 
         return mainIngameCameraObject;
     }

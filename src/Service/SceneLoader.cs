@@ -50,7 +50,7 @@ namespace Service
             {
                 // The Bundle path needs a BundleLoader on the MainProcessLogic instance's object.
                 // Without one it returns null, so callers must check the result.
-                BundleLoader bundleLoader = MainProcessLogic.instance.gameObject.GetComponent<BundleLoader>() as BundleLoader;
+                BundleLoader bundleLoader = MainProcessLogic.instance.gameObject.GetComponent<BundleLoader>();
                 if (bundleLoader == null)
                 {
                     Debug.Log("No bundle Loader in main object", false);
