@@ -239,8 +239,7 @@ public class BundleLoader : MonoBehaviour {
 					Debug.Log(string.Format("Prev ver {0}\nSave To Gamedata",gd.bundleVersionNumber));
 					gd.bundleVersionNumber = bundleVersionNumber;
 
-						Service.GameDataFileWork sv = new Service.GameDataFileWork();
-						sv.SaveGameData(gd);
+						new Service.GameDataFileWork().SaveGameData(gd);
 					}
 					versionTaken = true;
 				}

@@ -23,8 +23,7 @@ public class InGameSettings : MonoBehaviour
     /// </summary>
     void OnDisable()
     {
-        Service.GameDataFileWork GDFW = new Service.GameDataFileWork();
-        GDFW.SaveGameData(MainProcessLogic.instance.postBox.gameData);
+        new Service.GameDataFileWork().SaveGameData(MainProcessLogic.instance.postBox.gameData);
     }
 
     void LoadSetupGameDataValues()
