@@ -39,12 +39,12 @@ namespace Service
             // is ready. _invoker is not used on this path.
             if (sceneLoadScource == SceneLoadSource.Build)
             {
-                var r = new BundleLoader.AsyncOpWrapper();
+                var wrapper = new BundleLoader.AsyncOpWrapper();
                 var ao = SceneManager.LoadSceneAsync(sceneName);
                 Debug.Log("Loading from build " + sceneName, true);
-                r.ao.op = ao;
+                wrapper.ao.op = ao;
                 ao.allowSceneActivation = true;
-                return r;
+                return wrapper;
             }
             else
             {
