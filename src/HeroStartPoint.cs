@@ -43,10 +43,10 @@ public class HeroStartPoint : MonoBehaviour
 
 	public GameObject BornMainHero()
 	{
-		Object rsrc = ResourceManager.instance.GetResourceItemAsObject ("Prefabs/Character/MainHero");
-		GameObject obj = Instantiate (rsrc, transform.position, Quaternion.identity) as GameObject;
+		Object heroPrefab = ResourceManager.instance.GetResourceItemAsObject ("Prefabs/Character/MainHero");
+		GameObject hero = Instantiate (heroPrefab, transform.position, Quaternion.identity) as GameObject;
 
-		return obj;
+		return hero;
 	}
 
 	public bool IsThisPointInFov(RootCharacterController _playerController)
