@@ -47,7 +47,7 @@ public class GameMenuPresenter : MonoBehaviour, IGameMenuPresenter
     public void mainMenuPressed()
     {
         // Loads the scene at build index 0 without resetting the time scale.
-        AsyncOperation s = SceneManager.LoadSceneAsync(0);
+        SceneManager.LoadSceneAsync(0);
     }
 
     /// <summary>
