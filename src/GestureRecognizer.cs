@@ -38,10 +38,10 @@ public class GestureRecognizer : MonoBehaviour
 
     public void RecalcRealWorldDistance()
     {
-        Vector3 screenWidthInWorld = this.bigMapCamera.ScreenToWorldPoint(new Vector3((float)Screen.width, 0f, this.bigMapCamera.nearClipPlane)) - this.bigMapCamera.ScreenToWorldPoint(new Vector3(0f, 0f, this.bigMapCamera.nearClipPlane));
+        Vector3 screenWidthInWorld = this.bigMapCamera.ScreenToWorldPoint(new Vector3(Screen.width, 0f, this.bigMapCamera.nearClipPlane)) - this.bigMapCamera.ScreenToWorldPoint(new Vector3(0f, 0f, this.bigMapCamera.nearClipPlane));
         // World units per screen pixel, measured across the bottom edge of the screen at the near
         // clip plane.
-        this._screenToWorldCoefficient = screenWidthInWorld.magnitude / (float)Screen.width;
+        this._screenToWorldCoefficient = screenWidthInWorld.magnitude / Screen.width;
     }
 
     public void PinchEmulate(float value)
@@ -86,7 +86,7 @@ public class GestureRecognizer : MonoBehaviour
                 if (Mathf.Abs(pinchDelta) > 0f && this.onPinchGesture != null)
                 {
                     // Divided by screen width so pinch speed is the same at any resolution.
-                    this.onPinchGesture(pinchDelta / (float)Screen.width);
+                    this.onPinchGesture(pinchDelta / Screen.width);
                 }
             }
             if (touch.phase == TouchPhase.Ended || touch2.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled || touch2.phase == TouchPhase.Canceled)
@@ -106,7 +106,7 @@ public class GestureRecognizer : MonoBehaviour
         RectTransform rectTransform = null;
         Transform transform = null;
         // The aspect ratio turns the plane's half width into an equivalent half height.
-        float aspect = (float)Screen.width / (float)Screen.height;
+        float aspect = (float)Screen.width / Screen.height;
         if (rectTransform == null)
         {
             try
