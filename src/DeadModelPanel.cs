@@ -93,7 +93,7 @@ public class DeadModelPanel : MonoBehaviour
     void DestroyMe()
     {
         GameObject.Destroy(gameObject);
-        Time.timeScale = 1f;
+        Time.timeScale = Defaults.TimeScale;
     }
 
     public void FadeIn()
@@ -189,7 +189,7 @@ public class DeadModelPanel : MonoBehaviour
     public void RevHardButPress()
     { // возрождение за ХАРД валюту
         AppMetrica.Instance.ReportEvent("reborn_" + Extensions.GetLevelName() + "_hard"); //Аналитика номера уровня
-        Time.timeScale = 1;
+        Time.timeScale = Defaults.TimeScale;
         // No balance check here; the price is deducted as is, relying on the button's interactable
         // state.
         cachedGameData.hardMoneyAmount -= Defaults.Prices.priceInHardForRevive;
@@ -215,7 +215,7 @@ public class DeadModelPanel : MonoBehaviour
     public void RevSoftButPress()
     { // возрождение за СОФТ валюту
         AppMetrica.Instance.ReportEvent("reborn_" + Extensions.GetLevelName() + "_soft"); //Аналитика номера уровня
-        Time.timeScale = 1;
+        Time.timeScale = Defaults.TimeScale;
         cachedGameData.softMoneyAmount -= Defaults.Prices.priceInSoftForRevive;
         transform.SearchHierarchyForChild("RevSoftButton", false).GetComponent<Button>().interactable = false;
         {

@@ -31,7 +31,7 @@ public class GameMenuPresenter : MonoBehaviour, IGameMenuPresenter
                 view.showMenu();
                 break;
             case MenuState.Game:
-                Time.timeScale = 1;
+                Time.timeScale = Defaults.TimeScale;
                 view.showGame();
                 break;
             default:

@@ -40,7 +40,7 @@ public class InGameConnectionErrorWindowScript : MonoBehaviour
     private void OnDisable()
     {
         new Service.InGameControls().TurnGameControlls(true);
-        Time.timeScale = 1f;
+        Time.timeScale = Defaults.TimeScale;
         isPresent = false;
     }
 }

@@ -37,7 +37,7 @@ public class SmallDebugSettingsPanel:MonoBehaviour {
             Time.timeScale=0;
             gameObject.SetActive(_messager.GetlocalShowFlag());
         }else {
-            Time.timeScale=1;
+            Time.timeScale=Defaults.TimeScale;
             gameObject.SetActive(_messager.GetlocalShowFlag());
         }
         
